@@ -222,6 +222,7 @@ public class LevelsManager : MonoBehaviour
         // buttons reload the whole scene (flag false).
         buttons.restart.onClick.AddListener(() => Restart(true));
         buttons.restart2.onClick.AddListener(() => Restart(true));
+        buttons.undo.onClick.AddListener(() => tileManager.Undo());
         buttons.winRestart.onClick.AddListener(() => Restart(false));
         buttons.next.onClick.AddListener(LoadNextLevel);
         buttons.home.onClick.AddListener(() => StartCoroutine(LoadScene("LevelSelect")));

@@ -1,0 +1,37 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void FirstStartCreatesDataAndASecondStartLoadsIt()
+	{
+		using (var play = new Play())
+		{
+			play.Do("wait 6");
+			Assert.Equal("World", SceneManager.GetActiveScene().name);
+			GameAA aa = GameManager.AA;
+			Assert.Equal(6, aa.Islands.Count);
+			Assert.True(aa.Islands[0].Unlock);
+			Assert.False(aa.Islands[1].Unlock);
+			Assert.True(aa.Islands[4].Comingsoon && aa.Islands[5].Comingsoon);
+			Assert.Equal(99, aa.Stages.Count);
+			Assert.Equal("AC", aa.Stages[28].Name);
+			Assert.Equal(7, aa.Stages[28].IdWorld);
+			Assert.Equal("", aa.Stages[29].Name);
+			Assert.True(aa.Stages[0].Unlock);
+			Assert.False(aa.Stages[1].Unlock);
+			Assert.Equal(3, aa.AvailableHints);
+			Assert.Equal("English", aa.Language);
+			Assert.True(File.Exists(Path.Combine(play.Data, "GameAA.xml")));
+
+			aa.AvailableHints = 7;
+			DataManager.Save();
+			play.Start();
+			play.Do("wait 6");
+			Assert.Equal(7, GameManager.AA.AvailableHints);
+		}
+	}
+}
