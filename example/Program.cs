@@ -67,6 +67,11 @@ namespace Example
 			{
 				return "bad command: " + line.Trim() + "\n";
 			}
+			catch (Exception e)
+			{
+				Engine.LogException(e);
+				return "";
+			}
 		}
 
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -220,6 +225,8 @@ namespace Example
 				}
 				s.AppendLine("  z=" + z.ToString().PadLeft(2) + "  " + string.Join("", row).TrimEnd());
 			}
+			foreach (HandManager hand in UnityEngine.Object.FindObjectsOfType<HandManager>())
+				s.AppendLine("  hand near (" + hand.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + hand.transform.position.z.ToString("0.0", CultureInfo.InvariantCulture) + ")");
 			foreach (Transform who in new[] { TileManager.nino, TileManager.nina })
 				if (who != null)
 				{

@@ -30,6 +30,23 @@ public class Play : IDisposable
 		return string.Concat(lines.Select(Example.Program.Run));
 	}
 
+	/// <summary>From the splash to the bare World screen (the first daily reward panel closed).</summary>
+	public void ToWorld()
+	{
+		Do("wait 6");
+		if (Find("uibuttons.closeReward") != null) Do("click uibuttons.closeReward", "wait 1");
+	}
+
+	/// <summary>From the splash into a level of stage A, as a player whose saved progress has it unlocked.</summary>
+	public void OpenLevel(int number)
+	{
+		ToWorld();
+		string name = "Level-0-" + number;
+		if (!GameManager.AA.LevelProps.Exists(p => p.Name == name))
+			GameManager.AA.LevelProps.Add(new LevelProps { Name = name, LevelUnlock = true });
+		Do("press Stage-A", "wait 2.5", "click Level-" + number, "wait 6");
+	}
+
 	public GameObject Find(string name)
 	{
 		return Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);

@@ -1106,7 +1106,20 @@ namespace UnityEngine
 		{
 			MethodInfo m = FindMethod(c.GetType(), method, withArg ? 1 : 0);
 			if (m == null) return null;
-			return m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null);
+			return Invoke(m, c, m.GetParameters().Length == 1 ? new[] { arg } : null);
+		}
+
+		/// <summary>As Unity does, an exception in a script is logged and the frame goes on.</summary>
+		static object Invoke(MethodInfo m, object target, object[] args)
+		{
+			try { return m.Invoke(target, args); }
+			catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
+		}
+
+		public static void LogException(Exception e)
+		{
+			string at = (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim();
+			Print("Exception: ", e.GetType().Name + ": " + e.Message + " " + at);
 		}
 
 		/// <summary>Calls the method on every enabled behaviour of the object that has it; true when one did.</summary>
@@ -1121,7 +1134,7 @@ namespace UnityEngine
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 1 && arg != null && !ps[0].ParameterType.IsInstanceOfType(arg)) continue;
 				any = true;
-				m.Invoke(c, ps.Length == 1 ? new[] { arg } : null);
+				Invoke(m, c, ps.Length == 1 ? new[] { arg } : null);
 			}
 			return any;
 		}
@@ -1176,7 +1189,10 @@ namespace UnityEngine
 			{
 				if (!c.owner) { StopRoutine(c); return; }
 				IEnumerator top = c.stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { LogException(e); StopRoutine(c); return; }
+				if (!more)
 				{
 					c.stack.Pop();
 					if (c.stack.Count == 0) { StopRoutine(c); return; }
