@@ -152,7 +152,8 @@ namespace Example
 			AudioSource music = Engine.LiveObjects().Select(g => g.GetComponent<AudioManager>()).Where(a => a != null)
 				.Select(a => a.GetComponent<AudioSource>()).FirstOrDefault();
 			s.AppendLine("music: " + (music != null && music.isPlaying && music.clip != null ? music.clip.name : "none") + (AudioListener.volume == 0f ? " (muted)" : "")
-				+ "   fade: " + iTween.CameraFadeAmount.ToString("0.00", CultureInfo.InvariantCulture));
+				+ "   fade: " + iTween.CameraFadeAmount.ToString("0.00", CultureInfo.InvariantCulture)
+				+ (music != null && music.OneShots.Count > 0 ? "   last effect: " + music.OneShots[music.OneShots.Count - 1].name : ""));
 			GameAA aa = GameManager.AA;
 			s.AppendLine("state: hints " + aa.AvailableHints + ", moves " + aa.Moves + ", stars " + aa.TotalStars + ", medals " + aa.TotalMedals
 				+ ", levels " + aa.TotalLevels + ", language " + aa.Language + ", level " + aa.CurrentLevelName
@@ -173,6 +174,9 @@ namespace Example
 			if (text != null && text.text != "") parts.Add("\"" + text.text.Replace("\n", " / ") + "\"");
 			Image image = g.GetComponent<Image>();
 			if (image != null && image.sprite != null) parts.Add("sprite " + image.sprite.name);
+			Renderer rend = g.GetComponent<Renderer>();
+			Color colour = image != null ? image.color : rend != null && rend.sharedMaterial != null ? rend.sharedMaterial.color : Color.white;
+			if (colour != Color.white) parts.Add("colour " + colour);
 			Button button = g.GetComponent<Button>();
 			if (button != null && !button.enabled) parts.Add("(off)");
 			GAui gaui = g.GetComponent<GAui>();

@@ -57,6 +57,7 @@ public class AnimatedPicker : MonoBehaviour
         }
 
         AudioManager.PlayLoopBGM("Level" + (GameManager.AA.CurrentIslandID + 1));
+        lastIslandId = GameManager.AA.CurrentIslandID;
 
     }
 

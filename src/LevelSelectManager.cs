@@ -124,7 +124,7 @@ public class LevelSelectManager : MonoBehaviour
 
     private void PlaySoundLevelUnlocked()
     {
-        AudioManager.Play2D("clickDisable");
+        AudioManager.Play2D("ClickDisable");
     }
 
     IEnumerator LoadSceneAsync(string scene)

@@ -239,10 +239,10 @@ public class WorldCameraManager : MonoBehaviour {
     #region Rate
     private void Rate() {
 		Application.OpenURL ("https://play.google.com/store/apps/details?id=com.fenterio.pepelineadventures");
+        CloseRatePanel();
         // A large negative value means RateTime would need many sessions of increments before it
         // passes 10 again, so the prompt does not come back soon.
         GameManager.AA.RateTime = -99999;
-        CloseRatePanel();
     }
     #endregion
     #region GetTotalStarsLevels
@@ -462,7 +462,9 @@ public class WorldCameraManager : MonoBehaviour {
             uibuttons.music.GetComponent<Image>().sprite = icons.on;
         else
             uibuttons.music.GetComponent<Image>().sprite = icons.off;
-        if(GameManager.AA.ShadowOnOff)
+        if(!GameManager.AA.SupportsShadow)
+            uibuttons.shadow.GetComponent<Image>().sprite = icons.disable;
+        else if(GameManager.AA.ShadowOnOff)
             uibuttons.shadow.GetComponent<Image>().sprite = icons.on;
         else
             uibuttons.shadow.GetComponent<Image>().sprite = icons.off;
@@ -681,7 +683,7 @@ public class WorldCameraManager : MonoBehaviour {
             // Back/Escape closes the innermost panel first and quits the app only when nothing is
             // open.
             if(panels.preview.activeSelf){
-                panels.preview.SetActive(false);
+                ClosePreviewPanel();
             }
             else if(panels.config.activeSelf || panels.shop.activeSelf || panels.rate.activeSelf || panels.reward.activeSelf){
                 StartCoroutine("ShowMenu2");
