@@ -34,4 +34,21 @@ public class StartTests
 			Assert.Equal(7, GameManager.AA.AvailableHints);
 		}
 	}
+
+	[Fact]
+	public void PlayFileSolvesTheFirstLevelAndTheNextRunStartsFromIt()
+	{
+		using (var play = new Play())
+		{
+			string output = play.Do(File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "play.txt")));
+			Assert.Contains("labels.winBestMoves \"1\"", output);
+			Assert.Contains("levels: 0-1*3/1 0-2+", output);
+
+			play.Start();
+			play.ToWorld();
+			Assert.Equal("3", play.Find("labels.stars").GetComponent<UnityEngine.UI.Text>().text);
+			LevelProps next = GameManager.AA.LevelProps.Find(p => p.Name == "Level-0-2");
+			Assert.True(next.LevelUnlock && !next.LevelComplete);
+		}
+	}
 }
