@@ -157,6 +157,8 @@ namespace Example
 			s.AppendLine("state: hints " + aa.AvailableHints + ", moves " + aa.Moves + ", stars " + aa.TotalStars + ", medals " + aa.TotalMedals
 				+ ", levels " + aa.TotalLevels + ", language " + aa.Language + ", level " + aa.CurrentLevelName
 				+ (aa.IsPaused ? ", paused" : "") + (aa.IsHintMode ? ", hint mode" : "") + (aa.IsGameOver ? ", game over" : "") + (aa.IsPathComplete ? ", path complete" : ""));
+			s.AppendLine("services: " + (Prime31.PlayGameServices.isSignedIn() ? "signed in" : "signed out") + "; scores " + string.Join(" ", Prime31.PlayGameServices.SubmittedScores.Select(p => p.Key + "=" + p.Value))
+				+ "; achievements " + string.Join(" ", Prime31.PlayGameServices.UnlockedAchievements) + "; ads shown: admob " + GoogleMobileAds.Api.InterstitialAd.Shown.Count + ", chartboost " + ChartboostSDK.Chartboost.Shown.Count + ", video " + UnityEngine.Advertisements.Advertisement.ShowCount);
 			if (aa.LevelProps.Count > 0)
 				s.AppendLine("levels: " + string.Join(" ", aa.LevelProps.Select(p => p.Name.Replace("Level-", "") + (p.LevelComplete ? "*" + p.Stars + (p.LevelCompleteWithMedal ? "m" : "") + "/" + p.BestMoves : p.LevelUnlock ? "+" : "-"))));
 			return s.ToString();

@@ -791,7 +791,10 @@ namespace UnityEngine
 			Time.unscaledTime += FrameTime;
 			UpdateInput();
 
-			foreach (Behaviour b in Behaviours().Where(b => !started.Contains(b)).ToList())
+			// As Unity, a behaviour enabled by another's Start starts in the same frame, before any Update.
+			List<Behaviour> fresh;
+			while ((fresh = Behaviours().Where(b => !started.Contains(b) && b.isActiveAndEnabled).ToList()).Count > 0)
+			foreach (Behaviour b in fresh)
 			{
 				if (!b || !b.isActiveAndEnabled || started.Contains(b)) continue;
 				started.Add(b);
