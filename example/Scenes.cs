@@ -233,11 +233,11 @@ namespace Example
 			shop.loading = world.panels.loading;
 			Wire.Fill(shop, world.panels.shop.transform);
 
-			// Play Games and the rewarded video button of the shop.
+			// Play Games, and the rewarded video button on an always active object: its Update keeps AdsManager.isAdAvailable for the levels.
 			GPSManager gps = new GameObject("GPSManager").AddComponent<GPSManager>();
 			Wire.Fill(gps, world.panels.bottom.transform);
 			AdsManager ads = new GameObject("AdsManager").AddComponent<AdsManager>();
-			Wire.Fill(ads, world.panels.shop.transform, null, "panel", "closeButton");
+			Wire.Fill(ads, ads.transform, null, "panel", "closeButton");
 
 			foreach (GameObject panel in new[] { world.panels.preview, world.panels.config, world.panels.shop, world.panels.rate,
 				world.panels.loading, world.panels.startHere, world.panels.locked, world.panels.comingsoon, world.panels.credits, world.panels.progressConfirmation })
