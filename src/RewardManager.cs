@@ -201,7 +201,7 @@ public class RewardManager : MonoBehaviour
         if (!Prime31.PlayGameServices.isSignedIn())
             return;
 
-        Prime31.PlayGameServices.submitScore("LEADERBOARD_MOST_MEDALS_ID", GameManager.AA.TotalMedals, string.Empty);
+        Prime31.PlayGameServices.submitScore("YOUR_LEADERBOARD_ID_MEDALS", GameManager.AA.TotalMedals, string.Empty);
 
         if (flag)
             Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_BIG_REWARD", true);
@@ -209,19 +209,19 @@ public class RewardManager : MonoBehaviour
         // Every threshold already reached is unlocked again on each claim, so an unlock missed
         // earlier is caught up later.
         if (GameManager.AA.TotalMedals >= 1)
-            Prime31.PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINN_SUMMONER_ID", true);
+            Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_1", true);
         if (GameManager.AA.TotalMedals >= 5)
-            Prime31.PlayGameServices.unlockAchievement("ACHIEVEMENT_GREEDY_DJINN_ID", true);
+            Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_5", true);
         if (GameManager.AA.TotalMedals >= 15)
-            Prime31.PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINN_BUSTER_ID", true);
+            Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_15", true);
         if (GameManager.AA.TotalMedals >= 30)
-            Prime31.PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINN_CALLER_ID", true);
+            Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_30", true);
         if (GameManager.AA.TotalMedals >= 60)
-            Prime31.PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINNIFICATION_ID", true);
+            Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_60", true);
         if (GameManager.AA.TotalMedals >= 100)
-            Prime31.PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINNMASTER_ID", true);
+            Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_100", true);
         if (GameManager.AA.TotalMedals >= 200)
-            Prime31.PlayGameServices.unlockAchievement("ACHIEVEMENT_GALAXY_DJINN_ID", true);
+            Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_200", true);
     }
 
     // Update is called once per frame

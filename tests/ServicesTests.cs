@@ -77,10 +77,10 @@ public class ServicesTests
 			Restart(play, aa => { aa.LastRewardedDay = 3; aa.LastRewardedTime = old; aa.TotalMedals = 12; });
 			play.Do("click blocks[3].button", "wait 1");
 			Assert.Equal(16, GameManager.AA.TotalMedals);
-			Assert.Equal(16, PlayGameServices.SubmittedScores["LEADERBOARD_MOST_MEDALS_ID"]);
+			Assert.Equal(16, PlayGameServices.SubmittedScores["YOUR_LEADERBOARD_ID_MEDALS"]);
 			Assert.Contains("YOUR_ACHIEVEMENT_ID_BIG_REWARD", PlayGameServices.UnlockedAchievements);
-			Assert.Contains("ACHIEVEMENT_DJINN_BUSTER_ID", PlayGameServices.UnlockedAchievements);
-			Assert.DoesNotContain("ACHIEVEMENT_DJINN_CALLER_ID", PlayGameServices.UnlockedAchievements);
+			Assert.Contains("YOUR_ACHIEVEMENT_ID_MEDALS_15", PlayGameServices.UnlockedAchievements);
+			Assert.DoesNotContain("YOUR_ACHIEVEMENT_ID_MEDALS_30", PlayGameServices.UnlockedAchievements);
 
 			// Signed out, a claim records nothing with the service.
 			Restart(play, aa => { aa.LastRewardedDay = 1; aa.LastRewardedTime = old; aa.ShowGPS = false; });
