@@ -225,6 +225,9 @@ namespace Example
 				}
 				s.AppendLine("  z=" + z.ToString().PadLeft(2) + "  " + string.Join("", row).TrimEnd());
 			}
+			BoardManager turn = UnityEngine.Object.FindObjectOfType<BoardManager>();
+			BoardManager1 tilt = UnityEngine.Object.FindObjectOfType<BoardManager1>();
+			if (turn != null && tilt != null) s.AppendLine("  view turned " + turn.camPivot.localEulerAngles + ", board tilted " + tilt.transform.localEulerAngles);
 			foreach (HandManager hand in UnityEngine.Object.FindObjectsOfType<HandManager>())
 				s.AppendLine("  hand near (" + hand.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + hand.transform.position.z.ToString("0.0", CultureInfo.InvariantCulture) + ")");
 			foreach (Transform who in new[] { TileManager.nino, TileManager.nina })

@@ -248,6 +248,9 @@ namespace Example
 			var bird = new GameObject("Bird");
 			AnimatedBird b1 = bird.AddComponent<AnimatedBird>();
 			b1.yRotation = true; b1.move = true; b1.speedRange = new Vector2(20f, 40f);
+			var wings = new GameObject("Wings");
+			wings.transform.SetParent(bird.transform, false);
+			wings.AddComponent<Animation>().AddClip(new AnimationClip { name = "Take 001" }, "Take 001");
 			var water = new GameObject("Water");
 			water.AddComponent<MeshRenderer>();
 			water.AddComponent<AnimatedTexture>();

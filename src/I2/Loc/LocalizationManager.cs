@@ -50,6 +50,7 @@ namespace I2.Loc
 				// unknown current language goes to 0.
 				num = (num + 1) % allLanguages.Count;
 			}
+			LocalizationManager.CurrentLanguage = allLanguages[num];
 			Invoke("test", 3f);
 		}
 	}
