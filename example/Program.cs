@@ -101,10 +101,10 @@ namespace Example
 			return "";
 		}
 
-		/// <summary>Flicks the tile at board cell x,z toward the screen image of the board direction.</summary>
+		/// <summary>Flicks the tile at board cell x,z toward the screen image of the board direction; a touch only lands on a tile whose collider is on.</summary>
 		static string Swipe(int x, int z, string dir)
 		{
-			GameObject tile = Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<NextTileManager>() != null
+			GameObject tile = Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<NextTileManager>() != null && g.GetComponent<Collider>().enabled
 				&& Mathf.RoundToInt(g.transform.localPosition.x) == x && Mathf.RoundToInt(g.transform.localPosition.z) == z);
 			FlickGesture flick = tile == null ? null : tile.GetComponent<FlickGesture>();
 			if (flick == null) return "no tile to swipe at " + x + "," + z + "\n";

@@ -27,8 +27,8 @@ public class NextTileManager : MonoBehaviour {
 		// to zero.
 		if (isToFreeze && toFreezeMoves == 0) {
 			GetComponent<TileMovement>().UnFreezeTile();
-			toFreezeMoves = _toFreezeMoves;
 		}
+		if (isToFreeze) toFreezeMoves = _toFreezeMoves;
 		if (assemble) {
 			// Assembling tiles start with their collider off, so the neighbour raycasts miss them
 			// until assembly turns it back on.
@@ -37,8 +37,7 @@ public class NextTileManager : MonoBehaviour {
 	}
 /////////////////////////////////
 	void Start () {
-		// The designer value is kept as the full count so undo can tell when the tile is back at
-		// its starting count.
+		// The designer value is kept as the full count so a restart can put the count back.
 		if (toFreezeMoves > 0) {
 			isToFreeze = true;
 			_toFreezeMoves = toFreezeMoves;
@@ -64,7 +63,7 @@ public class NextTileManager : MonoBehaviour {
 			}
 			else {
 				toFreezeMoves++;
-				if (toFreezeMoves == _toFreezeMoves) {
+				if (toFreezeMoves == 1) {
 					GetComponent<TileMovement>().UnFreezeTile();
 				}
 			}

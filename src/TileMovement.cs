@@ -27,6 +27,9 @@ public class TileMovement : MonoBehaviour
 	/// </summary>
 	private void flickedHandler(object sender, EventArgs e)
 	{
+		// A frozen tile no longer moves, as TileManager's runs treat it.
+		NextTileManager tile = GetComponent<NextTileManager>();
+		if (tile.isToFreeze && tile.toFreezeMoves <= 0) return;
 		Camera cam = Camera.main;
 		Vector3 origin = cam.WorldToScreenPoint(transform.position);
 		Vector2 right = (Vector2)(cam.WorldToScreenPoint(transform.position + transform.parent.right) - origin);
