@@ -175,7 +175,7 @@ namespace Example
 			Image image = g.GetComponent<Image>();
 			if (image != null && image.sprite != null) parts.Add("sprite " + image.sprite.name);
 			Renderer rend = g.GetComponent<Renderer>();
-			Color colour = image != null ? image.color : rend != null && rend.sharedMaterial != null ? rend.sharedMaterial.color : Color.white;
+			Color colour = image != null ? image.color : text != null ? text.color : rend != null && rend.sharedMaterial != null ? rend.sharedMaterial.color : Color.white;
 			if (colour != Color.white) parts.Add("colour " + colour);
 			Button button = g.GetComponent<Button>();
 			if (button != null && !button.enabled) parts.Add("(off)");

@@ -237,7 +237,6 @@ namespace Example
 			GPSManager gps = new GameObject("GPSManager").AddComponent<GPSManager>();
 			Wire.Fill(gps, world.panels.bottom.transform);
 			AdsManager ads = new GameObject("AdsManager").AddComponent<AdsManager>();
-			ads.transform.SetParent(world.panels.shop.transform, false);
 			Wire.Fill(ads, world.panels.shop.transform, null, "panel", "closeButton");
 
 			foreach (GameObject panel in new[] { world.panels.preview, world.panels.config, world.panels.shop, world.panels.rate,

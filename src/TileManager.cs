@@ -169,6 +169,7 @@ public class TileManager : MonoBehaviour
 	public void InitHint()
 	{
 		ResetTiles();
+		currentTileToHint = 0;
 
 		HintTile();	
 	}
