@@ -54,7 +54,9 @@ public class Play : IDisposable
 
 	public void Dispose()
 	{
+		string[] exceptions = Engine.Logs.Where(l => l.StartsWith("Exception")).ToArray();
 		Engine.Reset();
+		Assert.Empty(exceptions);
 		if (Directory.Exists(Data)) Directory.Delete(Data, true);
 	}
 }

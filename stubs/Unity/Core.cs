@@ -794,13 +794,13 @@ namespace UnityEngine
 			// As Unity, a behaviour enabled by another's Start starts in the same frame, before any Update.
 			List<Behaviour> fresh;
 			while ((fresh = Behaviours().Where(b => !started.Contains(b) && b.isActiveAndEnabled).ToList()).Count > 0)
-			foreach (Behaviour b in fresh)
-			{
-				if (!b || !b.isActiveAndEnabled || started.Contains(b)) continue;
-				started.Add(b);
-				object r = Call(b, "Start");
-				if (r is IEnumerator e && b is MonoBehaviour mb) StartRoutine(mb, e, null);
-			}
+				foreach (Behaviour b in fresh)
+				{
+					if (!b || !b.isActiveAndEnabled || started.Contains(b)) continue;
+					started.Add(b);
+					object r = Call(b, "Start");
+					if (r is IEnumerator e && b is MonoBehaviour mb) StartRoutine(mb, e, null);
+				}
 			foreach (Behaviour b in Behaviours().Where(b => started.Contains(b)).ToList())
 				if (b && b.isActiveAndEnabled) Call(b, "Update");
 
@@ -1125,7 +1125,7 @@ namespace UnityEngine
 			Print("Exception: ", e.GetType().Name + ": " + e.Message + " " + at);
 		}
 
-		/// <summary>Calls the method on every enabled behaviour of the object that has it; true when one did.</summary>
+		/// <summary>Calls the method on every component of the object that has it (disabled ones too, as Unity); true when one did.</summary>
 		internal static bool Send(GameObject g, string method, object arg)
 		{
 			bool any = false;
