@@ -40,11 +40,20 @@ namespace Example
 			Engine.LoadScene(0);
 		}
 
+		/// <summary>Each command's words after its name: n a number, k a key, d a swipe direction, w any word.</summary>
+		static readonly Dictionary<string, string> forms = new Dictionary<string, string> { { "wait", "n" }, { "fps", "n" }, { "click", "w" }, { "press", "w" },
+			{ "swipe", "nnd" }, { "key", "k" }, { "scroll", "n" }, { "rotate", "n" }, { "drag", "nn" }, { "focus", "w" }, { "show", "" } };
+		static readonly string[] directions = { "left", "right", "up", "down" };
+
 		/// <summary>Runs one command line and returns what it prints.</summary>
 		public static string Run(string line)
 		{
 			string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0 || w[0].StartsWith("#")) return "";
+			string form;
+			if (!forms.TryGetValue(w[0], out form)) return "unknown command: " + w[0] + "\n";
+			if (w.Length != form.Length + 1 || !Enumerable.Range(0, form.Length).All(i => Valid(form[i], w[i + 1])))
+				return "bad command: " + line.Trim() + "\n";
 			try
 			{
 				switch (w[0])
@@ -54,24 +63,27 @@ namespace Example
 					case "click": return Click(w[1]);
 					case "press": return Press(w[1]);
 					case "swipe": return Swipe((int)Number(w[1]), (int)Number(w[2]), w[3]);
-					case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Engine.Step(); return "";
+					case "key": Engine.PressKey(Enum.Parse<KeyCode>(w[1], true)); Engine.Step(); return "";
 					case "scroll": return Scroll((int)Number(w[1]));
 					case "rotate": return Rotate(Number(w[1]));
 					case "drag": return Drag(Number(w[1]), Number(w[2]));
 					case "focus": Engine.Focus(w[1] == "on"); return "";
-					case "show": return Show();
-					default: return "unknown command: " + w[0] + "\n";
+					default: return Show();
 				}
-			}
-			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
-			{
-				return "bad command: " + line.Trim() + "\n";
 			}
 			catch (Exception e)
 			{
 				Engine.LogException(e);
 				return "";
 			}
+		}
+
+		static bool Valid(char kind, string word)
+		{
+			float f;
+			KeyCode k;
+			return kind == 'n' ? float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out f)
+				: kind == 'k' ? Enum.TryParse(word, true, out k) : kind != 'd' || directions.Contains(word);
 		}
 
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -109,8 +121,7 @@ namespace Example
 			FlickGesture flick = tile == null ? null : tile.GetComponent<FlickGesture>();
 			if (flick == null) return "no tile to swipe at " + x + "," + z + "\n";
 			Transform board = tile.transform.parent;
-			Vector3 d = dir == "left" ? -board.right : dir == "right" ? board.right : dir == "up" ? board.forward : dir == "down" ? -board.forward : Vector3.zero;
-			if (d == Vector3.zero) throw new ArgumentException(dir);
+			Vector3 d = dir == "left" ? -board.right : dir == "right" ? board.right : dir == "up" ? board.forward : -board.forward;
 			UnityEngine.Camera cam = UnityEngine.Camera.main;
 			Vector3 screen = cam.WorldToScreenPoint(tile.transform.position + d) - cam.WorldToScreenPoint(tile.transform.position);
 			flick.RaiseFlick(((Vector2)screen).normalized * 200f);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -29,7 +28,6 @@ namespace Example
 			Application.persistentDataPath = dataPath;
 			var options = new JsonSerializerOptions { PropertyNameCaseInsensitive = true, IncludeFields = true };
 			options.Converters.Add(new JsonStringEnumConverter());
-			options.Converters.Add(new Vector3Converter());
 			levels = JsonSerializer.Deserialize<List<LevelFile>>(File.ReadAllText(levelsFile), options);
 
 			Engine.RegisterScene("Intro", Intro);
@@ -47,25 +45,6 @@ namespace Example
 			public bool isStarMode;
 			public List<TileData> tiles = new List<TileData>();
 			public List<TileHint> hints = new List<TileHint>();
-		}
-
-		class Vector3Converter : JsonConverter<Vector3>
-		{
-			public override Vector3 Read(ref Utf8JsonReader reader, Type t, JsonSerializerOptions o)
-			{
-				var v = new Vector3();
-				reader.Read();
-				while (reader.TokenType == JsonTokenType.PropertyName)
-				{
-					string axis = reader.GetString();
-					reader.Read();
-					float f = reader.GetSingle();
-					if (axis == "x") v.x = f; else if (axis == "y") v.y = f; else v.z = f;
-					reader.Read();
-				}
-				return v;
-			}
-			public override void Write(Utf8JsonWriter w, Vector3 v, JsonSerializerOptions o) { throw new NotSupportedException(); }
 		}
 
 		static void GuiSystem()
@@ -95,16 +74,13 @@ namespace Example
 			var intro = new GameObject("Intro");
 			Intro splash = intro.AddComponent<Intro>();
 			splash.nextScene = "World";
-			splash.backgrounds = new[] { Art.Sprite("backgrounds[0]"), Art.Sprite("backgrounds[1]"), Art.Sprite("backgrounds[2]") };
+			splash.backgrounds = new[] { Sprite.Create("backgrounds[0]"), Sprite.Create("backgrounds[1]"), Sprite.Create("backgrounds[2]") };
 			Wire.Fill(splash, canvas);
 			intro.AddComponent<GameSetup>().initHints = 3;
 
 			var audio = new GameObject("AudioManager");
 			AudioManager audioManager = audio.AddComponent<AudioManager>();
 			Wire.Fill(audioManager, audio.transform, null, "oneShotPrefab");
-			GameObject oneShot = Engine.NewPrefab("OneShotAudio");
-			oneShot.AddComponent<AudioSource>();
-			audioManager.oneShotPrefab = oneShot;
 
 			new GameObject("CBIManager").AddComponent<CBIManager>();
 			new GameObject("Cursor").AddComponent<HideCursor>().cursorTexture = new Texture2D(1, 1) { name = "cursor" };
@@ -202,8 +178,8 @@ namespace Example
 			RewardManager reward = world.panels.reward.AddComponent<RewardManager>();
 			reward.close = world.uibuttons.closeReward;
 			reward.rewards = new List<int> { 1, 2, 3, 4, 5 };
-			reward.backgroundOn = Enumerable.Range(0, 5).Select(i => Art.Sprite("backgroundOn[" + i + "]")).ToList();
-			reward.backgroundOff = Enumerable.Range(0, 5).Select(i => Art.Sprite("backgroundOff[" + i + "]")).ToList();
+			reward.backgroundOn = Enumerable.Range(0, 5).Select(i => Sprite.Create("backgroundOn[" + i + "]")).ToList();
+			reward.backgroundOff = Enumerable.Range(0, 5).Select(i => Sprite.Create("backgroundOff[" + i + "]")).ToList();
 			for (int i = 0; i < 5; i++)
 			{
 				GameObject block = Wire.Panel("blocks[" + i + "]", world.panels.reward.transform);
@@ -258,7 +234,7 @@ namespace Example
 		static List<Sprite> Flags()
 		{
 			string[] languages = { "English", "Spanish", "Portuguese", "Russian", "French", "German", "Italian", "Chinese", "Korean", "Japanese", "Arabic", "Armenian" };
-			return languages.Select(l => Art.Sprite("flag-" + l)).ToList();
+			return languages.Select(l => Sprite.Create("flag-" + l)).ToList();
 		}
 
 		static void Set(object target, string field, object value)

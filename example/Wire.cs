@@ -63,10 +63,8 @@ namespace Example
 			if (type == typeof(Button)) return Button(path);
 			if (type == typeof(Text)) return Label(path, "");
 			if (type == typeof(Image)) return new GameObject(path, typeof(RectTransform)).AddComponent<Image>();
-			if (type == typeof(Transform)) return new GameObject(path).transform;
-			if (type == typeof(Sprite)) return Art.Sprite(path);
-			if (type == typeof(AudioClip)) return Art.Clip(path);
-			if (type == typeof(Texture2D)) return new Texture2D(1, 1) { name = path };
+			if (type == typeof(Sprite)) return Sprite.Create(path);
+			if (type == typeof(AudioClip)) return new AudioClip { name = path };
 			return null;
 		}
 
@@ -82,7 +80,7 @@ namespace Example
 		public static Button Button(string name, Transform parent = null)
 		{
 			var g = new GameObject(name, typeof(RectTransform));
-			g.AddComponent<Image>().sprite = Art.Sprite(name);
+			g.AddComponent<Image>().sprite = Sprite.Create(name);
 			Button b = g.AddComponent<Button>();
 			Label("Text", "").transform.SetParent(g.transform, false);
 			if (parent != null) g.transform.SetParent(parent, false);
@@ -97,12 +95,5 @@ namespace Example
 			if (parent != null) g.transform.SetParent(parent, false);
 			return t;
 		}
-	}
-
-	/// <summary>Blank art: sprites and clips that carry only their names.</summary>
-	public static class Art
-	{
-		public static Sprite Sprite(string name) { return UnityEngine.Sprite.Create(name); }
-		public static AudioClip Clip(string name) { return new AudioClip { name = name }; }
 	}
 }
