@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -14,25 +13,10 @@ public class HintTests
 	static string Help { get { return Object.FindObjectOfType<HelpManager>().text.text; } }
 	static string Tile(int x, int z) { return Object.FindObjectOfType<TileManager>().Tutuls.Single(t => t.transform.localPosition == new Vector3(x, 0, z)).name; }
 
-	/// <summary>Level-0-n of stage A opened from a fresh start, its title, help or offer due.</summary>
-	static Play Level(int number, bool adReady = true, bool complete = false)
-	{
-		var play = new Play();
-		Advertisement.AdAvailable = adReady;
-		if (complete)
-		{
-			play.ToWorld();
-			AA.LevelProps.Add(new LevelProps { Name = "Level-0-" + number, LevelUnlock = true, LevelComplete = true });
-		}
-		play.OpenLevel(number);
-		play.Do("wait 1");
-		return play;
-	}
-
 	[Fact]
 	public void HintSpendsOneResetsTheBoardAndTheHandLeadsOnlyTheHintedMoves()
 	{
-		using (var play = Level(8))
+		using (var play = Play.Level(8))
 		{
 			play.Do("swipe 0 0 up", "wait 1");
 			Assert.NotEqual("VerticalTile", Tile(0, 0));
@@ -68,7 +52,7 @@ public class HintTests
 	[Fact]
 	public void NoHintsLeftOpensTheAdPanelWhenAnAdIsReadyElseTheShop()
 	{
-		using (var play = Level(8))
+		using (var play = Play.Level(8))
 		{
 			AA.AvailableHints = 0;
 			play.Do("click buttons.hint", "wait 1");
@@ -79,7 +63,7 @@ public class HintTests
 			Assert.Equal(1, AA.AvailableHints);
 			Assert.False(Active(play, "panels.ad") || AA.IsPaused);
 		}
-		using (var play = Level(8, false))
+		using (var play = Play.Level(8, false))
 		{
 			AA.AvailableHints = 0;
 			play.Do("click buttons.hint", "wait 1");
@@ -93,7 +77,7 @@ public class HintTests
 	[Fact]
 	public void TheHintOfferOpensOnTheFifthEntryOrRestartAndClosingItResetsTheCount()
 	{
-		using (var play = Level(8))
+		using (var play = Play.Level(8))
 		{
 			Assert.Equal(1, AA.GameRestarts);
 			for (int i = 0; i < 3; i++) play.Do("swipe 0 0 up", "wait 1", "click buttons.restart2", "wait 2");
@@ -119,7 +103,7 @@ public class HintTests
 	[Fact]
 	public void AHintPickupAddsAHintWhenTheBoyWalksOverIt()
 	{
-		using (var play = Level(8))
+		using (var play = Play.Level(8))
 		{
 			var pickup = new GameObject("HintPickup");
 			pickup.transform.position = new Vector3(1f, TileManager.nino.position.y, 1f);
@@ -135,7 +119,7 @@ public class HintTests
 	[Fact]
 	public void TutorialHelpShowsThePageAndClosingStartsAFreeHint()
 	{
-		using (var play = Level(1))
+		using (var play = Play.Level(1))
 		{
 			Assert.True(Active(play, "panels.help") && AA.IsPaused);
 			Assert.Equal("Swipe a row or column to slide its tiles until the path joins the boy to the girl.", Help);
@@ -147,12 +131,12 @@ public class HintTests
 			Assert.Equal(3, AA.AvailableHints);
 		}
 		// Once the level is done it shows no help; a level without a page destroys its panel.
-		using (var play = Level(1, true, true))
+		using (var play = Play.Level(1, true, true))
 		{
 			Assert.False(Active(play, "panels.help") || AA.IsPaused || AA.IsHintMode);
 			Assert.True(Lm.panels.help != null);
 		}
-		using (var play = Level(7))
+		using (var play = Play.Level(7))
 			Assert.True(Lm.panels.help == null);
 	}
 
@@ -161,7 +145,7 @@ public class HintTests
 	[InlineData(5)]
 	public void HelpOnLevelsFourToSixArmsTheOfferForTheNextRestartOrPastTheTarget(int level)
 	{
-		using (var play = Level(level))
+		using (var play = Play.Level(level))
 		{
 			Assert.Equal(I2.Loc.ScriptLocalization.Get("Help/Level-0-" + level), Help);
 			play.Do("click buttons.helpClose", "wait 1");
@@ -181,7 +165,7 @@ public class HintTests
 	[Fact]
 	public void TimedLevelCountsDownBlinksRedEndsAtZeroAndAHintRefillsTheClock()
 	{
-		using (var play = Level(7))
+		using (var play = Play.Level(7))
 		{
 			string start = play.Find("labels.targetTime").GetComponent<UnityEngine.UI.Text>().text;
 			Assert.Matches("^00:2[0-9]$", start);
@@ -208,7 +192,7 @@ public class HintTests
 			play.Do("swipe 1 0 left", "wait 1", "swipe 1 0 up", "wait 1", "swipe 1 1 left", "wait 2");
 			Assert.True(AA.IsPathComplete && !AA.IsGameOver);
 		}
-		using (var play = Level(7, false))
+		using (var play = Play.Level(7, false))
 		{
 			play.Do("wait 30");
 			Assert.True(Active(play, "panels.goShop") && !Active(play, "buttons.goShopClose"));
@@ -218,7 +202,7 @@ public class HintTests
 	[Fact]
 	public void StarsRideTheirTilesAndTheWinPanelLightsTheCollectedOnesKeepingTheBest()
 	{
-		using (var play = Level(13))
+		using (var play = Play.Level(13))
 		{
 			play.Do("click buttons.helpClose", "swipe 1 0 left", "wait 1");
 			StarManager[] stars = Object.FindObjectsOfType<StarManager>();
@@ -245,7 +229,7 @@ public class HintTests
 	[Fact]
 	public void LowFrameRateWarningPausesAndOffersShadowsOffThenStaysAwayForSixteenLoads()
 	{
-		using (var play = Level(8))
+		using (var play = Play.Level(8))
 		{
 			play.Do("fps 10", "wait 2");
 			Assert.True(Active(play, "panels.warning") && AA.IsPaused);
@@ -255,12 +239,12 @@ public class HintTests
 			Assert.Equal(LightShadows.None, Object.FindObjectOfType<Light>().shadows);
 			Assert.True(Lm.panels.warning == null && !AA.IsPaused);
 		}
-		using (var play = Level(8))
+		using (var play = Play.Level(8))
 		{
 			play.Do("click buttons.hint", "fps 10", "wait 3");
 			Assert.False(Active(play, "panels.warning") || AA.IsPaused);
 		}
-		using (var play = Level(8))
+		using (var play = Play.Level(8))
 		{
 			play.Do("fps 10", "wait 2", "click buttons.closeWarning", "wait 5");
 			Assert.True(AA.ShadowOnOff);

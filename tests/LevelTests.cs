@@ -10,15 +10,6 @@ public class LevelTests
 {
 	static GameAA AA { get { return GameManager.AA; } }
 
-	/// <summary>Level-0-n of a fresh game, opened from LevelSelect, its HUD shown.</summary>
-	static Play Open(int level)
-	{
-		var play = new Play();
-		play.OpenLevel(level);
-		play.Do("wait 1");
-		return play;
-	}
-
 	/// <summary>Swipes ("X Z dir"), each given time to slide.</summary>
 	static string Swipes(Play play, params string[] swipes)
 	{
@@ -32,13 +23,12 @@ public class LevelTests
 	}
 
 	static LevelProps Props(string name) { return AA.LevelProps.Find(p => p.Name == name); }
-	static bool On(Play play, string button) { return play.Find(button).GetComponent<Button>().enabled; }
 	static int Spawned(string pool, string name) { return PoolManager.Pools[pool].transform.Cast<Transform>().Count(t => t.name.StartsWith(name)); }
 
 	[Fact]
 	public void SolvingALevelWalksTheBoyToTheGirlAndTheWinPanelOpensTheNextLevel()
 	{
-		using (var play = Open(14))
+		using (var play = Play.Level(14))
 		{
 			Swipes(play, "0 1 up", "3 1 down");
 			play.Do("swipe 1 1 left", "wait 1.2");
@@ -75,7 +65,7 @@ public class LevelTests
 	[Fact]
 	public void ASwipeShiftsTheRunOneCellAndWrapsTheEndTileUpToAStillTile()
 	{
-		using (var play = Open(14))
+		using (var play = Play.Level(14))
 		{
 			GameObject[] row = Enumerable.Range(0, 4).Select(x => Tile(x, 3)).ToArray();
 			GameObject a = Tile(0, 2), b = Tile(1, 2);
@@ -85,10 +75,11 @@ public class LevelTests
 			Assert.Same(a, Tile(1, 2));
 			Assert.Equal(1, AA.Moves);
 			Assert.Same(row[0], Tile(0, 3));
-			// A run blocked at once by the still tile, or by the board's edge, moves nothing.
-			Swipes(play, "3 2 left", "3 2 right");
+			// A run blocked at once by the still tile, or by the board's edge, and the still tile itself move nothing.
+			GameObject still = Tile(2, 2);
+			Swipes(play, "3 2 left", "3 2 right", "2 2 up");
 			Assert.Equal(1, AA.Moves);
-			Assert.Contains("no tile to swipe", play.Do("swipe 2 2 up"));
+			Assert.Same(still, Tile(2, 2));
 			// Right: the rightmost wraps to the first slot.
 			Swipes(play, "1 3 right");
 			Assert.Equal(new[] { row[3], row[0], row[1], row[2] }, Enumerable.Range(0, 4).Select(x => Tile(x, 3)));
@@ -99,7 +90,7 @@ public class LevelTests
 	[Fact]
 	public void WinPanelScoresStarsByMovesAndKeepsTheBest()
 	{
-		using (var play = Open(9))
+		using (var play = Play.Level(9))
 		{
 			// Target 3: four moves give 2 stars (0.75), five give 1.
 			Swipes(play, "2 1 down", "0 1 right", "0 1 up", "0 0 up");
@@ -126,7 +117,7 @@ public class LevelTests
 	[Fact]
 	public void FewerMovesThanTheTargetEarnAMedalOncePerLevel()
 	{
-		using (var play = Open(6))
+		using (var play = Play.Level(6))
 		{
 			play.Do("wait 1", "click buttons.helpClose", "wait 1");
 			// Level-0-6's target is one more than its three hint moves.
@@ -147,7 +138,7 @@ public class LevelTests
 	[Fact]
 	public void WinningLevel16CompletesTheStageAndNextGoesToWorld()
 	{
-		using (var play = Open(16))
+		using (var play = Play.Level(16))
 		{
 			Swipes(play, "0 3 right", "0 3 right", "1 1 left", "0 2 down");
 			play.Do("wait 20");
@@ -160,16 +151,16 @@ public class LevelTests
 	[Fact]
 	public void UndoPutsBackTheLastMoveAndIsOffAtNoMovesAndInHintMode()
 	{
-		using (var play = Open(11))
+		using (var play = Play.Level(11))
 		{
-			Assert.False(On(play, "buttons.undo") || On(play, "buttons.restart2"));
+			Assert.False(play.On("buttons.undo") || play.On("buttons.restart2"));
 			GameObject[] row = Enumerable.Range(0, 4).Select(x => Tile(x, 0)).ToArray();
 			Swipes(play, "1 0 left");
-			Assert.True(On(play, "buttons.undo") && On(play, "buttons.restart2"));
+			Assert.True(play.On("buttons.undo") && play.On("buttons.restart2"));
 			play.Do("click buttons.undo", "wait 0.1");
 			Assert.Equal(row, Enumerable.Range(0, 4).Select(x => Tile(x, 0)));
 			Assert.Equal(0, AA.Moves);
-			Assert.False(On(play, "buttons.undo"));
+			Assert.False(play.On("buttons.undo"));
 
 			// In hint mode only the hinted move (0,2 right) goes, and undo and restart stay off.
 			play.Do("click buttons.hint", "wait 1");
@@ -177,14 +168,14 @@ public class LevelTests
 			Assert.Equal(0, AA.Moves);
 			Swipes(play, "0 2 right");
 			Assert.Equal(1, AA.Moves);
-			Assert.False(On(play, "buttons.undo") || On(play, "buttons.restart2"));
+			Assert.False(play.On("buttons.undo") || play.On("buttons.restart2"));
 		}
 	}
 
 	[Fact]
 	public void RestartPutsTheBoardBackAsItBeganAndShowsTheTitle()
 	{
-		using (var play = Open(15))
+		using (var play = Play.Level(15))
 		{
 			var tiles = UnityEngine.Object.FindObjectOfType<TileManager>().Tutuls;
 			var start = tiles.Select(t => t.name + t.transform.localPosition + t.transform.localRotation.eulerAngles).ToList();
@@ -200,14 +191,14 @@ public class LevelTests
 			Assert.Null(play.Find("panels.stageLevel"));
 			play.Do("wait 1.2");
 			Assert.NotNull(play.Find("panels.stageLevel"));
-			Assert.False(On(play, "buttons.undo"));
+			Assert.False(play.On("buttons.undo"));
 		}
 	}
 
 	[Fact]
 	public void AfterGameOverSwipesDoNothingAndItsRestartReloadsTheLevel()
 	{
-		using (var play = Open(7))
+		using (var play = Play.Level(7))
 		{
 			play.Do("wait 31");
 			Assert.True(AA.IsGameOver);
@@ -223,7 +214,7 @@ public class LevelTests
 	[Fact]
 	public void FreezingTileFreezesAtZeroStopsRunsAndUndoUnfreezesIt()
 	{
-		using (var play = Open(15))
+		using (var play = Play.Level(15))
 		{
 			GameObject freeze = Tile(1, 1);
 			NextTileManager tile = freeze.GetComponent<NextTileManager>();
@@ -251,7 +242,7 @@ public class LevelTests
 	[Fact]
 	public void AutoRotatingTileTurnsOnEachMoveAndUndoTurnsItBack()
 	{
-		using (var play = Open(12))
+		using (var play = Play.Level(12))
 		{
 			GameObject corner = Tile(0, 2);
 			Swipes(play, "1 2 left");
@@ -263,7 +254,7 @@ public class LevelTests
 			Assert.Equal("UpRightTile", corner.name);
 			Assert.Equal(90f, corner.transform.eulerAngles.y, 1);
 		}
-		using (var play = Open(8))
+		using (var play = Play.Level(8))
 		{
 			// A straight piece turns forward again on undo: Vertical, Horizontal, Vertical.
 			GameObject straight = Tile(1, 1);
@@ -278,12 +269,12 @@ public class LevelTests
 	[Fact]
 	public void AssemblingTileIsPartialAfterOneMoveAndCompleteAfterTwo()
 	{
-		using (var play = Open(10))
+		using (var play = Play.Level(10))
 		{
 			GameObject part = Tile(1, 1);
 			NextTileManager tile = part.GetComponent<NextTileManager>();
-			Assert.Contains("no tile to swipe", play.Do("swipe 1 1 left"));
-			Swipes(play, "0 1 right", "1 0 left");
+			// Unbuilt, it takes no swipe and stops its row: only the row below moves.
+			Swipes(play, "1 1 left", "0 1 right", "1 0 left");
 			Assert.Equal(1, AA.Moves);
 			Assert.Equal(1, part.GetComponent<Animator>().GetInteger("Assemble"));
 			Assert.False(part.GetComponent<Collider>().enabled);
@@ -304,7 +295,7 @@ public class LevelTests
 	[Fact]
 	public void PauseShowsTheLanguageFlagAndSettingsAndResumesAfterHalfASecond()
 	{
-		using (var play = Open(11))
+		using (var play = Play.Level(11))
 		{
 			Assert.Equal("Stage A\nLevel 11", play.Find("labels.levelName").GetComponent<Text>().text);
 			AA.Language = "German";
@@ -336,7 +327,7 @@ public class LevelTests
 	[Fact]
 	public void EscapeClosesTheTopmostOverlayAndFocusLossPausesOnlyDuringPlay()
 	{
-		using (var play = Open(4))
+		using (var play = Play.Level(4))
 		{
 			play.Do("wait 1");
 			Assert.NotNull(play.Find("panels.help"));

@@ -47,16 +47,43 @@ public class Play : IDisposable
 		Do("press Stage-A", "wait 2.5", "click Level-" + number, "wait 6");
 	}
 
+	/// <summary>Level-0-n of stage A from a fresh start, its title, help or offer due; complete: the level done before.</summary>
+	public static Play Level(int number, bool adReady = true, bool complete = false)
+	{
+		var play = new Play();
+		UnityEngine.Advertisements.Advertisement.AdAvailable = adReady;
+		if (complete)
+		{
+			play.ToWorld();
+			GameManager.AA.LevelProps.Add(new LevelProps { Name = "Level-0-" + number, LevelUnlock = true, LevelComplete = true });
+		}
+		play.OpenLevel(number);
+		play.Do("wait 1");
+		return play;
+	}
+
+	/// <summary>Saves a change to the state and starts the game again on that saved data, as a player's next session.</summary>
+	public Play Restart(Action<GameAA> change, bool toWorld = false)
+	{
+		change(GameManager.AA);
+		DataManager.Save();
+		Start();
+		if (toWorld) ToWorld(); else Do("wait 6");
+		return this;
+	}
+
 	public GameObject Find(string name)
 	{
 		return Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 	}
 
+	public bool On(string button) { return Find(button).GetComponent<UnityEngine.UI.Button>().enabled; }
+
 	public void Dispose()
 	{
 		string[] exceptions = Engine.Logs.Where(l => l.StartsWith("Exception")).ToArray();
 		Engine.Reset();
-		Assert.Empty(exceptions);
 		if (Directory.Exists(Data)) Directory.Delete(Data, true);
+		Assert.Empty(exceptions);
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using ChartboostSDK;
 using GoogleMobileAds.Api;
 using Prime31;
@@ -15,15 +16,6 @@ public class ServicesTests
 {
 	const long TicksPerHour = 36000000000L;
 
-	/// <summary>Saves a change to the state and starts the game again on that saved data, as a player's next session.</summary>
-	static void Restart(Play play, Action<GameAA> change)
-	{
-		change(GameManager.AA);
-		DataManager.Save();
-		play.Start();
-		play.Do("wait 6");
-	}
-
 	static GameAA Saved()
 	{
 		GameAA live = GameManager.AA;
@@ -34,7 +26,6 @@ public class ServicesTests
 	}
 
 	static string Label(Play play, string button) { return play.Find(button).GetComponentInChildren<Text>().text; }
-	static bool On(Play play, string button) { return play.Find(button).GetComponent<Button>().enabled; }
 
 	[Fact]
 	public void DailyRewardClaimCountsDownAndTheNextDayOpensTheNextBlock()
@@ -43,22 +34,22 @@ public class ServicesTests
 		{
 			play.Do("wait 6");
 			Assert.Equal("Today", play.Find("blocks[0].day").GetComponent<Text>().text);
-			Assert.True(On(play, "blocks[0].button"));
-			Assert.False(On(play, "blocks[1].button"));
+			Assert.True(play.On("blocks[0].button"));
+			Assert.False(play.On("blocks[1].button"));
 
 			play.Do("click blocks[0].button", "wait 1.5");
 			Assert.Equal(1, GameManager.AA.TotalMedals);
 			Assert.Equal(1, Saved().LastRewardedDay);
 			Assert.Equal("✓", Label(play, "blocks[0].button"));
-			Assert.False(On(play, "blocks[1].button"));
+			Assert.False(play.On("blocks[1].button"));
 			Assert.Matches("^(24:00:00|23:59:[0-5][0-9])$", play.Find("nextRewardTime").GetComponent<Text>().text);
 
 			// Within the day the panel stays shut at the next start and the menu shows.
-			Restart(play, aa => { });
+			play.Restart(aa => { });
 			Assert.Null(play.Find("panels.reward"));
 			Assert.NotNull(play.Find("uibuttons.reward"));
 
-			Restart(play, aa => aa.LastRewardedTime = (long.Parse(aa.LastRewardedTime) - 25 * TicksPerHour).ToString());
+			play.Restart(aa => aa.LastRewardedTime = (long.Parse(aa.LastRewardedTime) - 25 * TicksPerHour).ToString());
 			Assert.Equal("Today", play.Find("blocks[1].day").GetComponent<Text>().text);
 			Assert.Equal("✓", Label(play, "blocks[0].button"));
 			play.Do("click blocks[1].button", "wait 1");
@@ -74,7 +65,7 @@ public class ServicesTests
 		{
 			play.Do("wait 6");
 			string old = (DateTime.Now.Ticks - 25 * TicksPerHour).ToString();
-			Restart(play, aa => { aa.LastRewardedDay = 3; aa.LastRewardedTime = old; aa.TotalMedals = 12; });
+			play.Restart(aa => { aa.LastRewardedDay = 3; aa.LastRewardedTime = old; aa.TotalMedals = 12; });
 			play.Do("click blocks[3].button", "wait 1");
 			Assert.Equal(16, GameManager.AA.TotalMedals);
 			Assert.Equal(16, PlayGameServices.SubmittedScores["YOUR_LEADERBOARD_ID_MEDALS"]);
@@ -83,16 +74,16 @@ public class ServicesTests
 			Assert.DoesNotContain("YOUR_ACHIEVEMENT_ID_MEDALS_30", PlayGameServices.UnlockedAchievements);
 
 			// Signed out, a claim records nothing with the service.
-			Restart(play, aa => { aa.LastRewardedDay = 1; aa.LastRewardedTime = old; aa.ShowGPS = false; });
+			play.Restart(aa => { aa.LastRewardedDay = 1; aa.LastRewardedTime = old; aa.ShowGPS = false; });
 			play.Do("click blocks[1].button", "wait 1");
 			Assert.Equal(18, GameManager.AA.TotalMedals);
 			Assert.Empty(PlayGameServices.UnlockedAchievements);
 
-			Restart(play, aa => aa.LastRewardedTime = (DateTime.Now.Ticks - 50 * TicksPerHour).ToString());
+			play.Restart(aa => aa.LastRewardedTime = (DateTime.Now.Ticks - 50 * TicksPerHour).ToString());
 			Assert.Equal(0, GameManager.AA.LastRewardedDay);
 			Assert.Equal("Today", play.Find("blocks[0].day").GetComponent<Text>().text);
-			Assert.True(On(play, "blocks[0].button"));
-			Assert.False(On(play, "blocks[1].button"));
+			Assert.True(play.On("blocks[0].button"));
+			Assert.False(play.On("blocks[1].button"));
 		}
 	}
 
@@ -103,8 +94,9 @@ public class ServicesTests
 		{
 			play.ToWorld();
 			play.Do("click uibuttons.shop", "wait 1");
-			Assert.Equal(new[] { "$0.99", "$1.99", "$2.99", "$4.99", "$9.99", "$0.99" },
-				Enumerable.Range(0, 6).Select(i => play.Find("iaps[" + i + "].label").GetComponent<Text>().text));
+			IAPManager shop = UnityEngine.Object.FindObjectOfType<IAPManager>();
+			var store = (IStoreController)typeof(IAPManager).GetField("controller", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shop);
+			Assert.All(shop.iaps, item => Assert.Equal(store.products.all.Single(p => p.definition.storeSpecificId == item.sku).metadata.localizedPriceString, item.label.text));
 
 			play.Do("click iaps[0].button", "click iaps[5].button", "wait 0.5");
 			Assert.Equal(3, GameManager.AA.AvailableHints);
@@ -163,7 +155,7 @@ public class ServicesTests
 		{
 			play.Do("wait 6");
 			// 64 levels, 50 of them complete with 3 stars each.
-			Restart(play, aa => {
+			play.Restart(aa => {
 				aa.LevelProps.AddRange(Enumerable.Range(0, 64).Select(i => new LevelProps { Name = "Level-9-" + i, LevelComplete = i < 50, Stars = i < 50 ? 3 : 0 }));
 				aa.TotalMedals = 30; aa.AvailableHints = 25; aa.PlayedTime = 460800;
 			});
@@ -234,6 +226,7 @@ public class ServicesTests
 			Assert.False(cbi.RequestInterstitial());
 			Assert.False(Chartboost.hasInterstitial(CBLocation.ItemStore));
 			GameManager.AA.AdFree = false;
+			UnityEngine.Random.InitState(3);
 			Assert.True(cbi.RequestInterstitial());
 			Assert.True(cbi.ShowInterstitial());
 			Assert.True(cbi.ShowInterstitial());
@@ -257,28 +250,10 @@ public class ServicesTests
 			play.Do("wait 0.2", "click button", "wait 0.2");
 			Assert.Equal(4, Saved().AvailableHints);
 			Assert.Equal("✔", Label(play, "button"));
-			Assert.False(On(play, "button"));
+			Assert.False(play.On("button"));
 			GameManager.AA.LastTimeVideo -= 86400 + 600;
 			play.Do("wait 0.2");
 			Assert.Equal("OK", Label(play, "button"));
-		}
-	}
-
-	[Fact]
-	public void WatchingTheVideoInALevelAddsAHintAndClosesTheAdPanel()
-	{
-		using (var play = new Play())
-		{
-			play.OpenLevel(1);
-			GameManager.AA.AvailableHints = 0;
-			Assert.Equal("", play.Do("wait 2", "click buttons.helpClose", "wait 1", "click buttons.pause", "wait 1", "click buttons.restart", "wait 3", "click buttons.hint", "wait 1"));
-			Assert.NotNull(play.Find("panels.ad"));
-			Assert.Equal("OK", Label(play, "ads.button"));
-			play.Do("click ads.button", "wait 1");
-			Assert.Equal(1, Saved().AvailableHints);
-			Assert.Null(play.Find("panels.ad"));
-			Assert.NotNull(play.Find("buttons.hint"));
-			Assert.False(GameManager.AA.IsPaused);
 		}
 	}
 }

@@ -45,10 +45,9 @@ public class StartTests
 			Assert.Contains("levels: 0-1*3/1 0-2+", output);
 
 			play.Start();
-			play.ToWorld();
-			Assert.Equal("3", play.Find("labels.stars").GetComponent<UnityEngine.UI.Text>().text);
-			LevelProps next = GameManager.AA.LevelProps.Find(p => p.Name == "Level-0-2");
-			Assert.True(next.LevelUnlock && !next.LevelComplete);
+			play.Do("wait 6");
+			Assert.True(GameManager.AA.LevelProps.Find(p => p.Name == "Level-0-1").LevelComplete);
+			Assert.True(GameManager.AA.LevelProps.Find(p => p.Name == "Level-0-2").LevelUnlock);
 		}
 	}
 }

@@ -30,11 +30,7 @@ public class WorldTests
 	{
 		var play = new Play();
 		play.Do("wait 6");
-		change(GameManager.AA);
-		DataManager.Save();
-		play.Start();
-		if (closeReward) play.ToWorld(); else play.Do("wait 6");
-		return play;
+		return play.Restart(change, closeReward);
 	}
 
 	[Fact]
