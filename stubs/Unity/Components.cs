@@ -173,14 +173,10 @@ namespace UnityEngine
 		public int GetClipCount() { return clips.Count; }
 	}
 
+	// Clips carry only a name: no samples, so length is 0.
 	public sealed class AudioClip : Object
 	{
-		public float length { get; private set; }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-		}
+		public float length { get; }
 	}
 
 	public class AudioSource : Behaviour
@@ -191,15 +187,13 @@ namespace UnityEngine
 
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1f;
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		[field: NonSerialized] public float time { get; set; }
 
 		// Changing the clip stops the source, as in Unity.
 		public AudioClip clip
 		{
 			get { return current; }
-			set { if (current != value) { current = value; playing = false; time = 0f; } }
+			set { if (current != value) { current = value; playing = false; } }
 		}
 
 		public bool isPlaying { get { return playing; } }
@@ -209,11 +203,9 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
-			time = 0f;
 			playing = current != null;
 		}
-		public void Stop() { playing = false; time = 0f; }
-		public void Pause() { playing = false; }
+		public void Stop() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
@@ -225,22 +217,13 @@ namespace UnityEngine
 
 		void OnEnable() { if (playOnAwake && current != null) Play(); }
 		void OnDisable() { Stop(); }
-
-		// A clip that does not loop ends after its length (clips without a known length play until stopped).
-		void Update()
-		{
-			if (!playing || loop || AudioListener.pause || current == null || current.length <= 0f) return;
-			time += Time.unscaledDeltaTime;
-			if (time >= current.length) Stop();
-		}
 	}
 
 	public class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 
-		static AudioListener() { Engine.Resetting += () => { volume = 1f; pause = false; }; }
+		static AudioListener() { Engine.Resetting += () => volume = 1f; }
 	}
 
 	public class Light : Behaviour

@@ -441,7 +441,7 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static string version { get { return "1.0"; } }
 		/// <summary>The last address OpenURL was asked to open (it only logs here).</summary>
-		public static string LastOpenedURL { get; private set; }
+		public static string LastOpenedURL { get; internal set; }
 		public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Engine.QuitRequested = true; Debug.Log("Application.Quit"); }
 	}
@@ -480,13 +480,6 @@ namespace UnityEngine
 		static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
-		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
-		public static void SetString(string key, string value) { Set(key, value); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key) ?? defaultValue; }
-		public static bool HasKey(string key) { return Get(key) != null; }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Set(key, null); Values.Remove(key); }
-		public static void Save() { }
 		internal static void Forget() { values = null; }
 	}
 
@@ -725,7 +718,7 @@ namespace UnityEngine
 			Time.frameCount = 0; Time.timeScale = 1f;
 			activeScene = -1; pendingLoad = null; levelLoadTime = 0f; deferDepth = 0;
 			FrameTime = 1f / 30f; QuitRequested = false; Logs.Clear();
-			SystemInfo.supportsShadows = true; Application.systemLanguage = SystemLanguage.English;
+			SystemInfo.supportsShadows = true; Application.systemLanguage = SystemLanguage.English; Application.LastOpenedURL = null;
 			PlayerPrefs.Forget();
 		}
 
@@ -962,6 +955,7 @@ namespace UnityEngine
 			{
 				Teardown(c, c.gameObject.activeInHierarchy);
 				c.destroyed = true;
+				if (c is Behaviour b) started.Remove(b);
 				c.gameObject.components.Remove(c);
 			}
 			else obj.destroyed = true;
