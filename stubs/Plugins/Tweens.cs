@@ -325,7 +325,8 @@ public class iTween : MonoBehaviour
 					if (args.Contains("b")) end.b = Convert.ToSingle(args["b"]);
 					if (args.Contains("a")) end.a = Convert.ToSingle(args["a"]);
 					toC.Add(end);
-					distance = Mathf.Max(distance, new Vector4(end.r - c.r, end.g - c.g, end.b - c.b, end.a - c.a).magnitude);
+					float dr = end.r - c.r, dg = end.g - c.g, db = end.b - c.b, da = end.a - c.a;
+					distance = Mathf.Max(distance, Mathf.Sqrt(dr * dr + dg * dg + db * db + da * da));
 				}
 				break;
 			case Kind.Value:
