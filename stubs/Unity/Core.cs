@@ -12,12 +12,11 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { None = 0, HideInHierarchy = 1, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
-	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0, Mouse1 }
-	public class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public enum SystemLanguage { Arabic, Chinese, Dutch, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish }
+	public enum KeyCode { Escape, A, K, L }
+	public class SleepTimeout { public const int NeverSleep = -1; }
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
@@ -25,7 +24,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public class AddComponentMenu : Attribute
 	{
-		public AddComponentMenu(string menuName) { }
 		public AddComponentMenu(string menuName, int order) { }
 	}
 	[AttributeUsage(AttributeTargets.Field)] public abstract class PropertyAttribute : Attribute { }
@@ -40,7 +38,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return id; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -64,13 +61,11 @@ namespace UnityEngine
 			if (go) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, null, null); }
+		// The game only instantiates prefabs (GameObjects).
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return (T)Engine.Clone(original, null, position, rotation);
+			return (T)(Object)Engine.Clone(original as GameObject, position, rotation);
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate<Object>(original, position, rotation); }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -86,7 +81,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		bool active = true;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] componentTypes)
 		{
 			this.name = name;
@@ -100,7 +94,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public bool activeSelf { get { return active; } }
@@ -108,7 +101,6 @@ namespace UnityEngine
 		{
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string t) { return tag == t; }
 		/// <summary>True for a prefab built by the host: it never wakes or updates; its copies do.</summary>
 		public bool IsAsset { get { return transform.root.gameObject.isAsset; } }
 
@@ -150,7 +142,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -165,7 +156,6 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		public static GameObject Find(string name)
 		{
@@ -176,10 +166,6 @@ namespace UnityEngine
 		{
 			return Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.LiveObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -189,19 +175,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } internal set { go = value; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, parameter, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
 	}
 
 	public class Behaviour : Component
@@ -226,7 +205,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -254,19 +232,11 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName).ToList()) Engine.StopRoutine(c);
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopRoutine(routine); }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.Where(c => c.stack.Contains(routine)).ToList()) Engine.StopRoutine(c);
-		}
-		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) Engine.StopRoutine(c); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -299,7 +269,6 @@ namespace UnityEngine
 		}
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -314,35 +283,15 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) localRot = localRot * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void Translate(Vector3 d) { position += rotation * d; }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, worldUp);
-		}
-		public void LookAt(Transform target) { LookAt(target.position); }
+		// Local rotation, as Unity's default Space.Self.
+		public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -353,8 +302,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public void SetSiblingIndex(int index) { if (parentT == null) return; parentT.children.Remove(this); parentT.children.Insert(Math.Min(index, parentT.children.Count), this); }
-		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays)
@@ -382,7 +329,6 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 	}
 
 	public static class Time
@@ -391,26 +337,19 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float smoothDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - Engine.levelLoadTime; } }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 	}
 
 	public static class Input
 	{
-		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		internal static bool mouseHeld, mouseDown, mouseUp;
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static int touchCount { get { return mouseHeld ? 1 : 0; } }
 	}
 
 	public static class Screen
@@ -423,15 +362,12 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static bool supportsShadows { get; set; } = true;
-		public static string deviceModel { get { return "Stand-in"; } }
 	}
 
 	public static class QualitySettings
 	{
-		static int level = 2;
-		public static void SetQualityLevel(int index) { level = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
-		public static int GetQualityLevel() { return level; }
+		// Nothing is rendered, so the level changes nothing.
+		public static void SetQualityLevel(int index) { }
 	}
 
 	public static class Application
@@ -439,7 +375,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "data");
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static bool isPlaying { get { return true; } }
-		public static string version { get { return "1.0"; } }
 		/// <summary>The last address OpenURL was asked to open (it only logs here).</summary>
 		public static string LastOpenedURL { get; internal set; }
 		public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL: " + url); }
@@ -488,7 +423,6 @@ namespace UnityEngine
 		public static void Log(object message) { Engine.Print("", message); }
 		public static void LogWarning(object message) { Engine.Print("Warning: ", message); }
 		public static void LogError(object message) { Engine.Print("Error: ", message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 	}
 
 	public class TextAsset : Object
@@ -528,13 +462,10 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -543,8 +474,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
-		internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal) { distance = 0f; normal = Vector3.zero; return false; }
+		internal virtual bool Intersect(Ray ray, out float distance) { distance = 0f; return false; }
 	}
 
 	public class BoxCollider : Collider
@@ -553,33 +483,26 @@ namespace UnityEngine
 		public Vector3 size { get; set; } = Vector3.one;
 
 		/// <summary>Slab test in the box's local space; a ray that starts inside the box misses it.</summary>
-		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
+		internal override bool Intersect(Ray ray, out float distance)
 		{
-			distance = 0f; normal = Vector3.zero;
+			distance = 0f;
 			Vector3 o = transform.InverseTransformPoint(ray.origin) - center;
 			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
 			Vector3 h = size * 0.5f;
 			if (Mathf.Abs(o.x) < h.x && Mathf.Abs(o.y) < h.y && Mathf.Abs(o.z) < h.z) return false;
 			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-			int axis = -1;
 			for (int i = 0; i < 3; i++)
 			{
 				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z, hi = i == 0 ? h.x : i == 1 ? h.y : h.z;
 				if (Mathf.Abs(di) < 1e-9f) { if (Mathf.Abs(oi) > hi) return false; continue; }
 				float t1 = (-hi - oi) / di, t2 = (hi - oi) / di;
 				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-				if (t1 > tMin) { tMin = t1; axis = i; }
+				tMin = Mathf.Max(tMin, t1);
 				tMax = Mathf.Min(tMax, t2);
 				if (tMin > tMax) return false;
 			}
-			if (tMin < 0f || axis < 0) return false;
-			Vector3 localHit = o + d * tMin + center;
-			Vector3 worldHit = transform.TransformPoint(localHit);
-			distance = Vector3.Distance(ray.origin, worldHit);
-			Vector3 n = Vector3.zero;
-			float sign = (axis == 0 ? d.x : axis == 1 ? d.y : d.z) > 0 ? -1f : 1f;
-			if (axis == 0) n.x = sign; else if (axis == 1) n.y = sign; else n.z = sign;
-			normal = transform.TransformDirection(n);
+			if (tMin < 0f) return false;
+			distance = Vector3.Distance(ray.origin, transform.TransformPoint(o + d * tMin + center));
 			return true;
 		}
 	}
@@ -592,22 +515,17 @@ namespace UnityEngine
 		{
 			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
 			foreach (Collider c in Engine.LiveObjects().Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0).SelectMany(g => g.GetComponents<Collider>()))
 			{
-				float dist; Vector3 normal;
-				if (!c.enabled || !c.Intersect(ray, out dist, out normal) || dist > maxDistance) continue;
+				float dist;
+				if (!c.enabled || !c.Intersect(ray, out dist) || dist > maxDistance) continue;
 				if (found && dist >= hitInfo.distance) continue;
 				found = true;
-				hitInfo = new RaycastHit { point = ray.GetPoint(dist), normal = normal, distance = dist, collider = c };
+				hitInfo = new RaycastHit { distance = dist, collider = c };
 			}
 			return found;
 		}
@@ -616,7 +534,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main
@@ -694,7 +611,6 @@ namespace UnityEngine
 		static int deferDepth;
 		internal static int activeScene = -1;
 		internal static AsyncOperation pendingLoad;
-		internal static float levelLoadTime;
 
 		/// <summary>Raised first by Reset, so stand-ins clear their static state.</summary>
 		public static event Action Resetting;
@@ -713,10 +629,10 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToList()) MarkDestroyed(g);
 			objects.Clear(); pendingWake.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); started.Clear(); scenes.Clear();
 			queuedKeys.Clear(); queuedMouse = null;
-			Input.held.Clear(); Input.down.Clear(); Input.up.Clear(); Input.mouseHeld = Input.mouseDown = Input.mouseUp = false;
-			Time.time = Time.unscaledTime = Time.deltaTime = Time.smoothDeltaTime = Time.unscaledDeltaTime = 0f;
+			Input.held.Clear(); Input.down.Clear(); Input.mouseHeld = Input.mouseDown = Input.mouseUp = false;
+			Time.time = Time.deltaTime = Time.smoothDeltaTime = Time.unscaledDeltaTime = 0f;
 			Time.frameCount = 0; Time.timeScale = 1f;
-			activeScene = -1; pendingLoad = null; levelLoadTime = 0f; deferDepth = 0;
+			activeScene = -1; pendingLoad = null; deferDepth = 0;
 			FrameTime = 1f / 30f; QuitRequested = false; Logs.Clear();
 			SystemInfo.supportsShadows = true; Application.systemLanguage = SystemLanguage.English; Application.LastOpenedURL = null;
 			PlayerPrefs.Forget();
@@ -737,7 +653,6 @@ namespace UnityEngine
 			foreach (GameObject g in objects.Where(g => !g.IsAsset && !g.transform.root.gameObject.keepOnLoad && g.transform.parent == null).ToList()) DestroyNow(g);
 			List<GameObject> kept = objects.Where(g => !g.IsAsset).ToList();
 			activeScene = index;
-			levelLoadTime = Time.time;
 			Build(scenes[index].Value);
 			foreach (GameObject g in kept) if (g && g.activeInHierarchy) Send(g, "OnLevelWasLoaded", index);
 		}
@@ -781,7 +696,6 @@ namespace UnityEngine
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.smoothDeltaTime = Time.frameCount == 1 ? Time.deltaTime : Time.smoothDeltaTime * 0.8f + Time.deltaTime * 0.2f;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += FrameTime;
 			UpdateInput();
 
 			// As Unity, a behaviour enabled by another's Start starts in the same frame, before any Update.
@@ -833,10 +747,9 @@ namespace UnityEngine
 
 		static void UpdateInput()
 		{
-			Input.down.Clear(); Input.up.Clear();
-			foreach (KeyCode k in Input.held) Input.up.Add(k);
+			Input.down.Clear();
 			Input.held.Clear();
-			foreach (KeyCode k in queuedKeys) { Input.down.Add(k); Input.held.Add(k); Input.up.Remove(k); }
+			foreach (KeyCode k in queuedKeys) { Input.down.Add(k); Input.held.Add(k); }
 			queuedKeys.Clear();
 			Input.mouseDown = Input.mouseUp = false;
 			if (queuedMouse.HasValue)
@@ -978,9 +891,8 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate: a deep copy whose references inside the copy point at the copy ----
-		internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+		internal static GameObject Clone(GameObject source, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			deferDepth++;
 			GameObject copy;
@@ -990,13 +902,12 @@ namespace UnityEngine
 				copy.name = source.name + "(Clone)";
 				foreach (var pair in map.ToList())
 					if (pair.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)pair.Value, map);
-				if (parent != null) copy.transform.SetParent(parent, false);
-				if (position.HasValue) copy.transform.position = position.Value;
-				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+				copy.transform.position = position;
+				copy.transform.rotation = rotation;
 			}
 			finally { deferDepth--; }
 			if (deferDepth == 0) FlushWake();
-			return original is GameObject ? copy : map[original];
+			return copy;
 		}
 
 		static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
@@ -1152,7 +1063,6 @@ namespace UnityEngine
 		{
 			invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
 		}
-		internal static bool IsInvoking(MonoBehaviour target, string method) { return invokes.Any(i => i.target == target && i.method == method); }
 
 		// ---- coroutines ----
 		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string name)
