@@ -1,20 +1,14 @@
 // Stand-in for Unity's renderer, material, texture, sprite, animation, audio, light, cursor and canvas-group
 // API (UnityEngine): only the members the game calls, written from those calls. Nothing is drawn or heard;
 // the state a real engine would act on is kept in plain properties so a host can print it (material colours
-// and offsets, animator parameters, played states and fired triggers, playing clips and one-shots, the cursor).
+// and offsets, animator parameters and fired triggers, playing clips and one-shots, the cursor).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum LightShadows { None, Hard, Soft }
-	public enum CursorMode { Auto, ForceSoftware }
-
-	public sealed class Shader : Object
-	{
-		// Every shader name is found here; there is no shader library to miss.
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public enum LightShadows { None, Hard }
+	public enum CursorMode { Auto }
 
 	public class Material : Object
 	{
@@ -22,17 +16,10 @@ namespace UnityEngine
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		internal Renderer owner;
 
-		public Shader shader { get; set; }
-
-		public Material(Shader shader)
-		{
-			this.shader = shader;
-			colors["_Color"] = Color.white;
-		}
+		internal Material() { colors["_Color"] = Color.white; }
 
 		public Material(Material source)
 		{
-			shader = source.shader;
 			name = source.name;
 			foreach (var pair in source.colors) colors[pair.Key] = pair.Value;
 			foreach (var pair in source.offsets) offsets[pair.Key] = pair.Value;
@@ -51,8 +38,7 @@ namespace UnityEngine
 	{
 		Material shared;
 
-		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get { return shared; } set { shared = value; } }
+		public Material sharedMaterial { get { return shared; } }
 
 		// As in Unity, the first read gives this renderer its own copy of the shared material, so changes
 		// stay on this renderer. A renderer without a material gets a blank default one.
@@ -64,31 +50,22 @@ namespace UnityEngine
 				{
 					Material copy = shared != null
 						? new Material(shared) { name = shared.name + " (Instance)" }
-						: new Material(Shader.Find("Standard")) { name = "Default-Material (Instance)" };
+						: new Material { name = "Default-Material (Instance)" };
 					copy.owner = this;
 					shared = copy;
 				}
 				return shared;
 			}
-			set { shared = value; }
 		}
 	}
 
 	public class MeshRenderer : Renderer { }
 
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height) { }
 	}
 
 	public sealed class Sprite : Object
@@ -104,17 +81,15 @@ namespace UnityEngine
 		[NonSerialized] readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		[NonSerialized] readonly List<string> triggers = new List<string>();
 
-		public float speed { get; set; } = 1f;
+		// No animation plays, so the speed changes nothing.
+		public float speed { set { } }
 
-		// Recorded state for the host: parameters, the last Play call and the triggers fired (latest last,
-		// up to 20). There is no state machine, so triggers are recorded, not consumed.
+		// Recorded state for the host: parameters and the triggers fired (latest last, up to 20). There is
+		// no state machine, so triggers are recorded, not consumed.
 		public IReadOnlyDictionary<string, float> Floats { get { return floats; } }
 		public IReadOnlyDictionary<string, bool> Bools { get { return bools; } }
 		public IReadOnlyDictionary<string, int> Integers { get { return ints; } }
 		public IReadOnlyList<string> FiredTriggers { get { return triggers; } }
-		[field: NonSerialized] public string LastPlayedState { get; private set; }
-		[field: NonSerialized] public int LastPlayedLayer { get; private set; }
-		[field: NonSerialized] public float LastPlayedTime { get; private set; }
 
 		public void SetTrigger(string name)
 		{
@@ -128,49 +103,25 @@ namespace UnityEngine
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
 
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-		{
-			LastPlayedState = stateName;
-			LastPlayedLayer = layer;
-			LastPlayedTime = normalizedTime;
-		}
+		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
 	}
 
 	public class AnimationClip : Object { }
 
+	[Serializable]
 	public sealed class AnimationState
 	{
-		public string name { get; internal set; }
-		public AnimationClip clip { get; internal set; }
 		public float speed { get; set; } = 1f;
 	}
 
 	public class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
-		[NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		// The state of the named clip, or null when the component has no clip of that name.
-		public AnimationState this[string name]
-		{
-			get
-			{
-				AnimationState state;
-				if (states.TryGetValue(name, out state)) return state;
-				AnimationClip clip;
-				if (!clips.TryGetValue(name, out clip)) return null;
-				state = new AnimationState { name = name, clip = clip };
-				states[name] = state;
-				return state;
-			}
-		}
+		public AnimationState this[string name] { get { AnimationState state; return states.TryGetValue(name, out state) ? state : null; } }
 
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			clips[newName] = clip;
-			states.Remove(newName);
-		}
-		public int GetClipCount() { return clips.Count; }
+		public void AddClip(AnimationClip clip, string newName) { states[newName] = new AnimationState(); }
 	}
 
 	// Clips carry only a name: no samples, so length is 0.
@@ -229,25 +180,16 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public LightShadows shadows { get; set; }
-		public float intensity { get; set; } = 1f;
-		public Color color { get; set; } = Color.white;
 	}
 
 	public static class Cursor
 	{
 		// The cursor last set, for the host: null texture means the system cursor.
 		public static Texture2D CurrentTexture { get; private set; }
-		public static Vector2 CurrentHotspot { get; private set; }
-		public static CursorMode CurrentMode { get; private set; }
 
-		static Cursor() { Engine.Resetting += () => { CurrentTexture = null; CurrentHotspot = Vector2.zero; CurrentMode = CursorMode.Auto; }; }
+		static Cursor() { Engine.Resetting += () => CurrentTexture = null; }
 
-		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
-		{
-			CurrentTexture = texture;
-			CurrentHotspot = hotspot;
-			CurrentMode = cursorMode;
-		}
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { CurrentTexture = texture; }
 	}
 
 	public sealed class CanvasGroup : Behaviour
@@ -255,7 +197,5 @@ namespace UnityEngine
 		float groupAlpha = 1f;
 
 		public float alpha { get { return groupAlpha; } set { groupAlpha = Mathf.Clamp01(value); } }
-		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 }

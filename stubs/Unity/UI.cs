@@ -16,8 +16,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.RemoveAll(c => c == call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
 	}
 
@@ -26,8 +24,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.RemoveAll(c => c == call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
 	}
 }
@@ -37,13 +33,8 @@ namespace UnityEngine.EventSystems
 	public abstract class UIBehaviour : MonoBehaviour
 	{
 		protected virtual void Awake() { }
-		protected virtual void OnEnable() { }
-		protected virtual void Start() { }
-		protected virtual void OnDisable() { }
-		protected virtual void OnDestroy() { }
 		protected virtual void OnBeforeTransformParentChanged() { }
 		protected virtual void OnTransformParentChanged() { }
-		public virtual bool IsActive() { return isActiveAndEnabled; }
 	}
 }
 
@@ -54,8 +45,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
-		public virtual bool raycastTarget { get; set; } = true;
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public abstract class MaskableGraphic : Graphic { }
@@ -76,16 +65,6 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
-
-		// As in Unity: interactable, and not blocked by a CanvasGroup on this object or above it.
-		public virtual bool IsInteractable()
-		{
-			if (!interactable) return false;
-			for (Transform t = transform; t != null; t = t.parent)
-				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-					if (g.enabled && !g.interactable) return false;
-			return true;
-		}
 	}
 
 	public class Button : Selectable
@@ -95,6 +74,6 @@ namespace UnityEngine.UI
 		// Listeners added at run time are not copied by Instantiate, as in Unity.
 		[NonSerialized] ButtonClickedEvent clicked = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick { get { return clicked; } set { clicked = value; } }
+		public ButtonClickedEvent onClick { get { return clicked; } }
 	}
 }
