@@ -1,10 +1,8 @@
 // Stand-in for the GUI Animator plug-in: GUIAnimSystem (the scene's animation system), GUIAnim (the base class
 // that src/TweenGuiAnim.cs overrides) and GAui (a simple in/out panel animation). Only the members this game
-// calls, written from those calls. GUIAnim's phases move, rotate, scale and fade the object by a 0..1 variable;
-// the base class drives that variable itself with a coroutine, TweenGuiAnim drives it with DOTween.
+// calls, written from those calls. GUIAnim's phases move, rotate, scale and fade the object by a 0..1 variable
+// that a subclass drives (TweenGuiAnim, with DOTween); the base class's in and out phases end at once.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class GUIAnimSystem : MonoBehaviour
@@ -41,35 +39,36 @@ public abstract class GUIAnimSystem : MonoBehaviour
 	// Animations on trans (and, when recursive, on its active children).
 	public void MoveIn(Transform trans, bool recursive)
 	{
-		foreach (var anim in Find<GUIAnim>(trans, recursive))
-			anim.MoveIn();
-		foreach (var anim in Find<GAui>(trans, recursive))
-			anim.MoveIn();
+		Play(Find<GUIAnim>(trans, recursive), Find<GAui>(trans, recursive), true);
 	}
 
 	public void MoveOut(Transform trans, bool recursive)
 	{
-		foreach (var anim in Find<GUIAnim>(trans, recursive))
-			anim.MoveOut();
-		foreach (var anim in Find<GAui>(trans, recursive))
-			anim.MoveOut();
+		Play(Find<GUIAnim>(trans, recursive), Find<GAui>(trans, recursive), false);
 	}
 
 	// Every enabled animation on an active object.
 	public void MoveInAll()
 	{
-		foreach (var anim in GUIAnim.All.ToArray())
-			if (anim != null) anim.MoveIn();
-		foreach (var anim in GAui.All.ToArray())
-			if (anim != null) anim.MoveIn();
+		Play(Enabled<GUIAnim>(), Enabled<GAui>(), true);
 	}
 
 	public void MoveOutAll()
 	{
-		foreach (var anim in GUIAnim.All.ToArray())
-			if (anim != null) anim.MoveOut();
-		foreach (var anim in GAui.All.ToArray())
-			if (anim != null) anim.MoveOut();
+		Play(Enabled<GUIAnim>(), Enabled<GAui>(), false);
+	}
+
+	static void Play(GUIAnim[] anims, GAui[] auis, bool moveIn)
+	{
+		foreach (var anim in anims)
+			if (moveIn) anim.MoveIn(); else anim.MoveOut();
+		foreach (var anim in auis)
+			if (moveIn) anim.MoveIn(); else anim.MoveOut();
+	}
+
+	static T[] Enabled<T>() where T : Behaviour
+	{
+		return Array.FindAll(FindObjectsOfType<T>(), anim => anim.isActiveAndEnabled);
 	}
 
 	static T[] Find<T>(Transform trans, bool recursive) where T : Component
@@ -180,13 +179,6 @@ public class GUIAnim : MonoBehaviour
 	// "In" (as placed, or moved in), "MovingIn", "MovingOut", "Out".
 	public string State = "In";
 
-	internal static readonly List<GUIAnim> All = new List<GUIAnim>();
-
-	static GUIAnim()
-	{
-		Engine.Resetting += () => All.Clear();
-	}
-
 	bool m_Captured;
 	Vector3 m_ShownPosition;
 	Quaternion m_ShownRotation;
@@ -194,8 +186,6 @@ public class GUIAnim : MonoBehaviour
 	bool m_InMove, m_InRotation, m_InScale, m_InFade;
 	bool m_OutMove, m_OutRotation, m_OutScale, m_OutFade;
 	bool m_RotationLooping, m_ScaleLooping, m_FadeLooping;
-	// Run counters: a base-class coroutine stops when its counter has moved on.
-	int m_Run, m_RotationLoopRun, m_ScaleLoopRun, m_FadeLoopRun;
 
 	protected void Awake()
 	{
@@ -209,26 +199,10 @@ public class GUIAnim : MonoBehaviour
 			MoveIn();
 	}
 
-	protected void OnEnable()
-	{
-		if (!All.Contains(this))
-			All.Add(this);
-	}
-
-	protected void OnDisable()
-	{
-		All.Remove(this);
-	}
-
-	public bool IsMovingIn => State == "MovingIn";
-
-	public bool IsMovingOut => State == "MovingOut";
-
 	public void MoveIn()
 	{
 		Capture();
 		StopLoops();
-		m_Run++;
 		m_OutMove = m_OutRotation = m_OutScale = m_OutFade = false;
 		m_InMove = m_MoveIn.Enable;
 		m_InRotation = m_RotationIn.Enable;
@@ -251,7 +225,6 @@ public class GUIAnim : MonoBehaviour
 	{
 		Capture();
 		StopLoops();
-		m_Run++;
 		m_InMove = m_InRotation = m_InScale = m_InFade = false;
 		m_OutMove = m_MoveOut.Enable;
 		m_OutRotation = m_RotationOut.Enable;
@@ -510,245 +483,34 @@ public class GUIAnim : MonoBehaviour
 
 	#endregion
 
-	#region Virtual phases (TweenGuiAnim overrides them; the base plays them with a coroutine)
+	#region Virtual phases (TweenGuiAnim overrides them; here the in and out phases end at once)
 
-	public virtual void Anim_Awake()
-	{
-	}
-
-	public virtual void Anim_Start()
-	{
-	}
-
-	public virtual void Anim_In_Move()
-	{
-		int run = m_Run;
-		Play(m_MoveIn, 0, v => m_MoveVariable = v, AnimIn_MoveUpdate, AnimIn_MoveComplete, () => run == m_Run);
-	}
-
-	public virtual void Anim_In_MoveComplete()
-	{
-	}
-
-	public virtual void Anim_In_Rotate()
-	{
-		int run = m_Run;
-		Play(m_RotationIn, 0, v => m_RotationVariable = v, AnimIn_RotationUpdate, AnimIn_RotationComplete, () => run == m_Run);
-	}
-
-	public virtual void Anim_In_RotateComplete()
-	{
-	}
-
-	public virtual void Anim_In_Scale()
-	{
-		int run = m_Run;
-		Play(m_ScaleIn, 0, v => m_ScaleVariable = v, AnimIn_ScaleUpdate, AnimIn_ScaleComplete, () => run == m_Run);
-	}
-
-	public virtual void Anim_In_ScaleComplete()
-	{
-	}
-
-	public virtual void Anim_In_Fade()
-	{
-		int run = m_Run;
-		Play(m_FadeIn, 0, v => m_FadeVariable = v, AnimIn_FadeUpdate, AnimIn_FadeComplete, () => run == m_Run);
-	}
-
-	public virtual void Anim_In_FadeComplete()
-	{
-	}
-
-	public virtual void Anim_In_AllComplete()
-	{
-	}
-
-	public virtual void Anim_Out_Move()
-	{
-		int run = m_Run;
-		Play(m_MoveOut, 0, v => m_MoveVariable = v, AnimOut_MoveUpdate, AnimOut_MoveComplete, () => run == m_Run);
-	}
-
-	public virtual void Anim_Out_MoveComplete()
-	{
-	}
-
-	public virtual void Anim_Out_Rotate()
-	{
-		int run = m_Run;
-		Play(m_RotationOut, 0, v => m_RotationVariable = v, AnimOut_RotationUpdate, AnimOut_RotationComplete, () => run == m_Run);
-	}
-
-	public virtual void Anim_Out_RotateComplete()
-	{
-	}
-
-	public virtual void Anim_Out_Scale()
-	{
-		int run = m_Run;
-		Play(m_ScaleOut, 0, v => m_ScaleVariable = v, AnimOut_ScaleUpdate, AnimOut_ScaleComplete, () => run == m_Run);
-	}
-
-	public virtual void Anim_Out_ScaleComplete()
-	{
-	}
-
-	public virtual void Anim_Out_Fade()
-	{
-		int run = m_Run;
-		Play(m_FadeOut, 0, v => m_FadeVariable = v, AnimOut_FadeUpdate, AnimOut_FadeComplete, () => run == m_Run);
-	}
-
-	public virtual void Anim_Out_FadeComplete()
-	{
-	}
-
-	public virtual void Anim_Out_AllComplete()
-	{
-	}
-
-	public virtual void Anim_Idle_RotationLoop(float delay)
-	{
-		int run = ++m_RotationLoopRun;
-		int loop = m_RotationLoop.m_RotationType == eLoopRotationType.Rewind ? LoopYoyo : LoopRestart;
-		Play(m_RotationLoop, loop, v => m_RotationVariable = v, RotationLoopUpdate, RotationLoopComplete, () => run == m_RotationLoopRun, delay);
-	}
-
-	public virtual void Anim_Idle_StopRotationLoop()
-	{
-		m_RotationLoopRun++;
-	}
-
-	public virtual void Anim_Idle_ScaleLoop(float delay)
-	{
-		int run = ++m_ScaleLoopRun;
-		Play(m_ScaleLoop, LoopYoyo, v => m_ScaleVariable = v, ScaleLoopUpdate, ScaleLoopComplete, () => run == m_ScaleLoopRun, delay);
-	}
-
-	public virtual void Anim_Idle_StopScaleLoop()
-	{
-		m_ScaleLoopRun++;
-	}
-
-	public virtual void Anim_Idle_FadeLoop(float delay)
-	{
-		int run = ++m_FadeLoopRun;
-		Play(m_FadeLoop, LoopYoyo, v => m_FadeVariable = v, FadeLoopUpdate, FadeLoopComplete, () => run == m_FadeLoopRun, delay);
-	}
-
-	public virtual void Anim_Idle_StopFadeLoop()
-	{
-		m_FadeLoopRun++;
-	}
-
-	#endregion
-
-	#region Base player
-
-	const int LoopRestart = 1;
-	const int LoopYoyo = 2;
-
-	void Play(cPhase phase, int loop, Action<float> set, Action update, Action complete, Func<bool> alive, float delay = -1f)
-	{
-		if (delay < 0f)
-			delay = phase.Delay;
-		float speed = GUIAnimSystem.Instance != null && GUIAnimSystem.Instance.m_GUISpeed > 0f ? GUIAnimSystem.Instance.m_GUISpeed : 1f;
-		if (!isActiveAndEnabled)
-		{
-			// No frames run on an inactive object: a one-shot phase ends at once, a loop waits for the next MoveIn.
-			if (loop == 0)
-			{
-				set(1f);
-				update();
-				complete();
-			}
-			return;
-		}
-		StartCoroutine(PlayRoutine(phase.Time / speed, delay / speed, phase.EaseType, loop, set, update, complete, alive));
-	}
-
-	// Runs on unscaled time like the DOTween version, so menus animate while the game is paused.
-	IEnumerator PlayRoutine(float time, float delay, eEaseType ease, int loop, Action<float> set, Action update, Action complete, Func<bool> alive)
-	{
-		float elapsed = -delay;
-		bool forward = true;
-		while (true)
-		{
-			yield return null;
-			if (!alive())
-				yield break;
-			elapsed += Time.unscaledDeltaTime;
-			if (elapsed < 0f)
-				continue;
-			float p = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
-			set(EaseValue(ease, forward ? p : 1f - p));
-			update();
-			if (p < 1f)
-				continue;
-			if (loop == 0)
-			{
-				complete();
-				yield break;
-			}
-			elapsed = 0f;
-			if (loop == LoopYoyo)
-				forward = !forward;
-		}
-	}
-
-	// Ease curves by name: easeIn<Family>, easeOut<Family> (mirror of In) and easeInOut<Family> (In then Out).
-	public static float EaseValue(eEaseType type, float t)
-	{
-		string name = type.ToString();
-		if (!name.StartsWith("ease"))
-			return t;
-		name = name.Substring(4);
-		if (name.StartsWith("InOut"))
-		{
-			string family = name.Substring(5);
-			return t < 0.5f ? EaseIn(family, 2f * t) * 0.5f : 1f - EaseIn(family, 2f - 2f * t) * 0.5f;
-		}
-		if (name.StartsWith("In"))
-			return EaseIn(name.Substring(2), t);
-		return 1f - EaseIn(name.Substring(3), 1f - t);
-	}
-
-	static float EaseIn(string family, float t)
-	{
-		switch (family)
-		{
-			case "Quad": return t * t;
-			case "Cubic": return t * t * t;
-			case "Quart": return t * t * t * t;
-			case "Quint": return t * t * t * t * t;
-			case "Sine": return 1f - Mathf.Cos(t * Mathf.PI * 0.5f);
-			case "Expo": return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
-			case "Circ": return 1f - Mathf.Sqrt(1f - t * t);
-			case "Back": return t * t * (2.70158f * t - 1.70158f);
-			case "Elastic": return t <= 0f || t >= 1f ? t : -Mathf.Pow(2f, 10f * (t - 1f)) * Mathf.Sin((t - 1.075f) * 2f * Mathf.PI / 0.3f);
-			case "Bounce": return 1f - BounceOut(1f - t);
-		}
-		return t;
-	}
-
-	static float BounceOut(float t)
-	{
-		if (t < 1f / 2.75f)
-			return 7.5625f * t * t;
-		if (t < 2f / 2.75f)
-		{
-			t -= 1.5f / 2.75f;
-			return 7.5625f * t * t + 0.75f;
-		}
-		if (t < 2.5f / 2.75f)
-		{
-			t -= 2.25f / 2.75f;
-			return 7.5625f * t * t + 0.9375f;
-		}
-		t -= 2.625f / 2.75f;
-		return 7.5625f * t * t + 0.984375f;
-	}
+	public virtual void Anim_Awake() { }
+	public virtual void Anim_Start() { }
+	public virtual void Anim_In_Move() { AnimIn_MoveComplete(); }
+	public virtual void Anim_In_MoveComplete() { }
+	public virtual void Anim_In_Rotate() { AnimIn_RotationComplete(); }
+	public virtual void Anim_In_RotateComplete() { }
+	public virtual void Anim_In_Scale() { AnimIn_ScaleComplete(); }
+	public virtual void Anim_In_ScaleComplete() { }
+	public virtual void Anim_In_Fade() { AnimIn_FadeComplete(); }
+	public virtual void Anim_In_FadeComplete() { }
+	public virtual void Anim_In_AllComplete() { }
+	public virtual void Anim_Out_Move() { AnimOut_MoveComplete(); }
+	public virtual void Anim_Out_MoveComplete() { }
+	public virtual void Anim_Out_Rotate() { AnimOut_RotationComplete(); }
+	public virtual void Anim_Out_RotateComplete() { }
+	public virtual void Anim_Out_Scale() { AnimOut_ScaleComplete(); }
+	public virtual void Anim_Out_ScaleComplete() { }
+	public virtual void Anim_Out_Fade() { AnimOut_FadeComplete(); }
+	public virtual void Anim_Out_FadeComplete() { }
+	public virtual void Anim_Out_AllComplete() { }
+	public virtual void Anim_Idle_RotationLoop(float delay) { }
+	public virtual void Anim_Idle_StopRotationLoop() { }
+	public virtual void Anim_Idle_ScaleLoop(float delay) { }
+	public virtual void Anim_Idle_StopScaleLoop() { }
+	public virtual void Anim_Idle_FadeLoop(float delay) { }
+	public virtual void Anim_Idle_StopFadeLoop() { }
 
 	#endregion
 }
@@ -765,26 +527,8 @@ public class GAui : MonoBehaviour
 	// 0 hidden .. 1 shown.
 	public float Shown = 1f;
 
-	internal static readonly List<GAui> All = new List<GAui>();
-
-	static GAui()
-	{
-		Engine.Resetting += () => All.Clear();
-	}
-
 	bool m_Captured;
 	Vector3 m_ShownScale;
-
-	protected void OnEnable()
-	{
-		if (!All.Contains(this))
-			All.Add(this);
-	}
-
-	protected void OnDisable()
-	{
-		All.Remove(this);
-	}
 
 	protected void Start()
 	{
@@ -835,7 +579,7 @@ public class GAui : MonoBehaviour
 
 	void Apply()
 	{
-		float s = GUIAnim.EaseValue(GUIAnim.eEaseType.easeOutQuad, Shown);
-		transform.localScale = m_ShownScale * s;
+		// Quadratic ease-out.
+		transform.localScale = m_ShownScale * (1f - (1f - Shown) * (1f - Shown));
 	}
 }
