@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,13 +12,7 @@ using UnityEngine.UI;
 /// Time.deltaTime, so it pauses with an inactive object and ends with a destroyed one.
 public class iTween : MonoBehaviour
 {
-	public enum LoopType { none, loop, pingPong }
-
-	public enum EaseType
-	{
-		linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInSine, easeOutSine, easeInOutSine,
-		easeInExpo, easeOutExpo, easeInOutExpo
-	}
+	public enum LoopType { none, loop }
 
 	enum Kind { Move, Rotate, RotateAdd, Scale, Color, Value, Fade }
 
@@ -39,11 +34,6 @@ public class iTween : MonoBehaviour
 	}
 
 	// ---- Static API ----
-
-	public static void MoveTo(GameObject target, Vector3 position, float time)
-	{
-		MoveTo(target, new Hashtable { { "position", position }, { "time", time } });
-	}
 
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
@@ -144,68 +134,19 @@ public class iTween : MonoBehaviour
 		t.args = args;
 		t.time = args.Contains("time") ? Convert.ToSingle(args["time"]) : 1f;
 		t.speed = args.Contains("speed") ? Convert.ToSingle(args["speed"]) : 0f;
-		t.delay = args.Contains("delay") ? Convert.ToSingle(args["delay"]) : 0f;
 		t.isLocal = args.Contains("islocal") && Convert.ToBoolean(args["islocal"]);
-		t.ease = ParseEase(args["easetype"]);
-		t.loop = ParseLoop(args["looptype"]);
-	}
-
-	static EaseType ParseEase(object value)
-	{
-		if (value is EaseType e)
-			return e;
-		EaseType parsed;
-		if (value != null && Enum.TryParse(value.ToString(), true, out parsed))
-			return parsed;
-		if (value != null)
-			Debug.LogWarning("iTween: unknown easetype " + value + ", using easeOutExpo");
-		return EaseType.easeOutExpo;
-	}
-
-	static LoopType ParseLoop(object value)
-	{
-		if (value is LoopType l)
-			return l;
-		LoopType parsed;
-		if (value != null && Enum.TryParse(value.ToString(), true, out parsed))
-			return parsed;
-		return LoopType.none;
-	}
-
-	static float Evaluate(EaseType ease, float t)
-	{
-		switch (ease)
-		{
-			case EaseType.linear: return t;
-			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return -t * (t - 2f);
-			case EaseType.easeInOutQuad:
-				t *= 2f;
-				if (t < 1f) return 0.5f * t * t;
-				t -= 1f;
-				return -0.5f * (t * (t - 2f) - 1f);
-			case EaseType.easeInSine: return 1f - Mathf.Cos(t * Mathf.PI * 0.5f);
-			case EaseType.easeOutSine: return Mathf.Sin(t * Mathf.PI * 0.5f);
-			case EaseType.easeInOutSine: return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1f);
-			case EaseType.easeInExpo: return Mathf.Pow(2f, 10f * (t - 1f));
-			case EaseType.easeOutExpo: return 1f - Mathf.Pow(2f, -10f * t);
-			case EaseType.easeInOutExpo:
-				t *= 2f;
-				if (t < 1f) return 0.5f * Mathf.Pow(2f, 10f * (t - 1f));
-				t -= 1f;
-				return 0.5f * (2f - Mathf.Pow(2f, -10f * t));
-		}
-		return t;
+		// The game only asks for "linear"; iTween's default ease is easeOutExpo.
+		t.ease = Equals(args["easetype"], "linear") ? Ease.Linear : Ease.OutExpo;
+		t.loop = Equals(args["looptype"], LoopType.loop);
 	}
 
 	// ---- One tween ----
 
 	Kind kind;
 	Hashtable args;
-	float time, speed, delay, elapsed;
-	bool isLocal, started, stopped, paused, reversing;
-	EaseType ease;
-	LoopType loop;
+	float time, speed, elapsed;
+	bool isLocal, started, stopped, paused, loop;
+	Ease ease;
 
 	Vector3 from3, to3;
 	Vector3[] path;
@@ -220,52 +161,29 @@ public class iTween : MonoBehaviour
 	{
 		if (stopped || paused || args == null)
 			return;
-		float dt = Time.deltaTime;
-		if (delay > 0f)
-		{
-			delay -= dt;
-			if (delay > 0f)
-				return;
-			dt = -delay;
-			delay = 0f;
-		}
 		if (!started)
 		{
 			started = true;
 			Begin();
 		}
-		elapsed += dt;
+		elapsed += Time.deltaTime;
 		if (elapsed < time)
 		{
-			float p = elapsed / time;
-			Apply(Evaluate(ease, reversing ? 1f - p : p));
+			Apply(DOTween.Evaluate(ease, elapsed / time));
 			return;
 		}
-		// End of a run: land exactly on the end value (the start value for a pingPong return).
-		Apply(reversing ? 0f : 1f);
+		// End of a run: land exactly on the end value.
+		Apply(1f);
 		elapsed = 0f;
-		if (loop == LoopType.pingPong)
-		{
-			reversing = !reversing;
-			return;
-		}
-		if (loop == LoopType.loop)
+		if (loop)
 			return;
 		stopped = true;
 		Destroy(this);
 		if (args["oncomplete"] is string method)
-		{
-			var receiver = args["oncompletetarget"] as GameObject;
-			if (receiver == null)
-				receiver = gameObject;
-			if (args.Contains("oncompleteparams"))
-				receiver.SendMessage(method, args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
-			else
-				receiver.SendMessage(method, SendMessageOptions.DontRequireReceiver);
-		}
+			gameObject.SendMessage(method, SendMessageOptions.DontRequireReceiver);
 	}
 
-	// Start values are taken when the tween starts (after any delay).
+	// Start values are taken when the tween starts (its first frame).
 	void Begin()
 	{
 		float distance = 0f;
@@ -319,10 +237,7 @@ public class iTween : MonoBehaviour
 					fromC.Add(g.color);
 				foreach (var c in fromC)
 				{
-					var end = args["color"] is Color all ? all : c;
-					if (args.Contains("r")) end.r = Convert.ToSingle(args["r"]);
-					if (args.Contains("g")) end.g = Convert.ToSingle(args["g"]);
-					if (args.Contains("b")) end.b = Convert.ToSingle(args["b"]);
+					var end = c;
 					if (args.Contains("a")) end.a = Convert.ToSingle(args["a"]);
 					toC.Add(end);
 					float dr = end.r - c.r, dg = end.g - c.g, db = end.b - c.b, da = end.a - c.a;
@@ -405,12 +320,7 @@ public class iTween : MonoBehaviour
 			case Kind.Value:
 				float value = fromF + (toF - fromF) * e;
 				if (args["onupdate"] is string method)
-				{
-					var receiver = args["onupdatetarget"] as GameObject;
-					if (receiver == null)
-						receiver = gameObject;
-					receiver.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-				}
+					gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
 				break;
 			case Kind.Fade:
 				cameraFadeValue = fromF + (toF - fromF) * e;
@@ -447,7 +357,7 @@ namespace DG.Tweening
 
 	public enum Ease
 	{
-		Unset, Linear,
+		Linear,
 		InSine, OutSine, InOutSine,
 		InQuad, OutQuad, InOutQuad,
 		InCubic, OutCubic, InOutCubic,
@@ -460,13 +370,13 @@ namespace DG.Tweening
 		InBounce, OutBounce, InOutBounce
 	}
 
-	public enum LoopType { Restart, Yoyo, Incremental }
+	public enum LoopType { Restart, Yoyo }
 
-	public enum UpdateType { Normal, Late, Fixed }
+	public enum UpdateType { Normal }
 
-	public enum PathType { Linear, CatmullRom }
+	public enum PathType { Linear }
 
-	public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+	public enum PathMode { Full3D }
 
 	public abstract class Tween
 	{
@@ -474,7 +384,6 @@ namespace DG.Tweening
 		internal int loops = 1;
 		internal LoopType loopType = LoopType.Restart;
 		internal Ease ease = Ease.OutQuad;
-		internal UpdateType updateType = UpdateType.Normal;
 		internal bool ignoreTimeScale, started;
 		internal bool active = true;
 		internal TweenCallback onUpdate, onComplete;
@@ -482,8 +391,8 @@ namespace DG.Tweening
 
 		protected abstract void Begin();
 
-		// e: eased fraction of the current cycle; cycle: index of the cycle (for Incremental loops).
-		protected abstract void Apply(float e, int cycle);
+		// e: eased fraction of the current cycle.
+		protected abstract void Apply(float e);
 
 		internal void Step(float dt)
 		{
@@ -532,7 +441,7 @@ namespace DG.Tweening
 				Begin();
 			}
 			bool back = loopType == LoopType.Yoyo && cycle % 2 == 1;
-			Apply(DOTween.Evaluate(ease, back ? 1f - p : p), cycle);
+			Apply(DOTween.Evaluate(ease, back ? 1f - p : p));
 			onUpdate?.Invoke();
 		}
 
@@ -569,10 +478,9 @@ namespace DG.Tweening
 		{
 		}
 
-		protected override void Apply(float e, int cycle)
+		protected override void Apply(float e)
 		{
-			float k = loopType == LoopType.Incremental ? cycle + e : e;
-			setter(from + (to - from) * k);
+			setter(from + (to - from) * e);
 		}
 	}
 
@@ -582,8 +490,6 @@ namespace DG.Tweening
 	{
 		readonly Transform transform;
 		readonly Vector3[] waypoints;
-		internal readonly PathType pathType;
-		internal readonly PathMode pathMode;
 		Vector3[] points;
 		float[] lengths;
 		float total;
@@ -592,12 +498,10 @@ namespace DG.Tweening
 		internal float lookAhead;
 		internal Vector3 forward = Vector3.forward, up = Vector3.up;
 
-		internal PathTweener(Transform transform, Vector3[] waypoints, PathType pathType, PathMode pathMode)
+		internal PathTweener(Transform transform, Vector3[] waypoints)
 		{
 			this.transform = transform;
 			this.waypoints = (Vector3[])waypoints.Clone();
-			this.pathType = pathType;
-			this.pathMode = pathMode;
 			target = transform;
 		}
 
@@ -626,7 +530,7 @@ namespace DG.Tweening
 			return points[i - 1] + (points[i] - points[i - 1]) * f;
 		}
 
-		protected override void Apply(float e, int cycle)
+		protected override void Apply(float e)
 		{
 			var position = PointAt(e);
 			transform.position = position;
@@ -686,11 +590,11 @@ namespace DG.Tweening
 			tweens.Add(t);
 		}
 
-		internal static void Run(bool late)
+		internal static void Run()
 		{
 			foreach (var t in tweens.ToArray())
 			{
-				if (!t.active || (t.updateType == UpdateType.Late) != late)
+				if (!t.active)
 					continue;
 				try
 				{
@@ -773,12 +677,7 @@ namespace DG.Tweening
 	{
 		void Update()
 		{
-			DOTween.Run(false);
-		}
-
-		void LateUpdate()
-		{
-			DOTween.Run(true);
+			DOTween.Run();
 		}
 	}
 
@@ -804,9 +703,9 @@ namespace DG.Tweening
 			return t;
 		}
 
+		// Only the normal update exists here; isIndependentUpdate runs the tween on unscaled time.
 		public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
 		{
-			t.updateType = updateType;
 			t.ignoreTimeScale = isIndependentUpdate;
 			return t;
 		}
@@ -848,7 +747,7 @@ namespace DG.Tweening
 		public static PathTweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
 			PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
 		{
-			var t = new PathTweener(target, path, pathType, pathMode) { duration = duration, ease = Ease.Linear };
+			var t = new PathTweener(target, path) { duration = duration, ease = Ease.Linear };
 			DOTween.Add(t);
 			return t;
 		}
