@@ -15,7 +15,7 @@ namespace TouchScript.Gestures
 		}
 	}
 
-	// Shared part of the transform gestures: deltas of the last recognised change and its events.
+	// Shared part of the transform gestures: the rotation of the last recognised change and its events.
 	public abstract class TransformGestureBase : Gesture
 	{
 		// Like Unity, Instantiate must not copy subscribers: the handlers are not serialized.
@@ -23,20 +23,13 @@ namespace TouchScript.Gestures
 		[field: NonSerialized] public event EventHandler<EventArgs> TransformCompleted;
 
 		public float DeltaRotation { get; protected set; }
-		public float DeltaScale { get; protected set; } = 1f;
 
-		protected bool Raise(Vector3 deltaPosition, float deltaRotation, float deltaScale)
+		protected bool Raise(float deltaRotation)
 		{
 			if (!CanRaise()) return false;
-			SetDeltaPosition(deltaPosition);
 			DeltaRotation = deltaRotation;
-			DeltaScale = deltaScale;
 			if (Transformed != null) Transformed(this, EventArgs.Empty);
 			return true;
-		}
-
-		protected virtual void SetDeltaPosition(Vector3 deltaPosition)
-		{
 		}
 
 		public bool RaiseTransformCompleted()
@@ -49,32 +42,20 @@ namespace TouchScript.Gestures
 
 	public class TransformGesture : TransformGestureBase
 	{
-		public Vector3 DeltaPosition { get; private set; }
-
 		// The real gesture rotates about its projection plane's normal; the board lies on the XZ plane,
 		// so the default axis here is Vector3.up.
 		public Vector3 RotationAxis = Vector3.up;
 
-		protected override void SetDeltaPosition(Vector3 deltaPosition)
+		// The game only reads the rotation of this gesture, so the position delta is not kept.
+		public bool RaiseTransform(float deltaRotation, Vector3 deltaPosition)
 		{
-			DeltaPosition = deltaPosition;
-		}
-
-		public bool RaiseTransform(float deltaRotation, Vector3 deltaPosition, float deltaScale = 1f)
-		{
-			return Raise(deltaPosition, deltaRotation, deltaScale);
+			return Raise(deltaRotation);
 		}
 	}
 
-	// A transform gesture pinned at the object's pivot: rotation and scale only.
+	// The game only declares a field of this type.
 	public class PinnedTransformGesture : TransformGestureBase
 	{
-		public Vector3 RotationAxis = Vector3.up;
-
-		public bool RaiseTransform(float deltaRotation, float deltaScale = 1f)
-		{
-			return Raise(Vector3.zero, deltaRotation, deltaScale);
-		}
 	}
 
 	// Deltas in screen space: DeltaPosition in pixels, DeltaRotation in degrees about the screen normal.
@@ -82,42 +63,25 @@ namespace TouchScript.Gestures
 	{
 		public Vector3 DeltaPosition { get; private set; }
 
-		protected override void SetDeltaPosition(Vector3 deltaPosition)
+		public bool RaiseTransform(Vector3 deltaPosition, float deltaRotation)
 		{
+			if (!CanRaise()) return false;
 			DeltaPosition = deltaPosition;
-		}
-
-		public bool RaiseTransform(Vector3 deltaPosition, float deltaRotation, float deltaScale = 1f)
-		{
-			return Raise(deltaPosition, deltaRotation, deltaScale);
+			return Raise(deltaRotation);
 		}
 	}
 
 	public class FlickGesture : Gesture
 	{
-		public enum GestureDirection
-		{
-			Any,
-			Horizontal,
-			Vertical
-		}
-
 		[field: NonSerialized] public event EventHandler<EventArgs> Flicked;
 
-		// Only flicks along this direction are recognised.
-		public GestureDirection Direction = GestureDirection.Any;
-
 		public Vector2 ScreenFlickVector { get; private set; }
-		public float ScreenFlickTime { get; private set; }
 
-		// Returns false when the flick is not recognised (disabled, inactive or against Direction).
-		public bool RaiseFlick(Vector2 screenVector, float time = 0.1f)
+		// Returns false when the flick is not recognised (disabled or inactive).
+		public bool RaiseFlick(Vector2 screenVector)
 		{
 			if (!CanRaise()) return false;
-			if (Direction == GestureDirection.Horizontal && Mathf.Abs(screenVector.x) < Mathf.Abs(screenVector.y)) return false;
-			if (Direction == GestureDirection.Vertical && Mathf.Abs(screenVector.y) < Mathf.Abs(screenVector.x)) return false;
 			ScreenFlickVector = screenVector;
-			ScreenFlickTime = time;
 			if (Flicked != null) Flicked(this, EventArgs.Empty);
 			return true;
 		}
