@@ -119,24 +119,19 @@ namespace I2.Loc
 			return languages;
 		}
 
+		// The game always allows discarding the region and initializing.
 		public static bool HasLanguage(string Language, bool AllowDiscartingRegion = true, bool Initialize = true)
 		{
-			if (Initialize) InitializeIfNeeded();
-			return FindLanguage(Language, AllowDiscartingRegion) != null;
+			InitializeIfNeeded();
+			return GetSupportedLanguage(Language) != null;
 		}
 
+		// Exact name first; then the same language ignoring a region such as "English (Canada)".
 		static string GetSupportedLanguage(string Language)
-		{
-			return FindLanguage(Language, true);
-		}
-
-		// Exact name first; then, if allowed, the same language ignoring a region such as "English (Canada)".
-		static string FindLanguage(string Language, bool allowDiscartingRegion)
 		{
 			if (string.IsNullOrEmpty(Language)) return null;
 			List<string> languages = AllLanguages();
 			if (languages.Contains(Language)) return Language;
-			if (!allowDiscartingRegion) return null;
 			string baseName = GetLanguageWithoutRegion(Language);
 			foreach (string language in languages)
 			{
@@ -183,16 +178,6 @@ namespace I2.Loc
 		}
 
 		public string mTerm = string.Empty;
-
-		public string Term
-		{
-			get { return mTerm; }
-			set
-			{
-				mTerm = value;
-				OnLocalize();
-			}
-		}
 
 		void OnEnable()
 		{
