@@ -1,6 +1,6 @@
 // Stand-in for Firebase Cloud Messaging (Firebase.Messaging): a plain local stand-in written from the
-// game's calls (no network, not the vendor's code). The host delivers a token or a message to raise the
-// events.
+// game's calls (no network, not the vendor's code). The game subscribes to the events; with no messaging
+// service here, nothing raises them.
 using System;
 using UnityEngine;
 
@@ -8,27 +8,17 @@ namespace Firebase.Messaging
 {
 	public class FirebaseMessage
 	{
-		public string From { get; set; }
+		public string From { get; }
 	}
 
 	public class TokenReceivedEventArgs : EventArgs
 	{
-		public string Token { get; private set; }
-
-		public TokenReceivedEventArgs(string token)
-		{
-			Token = token;
-		}
+		public string Token { get; }
 	}
 
 	public class MessageReceivedEventArgs : EventArgs
 	{
-		public FirebaseMessage Message { get; private set; }
-
-		public MessageReceivedEventArgs(FirebaseMessage message)
-		{
-			Message = message;
-		}
+		public FirebaseMessage Message { get; }
 	}
 
 	public static class FirebaseMessaging
@@ -42,17 +32,6 @@ namespace Firebase.Messaging
 				TokenReceived = null;
 				MessageReceived = null;
 			};
-		}
-
-		// Host side: what the messaging service would deliver.
-		public static void DeliverToken(string token)
-		{
-			TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token));
-		}
-
-		public static void DeliverMessage(FirebaseMessage message)
-		{
-			MessageReceived?.Invoke(null, new MessageReceivedEventArgs(message));
 		}
 	}
 }

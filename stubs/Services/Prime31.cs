@@ -30,18 +30,14 @@ namespace Prime31
 
 		internal static void RaiseAuthenticationSucceeded(string playerId) { authenticationSucceededEvent?.Invoke(playerId); }
 		internal static void RaiseAuthenticationFailed(string error) { authenticationFailedEvent?.Invoke(error); }
-		internal static void RaiseUserSignedOut() { userSignedOutEvent?.Invoke(); }
 		internal static void RaiseReloadDataForKeySucceeded(string key) { reloadDataForKeySucceededEvent?.Invoke(key); }
 		internal static void RaiseLoadPlayerStatsSucceeded(Dictionary<string, object> stats) { loadPlayerStatsSucceededEvent?.Invoke(stats); }
 	}
 
 	public static class PlayGameServices
 	{
-		// Switches a test sets: the next sign-ins are cancelled by the user, or fail.
+		// Switch a test sets: the next sign-ins are cancelled by the user.
 		public static bool CancelSignIn;
-		public static bool FailSignIn;
-		// The player's spend probability the stats report.
-		public static float SpendProbability;
 
 		public static string PlayerId = "player-1";
 		public static Dictionary<string, long> SubmittedScores = new Dictionary<string, long>();
@@ -60,8 +56,6 @@ namespace Prime31
 		static void Clear()
 		{
 			CancelSignIn = false;
-			FailSignIn = false;
-			SpendProbability = 0f;
 			PlayerId = "player-1";
 			SubmittedScores.Clear();
 			UnlockedAchievements.Clear();
@@ -84,25 +78,11 @@ namespace Prime31
 				GPGManager.RaiseAuthenticationFailed("Sign-in Canceled by the user");
 				return;
 			}
-			if (FailSignIn) {
-				Debug.Log("PlayGameServices: sign-in failed");
-				GPGManager.RaiseAuthenticationFailed("Sign-in failed");
-				return;
-			}
 			signedIn = true;
 			Debug.Log("PlayGameServices: signed in as " + PlayerId);
 			GPGManager.RaiseAuthenticationSucceeded(PlayerId);
 			GPGManager.RaiseReloadDataForKeySucceeded("AchievementMetadata");
 			GPGManager.RaiseReloadDataForKeySucceeded("LeaderboardMetadata");
-		}
-
-		public static void signOut()
-		{
-			if (!signedIn)
-				return;
-			signedIn = false;
-			Debug.Log("PlayGameServices: signed out");
-			GPGManager.RaiseUserSignedOut();
 		}
 
 		public static void loadPlayerStats(bool forceReload)
@@ -113,8 +93,8 @@ namespace Prime31
 			}
 			var stats = new Dictionary<string, object>();
 			stats["playerId"] = PlayerId;
-			// Key spelled as the game reads it.
-			stats["spendPropbability"] = SpendProbability;
+			// Key spelled as the game reads it; a local player has no spending history.
+			stats["spendPropbability"] = 0f;
 			GPGManager.RaiseLoadPlayerStatsSucceeded(stats);
 		}
 
@@ -178,20 +158,17 @@ namespace Prime31
 		// Switch a test sets: the share completes without a post id, as a cancelled dialog does.
 		public static bool CancelShare;
 		public static int ShareCount;
-		public static Dictionary<string, object> LastShareParameters;
 
 		static FacebookAndroid()
 		{
 			Engine.Resetting += () => {
 				CancelShare = false;
 				ShareCount = 0;
-				LastShareParameters = null;
 			};
 		}
 
 		public static void showFacebookShareDialog(Dictionary<string, object> parameters)
 		{
-			LastShareParameters = new Dictionary<string, object>(parameters);
 			if (CancelShare) {
 				FacebookManager.RaiseShareDialogSucceeded(string.Empty);
 				return;

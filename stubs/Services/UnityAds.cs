@@ -22,9 +22,7 @@ namespace UnityEngine.Advertisements
 	{
 		// Switch a test sets to false to simulate that no ad is available.
 		public static bool AdAvailable = true;
-		public static string GameId;
 		public static int ShowCount;
-		public static string LastPlacement;
 
 		static bool initialized;
 
@@ -32,9 +30,7 @@ namespace UnityEngine.Advertisements
 		{
 			Engine.Resetting += () => {
 				AdAvailable = true;
-				GameId = null;
 				ShowCount = 0;
-				LastPlacement = null;
 				initialized = false;
 			};
 		}
@@ -45,7 +41,6 @@ namespace UnityEngine.Advertisements
 
 		public static void Initialize(string gameId)
 		{
-			GameId = gameId;
 			initialized = true;
 			Debug.Log("Advertisement: initialized with game id " + gameId);
 		}
@@ -57,7 +52,6 @@ namespace UnityEngine.Advertisements
 
 		public static void Show(string placementId, ShowOptions options)
 		{
-			LastPlacement = placementId;
 			ShowResult result;
 			if (IsReady()) {
 				ShowCount++;

@@ -11,26 +11,19 @@ namespace UnityEngine.Purchasing
 	public enum ProductType
 	{
 		Consumable,
-		NonConsumable,
-		Subscription
+		NonConsumable
 	}
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
 		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
 		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
+		DuplicateTransaction
 	}
 
 	public enum InitializationFailureReason
@@ -42,9 +35,7 @@ namespace UnityEngine.Purchasing
 
 	public enum FakeStoreUIMode
 	{
-		Default,
-		StandardUser,
-		DeveloperUser
+		StandardUser
 	}
 
 	public static class GooglePlay
@@ -64,7 +55,6 @@ namespace UnityEngine.Purchasing
 	{
 		ProductCollection products { get; }
 		void InitiatePurchase(Product product);
-		void InitiatePurchase(string productId);
 	}
 
 	public interface IExtensionProvider
@@ -81,7 +71,7 @@ namespace UnityEngine.Purchasing
 	}
 
 	// Store-specific ids of a product: store name -> id in that store.
-	public class IDs : IEnumerable<KeyValuePair<string, string>>
+	public class IDs : IEnumerable
 	{
 		readonly Dictionary<string, string> ids = new Dictionary<string, string>();
 
@@ -97,14 +87,9 @@ namespace UnityEngine.Purchasing
 			return ids.TryGetValue(store, out id) ? id : null;
 		}
 
-		public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
-		{
-			return ids.GetEnumerator();
-		}
-
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return GetEnumerator();
+			return ids.GetEnumerator();
 		}
 	}
 
@@ -137,7 +122,6 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
 		public bool hasReceipt { get; internal set; }
-		public string transactionID { get; internal set; }
 
 		internal Product(ProductDefinition definition, ProductMetadata metadata)
 		{
@@ -157,11 +141,6 @@ namespace UnityEngine.Purchasing
 
 		public Product[] all {
 			get { return products; }
-		}
-
-		public Product WithID(string id)
-		{
-			return Array.Find(products, p => p.definition.id == id);
 		}
 	}
 
@@ -189,13 +168,11 @@ namespace UnityEngine.Purchasing
 
 	public class ConfigurationBuilder
 	{
+		// There is no store to check receipts against, so the key is not kept.
 		class GooglePlayConfiguration : IGooglePlayConfiguration
 		{
-			public string publicKey;
-
 			public void SetPublicKey(string key)
 			{
-				publicKey = key;
 			}
 		}
 
@@ -216,14 +193,9 @@ namespace UnityEngine.Purchasing
 			throw new ArgumentException("No store configuration of type " + typeof(T).Name);
 		}
 
-		public ConfigurationBuilder AddProduct(string id, ProductType type)
-		{
-			return AddProduct(id, type, null);
-		}
-
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
-			string storeId = storeIDs != null ? storeIDs.For(GooglePlay.Name) : null;
+			string storeId = storeIDs.For(GooglePlay.Name);
 			products.RemoveAll(p => p.id == id);
 			products.Add(new ProductDefinition(id, storeId ?? id, type));
 			return this;
@@ -234,22 +206,13 @@ namespace UnityEngine.Purchasing
 	{
 		// Switch only a test sets: the store takes payment instead of declining.
 		public static bool StorePays;
-		// Prices a test or the host may set, by product id; other products get a price tier by their order.
-		public static Dictionary<string, string> Prices = new Dictionary<string, string>();
-		// Product ids of the purchases paid and declined, in order.
-		public static List<string> Paid = new List<string>();
-		public static List<string> Declined = new List<string>();
 
+		// Products get a price tier by their order.
 		static readonly string[] priceTiers = { "$0.99", "$1.99", "$2.99", "$4.99", "$9.99" };
 
 		static UnityPurchasing()
 		{
-			Engine.Resetting += () => {
-				StorePays = false;
-				Prices.Clear();
-				Paid.Clear();
-				Declined.Clear();
-			};
+			Engine.Resetting += () => StorePays = false;
 		}
 
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
@@ -260,11 +223,7 @@ namespace UnityEngine.Purchasing
 			}
 			var products = new Product[builder.products.Count];
 			for (int i = 0; i < products.Length; i++) {
-				ProductDefinition d = builder.products[i];
-				string price;
-				if (!Prices.TryGetValue(d.id, out price))
-					price = priceTiers[i % priceTiers.Length];
-				products[i] = new Product(d, new ProductMetadata(price));
+				products[i] = new Product(builder.products[i], new ProductMetadata(priceTiers[i % priceTiers.Length]));
 			}
 			listener.OnInitialized(new StoreController(listener, new ProductCollection(products)), new ExtensionProvider());
 		}
@@ -276,7 +235,6 @@ namespace UnityEngine.Purchasing
 		class StoreController : IStoreController
 		{
 			readonly IStoreListener listener;
-			int transactions;
 
 			public ProductCollection products { get; private set; }
 
@@ -284,11 +242,6 @@ namespace UnityEngine.Purchasing
 			{
 				this.listener = listener;
 				this.products = products;
-			}
-
-			public void InitiatePurchase(string productId)
-			{
-				InitiatePurchase(products.WithID(productId));
 			}
 
 			public void InitiatePurchase(Product product)
@@ -302,7 +255,6 @@ namespace UnityEngine.Purchasing
 					return;
 				}
 				if (!StorePays) {
-					Declined.Add(product.definition.id);
 					listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 					return;
 				}
@@ -310,10 +262,7 @@ namespace UnityEngine.Purchasing
 					listener.OnPurchaseFailed(product, PurchaseFailureReason.DuplicateTransaction);
 					return;
 				}
-				transactions++;
-				product.transactionID = "transaction-" + transactions;
 				product.hasReceipt = true;
-				Paid.Add(product.definition.id);
 				listener.ProcessPurchase(new PurchaseEventArgs(product));
 			}
 		}
