@@ -19,12 +19,8 @@ namespace Picker
 	{
 		public float spacing = 300f;
 
+		// Lays out once; the scroll rect lays out again before it reads the items.
 		void Start()
-		{
-			SetLayoutHorizontal();
-		}
-
-		void LateUpdate()
 		{
 			SetLayoutHorizontal();
 		}
