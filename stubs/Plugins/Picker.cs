@@ -282,14 +282,10 @@ namespace Picker
 
 	public static class Util
 	{
+		// The game is always playing here, so this is Destroy (never DestroyImmediate).
 		public static void DestroyObject(UnityEngine.Object obj)
 		{
-			if (obj == null)
-				return;
-			if (Application.isPlaying)
-				UnityEngine.Object.Destroy(obj);
-			else
-				UnityEngine.Object.DestroyImmediate(obj);
+			UnityEngine.Object.Destroy(obj);
 		}
 	}
 }
