@@ -19,12 +19,8 @@ namespace Picker
 	{
 		public float spacing = 300f;
 
+		// Lays out once; the scroll rect lays out again before it reads the items.
 		void Start()
-		{
-			SetLayoutHorizontal();
-		}
-
-		void LateUpdate()
 		{
 			SetLayoutHorizontal();
 		}
@@ -286,14 +282,10 @@ namespace Picker
 
 	public static class Util
 	{
+		// The game is always playing here, so this is Destroy (never DestroyImmediate).
 		public static void DestroyObject(UnityEngine.Object obj)
 		{
-			if (obj == null)
-				return;
-			if (Application.isPlaying)
-				UnityEngine.Object.Destroy(obj);
-			else
-				UnityEngine.Object.DestroyImmediate(obj);
+			UnityEngine.Object.Destroy(obj);
 		}
 	}
 }
