@@ -208,6 +208,8 @@ namespace Example
 		{
 			var parts = new List<string>();
 			if (a.FiredTriggers.Count > 0) parts.Add(a.FiredTriggers[a.FiredTriggers.Count - 1]);
+			if (a.PlayedState != null) parts.Add("state " + a.PlayedState);
+			if (a.speed != 1f) parts.Add("speed=" + a.speed.ToString("0.0", CultureInfo.InvariantCulture));
 			parts.AddRange(a.Bools.Where(p => p.Value).Select(p => p.Key));
 			parts.AddRange(a.Integers.Where(p => p.Value != 0).Select(p => p.Key + "=" + p.Value));
 			parts.AddRange(a.Floats.Where(p => p.Value != 0f).Select(p => p.Key + "=" + p.Value.ToString("0.0", CultureInfo.InvariantCulture)));

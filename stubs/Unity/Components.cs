@@ -81,8 +81,9 @@ namespace UnityEngine
 		[NonSerialized] readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		[NonSerialized] readonly List<string> triggers = new List<string>();
 
-		// No animation plays, so the speed changes nothing.
-		public float speed { set { } }
+		// Nothing animates; the speed and the last state played are kept for the host to print.
+		public float speed { get; set; } = 1f;
+		public string PlayedState { get; private set; }
 
 		// Recorded state for the host: parameters and the triggers fired (latest last, up to 20). There is
 		// no state machine, so triggers are recorded, not consumed.
@@ -103,7 +104,7 @@ namespace UnityEngine
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
 
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
+		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { PlayedState = stateName; }
 	}
 
 	public class AnimationClip : Object { }
