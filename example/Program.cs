@@ -164,7 +164,8 @@ namespace Example
 				.Select(a => a.GetComponent<AudioSource>()).FirstOrDefault();
 			s.AppendLine("music: " + (music != null && music.isPlaying && music.clip != null ? music.clip.name : "none") + (AudioListener.volume == 0f ? " (muted)" : "")
 				+ "   fade: " + iTween.CameraFadeAmount.ToString("0.00", CultureInfo.InvariantCulture)
-				+ (music != null && music.OneShots.Count > 0 ? "   last effect: " + music.OneShots[music.OneShots.Count - 1].name : ""));
+				+ (music != null && music.OneShots.Count > 0 ? "   last effect: " + music.OneShots[music.OneShots.Count - 1].name : "")
+				+ (Cursor.CurrentTexture != null ? "   cursor: " + Cursor.CurrentTexture.name : ""));
 			GameAA aa = GameManager.AA;
 			s.AppendLine("state: hints " + aa.AvailableHints + ", moves " + aa.Moves + ", stars " + aa.TotalStars + ", medals " + aa.TotalMedals
 				+ ", levels " + aa.TotalLevels + ", language " + aa.Language + ", level " + aa.CurrentLevelName
@@ -234,6 +235,7 @@ namespace Example
 			}
 			if (cells.Count == 0) return;
 			s.AppendLine("board (rows by z, high to low):");
+			s.AppendLine("        " + string.Concat(Enumerable.Range(cells.Keys.Min(k => k.Item1), cells.Keys.Max(k => k.Item1) - cells.Keys.Min(k => k.Item1) + 1).Select(x => ("x=" + x).PadRight(22))).TrimEnd());
 			for (int z = cells.Keys.Max(k => k.Item2); z >= cells.Keys.Min(k => k.Item2); z--)
 			{
 				var row = new List<string>();

@@ -27,9 +27,10 @@ public class TileMovement : MonoBehaviour
 	/// </summary>
 	private void flickedHandler(object sender, EventArgs e)
 	{
-		// A frozen tile no longer moves, as TileManager's runs treat it.
+		// A frozen tile no longer moves, as TileManager's runs treat it; while a panel holds the pause
+		// it covers the board, so the touch never reaches a tile.
 		NextTileManager tile = GetComponent<NextTileManager>();
-		if (tile.isToFreeze && tile.toFreezeMoves <= 0) return;
+		if (GameManager.AA.IsPaused || (tile.isToFreeze && tile.toFreezeMoves <= 0)) return;
 		Camera cam = Camera.main;
 		Vector3 origin = cam.WorldToScreenPoint(transform.position);
 		Vector2 right = (Vector2)(cam.WorldToScreenPoint(transform.position + transform.parent.right) - origin);

@@ -311,6 +311,9 @@ public class LevelTests
 			Assert.Equal(0f, AudioListener.volume);
 			play.Do("click buttons.shadow", "click buttons.music", "wait 0.1");
 			Assert.True(light.shadows == LightShadows.Hard && AA.ShadowOnOff && AudioListener.volume == 1f);
+			// The pause panel covers the board: a swipe under it moves nothing.
+			play.Do("swipe 0 2 right", "wait 1");
+			Assert.Equal(0, AA.Moves);
 
 			play.Do("click buttons.resume", "wait 0.3");
 			Assert.True(AA.IsPaused);
