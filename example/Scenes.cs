@@ -177,10 +177,11 @@ namespace Example
 			// Daily reward on the reward panel, which is off until WorldCameraManager opens it.
 			RewardManager reward = world.panels.reward.AddComponent<RewardManager>();
 			reward.close = world.uibuttons.closeReward;
-			reward.rewards = new List<int> { 1, 2, 3, 4, 5 };
-			reward.backgroundOn = Enumerable.Range(0, 5).Select(i => Sprite.Create("backgroundOn[" + i + "]")).ToList();
-			reward.backgroundOff = Enumerable.Range(0, 5).Select(i => Sprite.Create("backgroundOff[" + i + "]")).ToList();
-			for (int i = 0; i < 5; i++)
+			// Four days: RewardManager.Check restarts the streak after the fourth claim.
+			reward.rewards = new List<int> { 1, 2, 3, 4 };
+			reward.backgroundOn = Enumerable.Range(0, 4).Select(i => Sprite.Create("backgroundOn[" + i + "]")).ToList();
+			reward.backgroundOff = Enumerable.Range(0, 4).Select(i => Sprite.Create("backgroundOff[" + i + "]")).ToList();
+			for (int i = 0; i < 4; i++)
 			{
 				GameObject block = Wire.Panel("blocks[" + i + "]", world.panels.reward.transform);
 				block.AddComponent<Image>();
@@ -199,8 +200,10 @@ namespace Example
 			IAPManager shop = world.panels.shop.AddComponent<IAPManager>();
 			string[] skus = { "item.hints.5", "item.hints.15", "item.hints.40", "item.medals.10", "item.medals.30", "item.medals.80" };
 			int[] amounts = { 5, 15, 40, 10, 30, 80 };
+			string[] prices = { "$0.99", "$1.99", "$3.99", "$1.49", "$2.99", "$5.99" };
 			for (int i = 0; i < skus.Length; i++)
 			{
+				UnityEngine.Purchasing.UnityPurchasing.Prices[skus[i]] = prices[i];
 				Button b = Wire.Button("iaps[" + i + "].button", world.panels.shop.transform);
 				shop.iaps.Add(new IapItem { sku = skus[i], button = b, label = Wire.Label("iaps[" + i + "].label", "", b.transform), type = i < 3 ? IAPType.Hint : IAPType.Medal, amount = amounts[i] });
 			}
@@ -319,10 +322,12 @@ namespace Example
 			help.helps = helpTerms.Select(t => new HelpManager.HelpEntry { text = "Help/" + t }).ToList();
 			help.text = Wire.Label("help.text", "", levelsManager.panels.help.transform);
 
-			AdsManager ads = levelsManager.panels.ad.AddComponent<AdsManager>();
+			// As in the World, on an always active object; the ad panel is saved off and shown later.
+			AdsManager ads = new GameObject("AdsManager").AddComponent<AdsManager>();
 			ads.panel = levelsManager.panels.ad;
 			ads.closeButton = levelsManager.buttons.adClose.gameObject;
 			ads.button = Wire.Button("ads.button", levelsManager.panels.ad.transform);
+			levelsManager.panels.ad.SetActive(false);
 
 			levelsManager.panels.loading.AddComponent<LoadingIcon>();
 			Wire.Label("FPS", "", levelsManager.panels.top.transform).gameObject.AddComponent<FPS>();

@@ -240,6 +240,7 @@ public class LevelsManager : MonoBehaviour
         buttons.goRestart.onClick.AddListener(() => Restart(false));
         buttons.goHint.onClick.AddListener(() => Hint());
         buttons.music.onClick.AddListener(MusicOnOff);
+        buttons.music.GetComponent<Image>().sprite = GameManager.AA.SfxOnOff ? icons.on : icons.off;
         buttons.language.onClick.AddListener(SetLanguage);
         // On devices without shadow support the shadow button gets no listener and only shows the
         // disabled icon.
@@ -595,8 +596,9 @@ public class LevelsManager : MonoBehaviour
         }
         
         GameManager.AA.IsHintMode = true;
-        // Starting a hint also rescues a lost level: it clears game-over and path-complete and
-        // refills the timer. Update then resumes ticking, and the ad and shop panels slide out.
+        // Starting a hint also rescues a lost level: it clears game-over and path-complete, refills
+        // the timer and brings the music back. Update then resumes ticking, and the ad and shop
+        // panels slide out.
         GameManager.AA.IsGameOver = false;
         GameManager.AA.IsPathComplete = false;
         if (GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime > 0)
@@ -611,6 +613,7 @@ public class LevelsManager : MonoBehaviour
         {
             GUIAnimSystem.Instance.MoveOut(panels.gameOver.transform, true);
             Invoke("ShowTopPanel", .25f);
+            AudioManager.PlayLoopBGM("Level");
         }
         if (panels.ad.activeSelf)
         {

@@ -401,6 +401,7 @@ public class WorldCameraManager : MonoBehaviour {
         else{
             GameManager.AA.SfxOnOff = true;
             uibuttons.music.GetComponent<Image>().sprite = icons.on;
+            AudioManager.PlayLoopBGM("Level" + (GameManager.AA.CurrentIslandID + 1));
         }
     }
     private void ShadowOnOff() {

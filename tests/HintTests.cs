@@ -62,6 +62,10 @@ public class HintTests
 			play.Do("click ads.button", "wait 1");
 			Assert.Equal(1, AA.AvailableHints);
 			Assert.False(Active(play, "panels.ad") || AA.IsPaused);
+			// The video is spent for a day, so the next request offers the shop.
+			AA.AvailableHints = 0;
+			play.Do("click buttons.hint", "wait 1");
+			Assert.True(Active(play, "panels.goShop") && !Active(play, "panels.ad"));
 		}
 		using (var play = Play.Level(8, false))
 		{
@@ -180,12 +184,15 @@ public class HintTests
 			play.Do("wait 10");
 			Assert.True(AA.IsGameOver);
 			Assert.Equal("00:00", time.text);
+			AudioSource music = Object.FindObjectOfType<AudioManager>().GetComponent<AudioSource>();
+			Assert.False(music.isPlaying);
 			Assert.True(Active(play, "panels.gameOver") && Active(play, "buttons.goHint"));
 			Assert.True(Active(play, "panels.ad") && !Active(play, "buttons.adClose"));
 			Assert.False(Active(play, "panels.top"));
 
 			play.Do("click buttons.goHint", "wait 2");
 			Assert.False(AA.IsGameOver || Active(play, "panels.gameOver"));
+			Assert.True(music.isPlaying);
 			Assert.Equal(2, AA.AvailableHints);
 			Assert.Equal("00:30", time.text);
 			Assert.Equal(Color.white, time.color);

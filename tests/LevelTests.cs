@@ -33,6 +33,9 @@ public class LevelTests
 			Swipes(play, "0 1 up", "3 1 down");
 			play.Do("swipe 1 1 left", "wait 1.2");
 			Assert.True(AA.IsPathComplete);
+			// The joined board takes no more swipes.
+			play.Do("swipe 1 1 left", "swipe 0 0 up", "wait 0.1");
+			Assert.Equal(3, AA.Moves);
 			var path = UnityEngine.Object.FindObjectOfType<TileManager>().Path;
 			Assert.Equal(new Vector3(1, 0, -1), path.First());
 			Assert.Equal(new Vector3(4, 0, 2), path.Last());
@@ -324,6 +327,11 @@ public class LevelTests
 			// The title leaves five seconds after it came, and is off two seconds later.
 			play.Do("wait 6");
 			Assert.Null(play.Find("panels.stageLevel"));
+
+			// With sound off, the next level's pause panel shows the music off icon.
+			play.Restart(aa => aa.SfxOnOff = false).OpenLevel(11);
+			play.Do("wait 1", "click buttons.pause", "wait 0.1");
+			Assert.Equal("icons.off", play.Find("buttons.music").GetComponent<Image>().sprite.name);
 		}
 	}
 

@@ -72,6 +72,10 @@ public class ServicesTests
 			Assert.Contains("YOUR_ACHIEVEMENT_ID_BIG_REWARD", PlayGameServices.UnlockedAchievements);
 			Assert.Contains("YOUR_ACHIEVEMENT_ID_MEDALS_15", PlayGameServices.UnlockedAchievements);
 			Assert.DoesNotContain("YOUR_ACHIEVEMENT_ID_MEDALS_30", PlayGameServices.UnlockedAchievements);
+			// The fourth block is the last: a day later the streak starts again at the first.
+			Assert.Null(play.Find("blocks[4]"));
+			play.Restart(aa => aa.LastRewardedTime = old);
+			Assert.Equal("Today", play.Find("blocks[0].day").GetComponent<Text>().text);
 
 			// Signed out, a claim records nothing with the service.
 			play.Restart(aa => { aa.LastRewardedDay = 1; aa.LastRewardedTime = old; aa.ShowGPS = false; });

@@ -183,7 +183,7 @@ public class WorldTests
 	[Fact]
 	public void SettingsToggleSoundShadowsAndLanguageAndResetProgress()
 	{
-		using (var play = Saved(aa => { Level(aa, "Level-0-1", 3, true); aa.TotalMedals = 7; aa.AvailableHints = 9; aa.Stages[1].Unlock = true; aa.Islands[1].Unlock = true; }))
+		using (var play = Saved(aa => { Level(aa, "Level-0-1", 3, true); aa.TotalMedals = 7; aa.AvailableHints = 9; aa.Stages[0].Completed = aa.Stages[1].Unlock = true; aa.Islands[1].Unlock = true; }))
 		{
 			WorldCameraManager w = World;
 			play.Do("click uibuttons.config", "wait 1");
@@ -210,6 +210,7 @@ public class WorldTests
 			Assert.Empty(aa.LevelProps);
 			Assert.Equal(new[] { 0, 0, 3 }, new[] { aa.TotalStars, aa.TotalMedals, aa.AvailableHints });
 			Assert.Equal(1, aa.Stages.Count(s => s.Unlock));
+			Assert.DoesNotContain(aa.Stages, s => s.Completed);
 			Assert.Equal(1, aa.Islands.Count(s => s.Unlock));
 			Assert.Equal("Spanish", aa.Language);
 
@@ -309,6 +310,10 @@ public class WorldTests
 			play.Do("scroll 1", "wait 2", "click uibuttons.config");
 			Assert.False(Music.isPlaying);
 			Assert.Empty(Music.OneShots);
+			// Sound on plays the music of the island shown.
+			play.Do("wait 1", "click uibuttons.music", "wait 0.1");
+			Assert.True(Music.isPlaying);
+			Assert.Equal("audios.level2", Music.clip.name);
 		}
 	}
 }

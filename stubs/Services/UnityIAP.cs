@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a plain local stand-in written from the game's calls
 // (no network, not the vendor's code). The store initializes at once with the products the game
-// configures and ANSWERS UNPAID: every purchase is declined unless a test sets UnityPurchasing.StorePays.
+// configures, at the prices the host set (UnityPurchasing.Prices), and ANSWERS UNPAID: every purchase
+// is declined unless a test sets UnityPurchasing.StorePays.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -207,8 +208,9 @@ namespace UnityEngine.Purchasing
 		// Switch only a test sets: the store takes payment instead of declining.
 		public static bool StorePays;
 
-		// Products get a price tier by their order.
-		static readonly string[] priceTiers = { "$0.99", "$1.99", "$2.99", "$4.99", "$9.99" };
+		// The price the host configured for each product id, as in a store's console; a product with
+		// none is not on sale.
+		public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
 
 		static UnityPurchasing()
 		{
@@ -217,15 +219,17 @@ namespace UnityEngine.Purchasing
 
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
-			if (builder.products.Count == 0) {
+			var products = new List<Product>();
+			foreach (ProductDefinition definition in builder.products) {
+				string price;
+				if (Prices.TryGetValue(definition.id, out price))
+					products.Add(new Product(definition, new ProductMetadata(price)));
+			}
+			if (products.Count == 0) {
 				listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
 				return;
 			}
-			var products = new Product[builder.products.Count];
-			for (int i = 0; i < products.Length; i++) {
-				products[i] = new Product(builder.products[i], new ProductMetadata(priceTiers[i % priceTiers.Length]));
-			}
-			listener.OnInitialized(new StoreController(listener, new ProductCollection(products)), new ExtensionProvider());
+			listener.OnInitialized(new StoreController(listener, new ProductCollection(products.ToArray())), new ExtensionProvider());
 		}
 
 		class ExtensionProvider : IExtensionProvider

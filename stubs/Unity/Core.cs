@@ -371,8 +371,15 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string persistentDataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "data");
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static SystemLanguage systemLanguage { get; set; } = CultureLanguage();
 		public static bool isPlaying { get { return true; } }
+		/// <summary>The device's language: that of the process's UI culture (LANG), English when the enum has none such.</summary>
+		internal static SystemLanguage CultureLanguage()
+		{
+			SystemLanguage language;
+			string name = CultureInfo.GetCultureInfo(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName).EnglishName;
+			return Enum.TryParse(name, out language) ? language : SystemLanguage.English;
+		}
 		/// <summary>The last address OpenURL was asked to open (it only logs here).</summary>
 		public static string LastOpenedURL { get; internal set; }
 		public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL: " + url); }
@@ -632,7 +639,7 @@ namespace UnityEngine
 			Time.frameCount = 0; Time.timeScale = 1f;
 			activeScene = -1; pendingLoad = null; deferDepth = 0;
 			FrameTime = 1f / 30f; QuitRequested = false; Logs.Clear();
-			SystemInfo.supportsShadows = true; Application.systemLanguage = SystemLanguage.English; Application.LastOpenedURL = null;
+			SystemInfo.supportsShadows = true; Application.systemLanguage = Application.CultureLanguage(); Application.LastOpenedURL = null;
 			PlayerPrefs.Forget();
 		}
 
