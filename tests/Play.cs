@@ -16,6 +16,8 @@ public class Play : IDisposable
 	public Play(bool start = true)
 	{
 		Engine.Echo = false;
+		// A device in English, whatever LANG the tests run under.
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
 		if (start) Start();
 	}
 
