@@ -180,11 +180,11 @@ public class HintTests
 			Assert.Equal(Color.white, time.color);
 			play.Do("wait 7");
 			Assert.Equal(Color.red, time.color);
-			Assert.Equal("audios.tictac", Object.FindObjectOfType<AudioManager>().GetComponent<AudioSource>().OneShots.Last().name);
+			AudioSource music = Object.FindObjectOfType<AudioManager>().GetComponent<AudioSource>();
+			Assert.Equal("audios.tictac", music.OneShots.Last().name);
 			play.Do("wait 10");
 			Assert.True(AA.IsGameOver);
 			Assert.Equal("00:00", time.text);
-			AudioSource music = Object.FindObjectOfType<AudioManager>().GetComponent<AudioSource>();
 			Assert.False(music.isPlaying);
 			Assert.True(Active(play, "panels.gameOver") && Active(play, "buttons.goHint"));
 			Assert.True(Active(play, "panels.ad") && !Active(play, "buttons.adClose"));
