@@ -45,7 +45,7 @@ public class AdsManager : MonoBehaviour
 		{
 			ShowOptions o = new ShowOptions();
 			o.resultCallback = result => {
-				AddFreeHint();
+				if (result == ShowResult.Finished) AddFreeHint();
 			};
 
 			Advertisement.Show (null, o);

@@ -105,8 +105,8 @@ public class AnimatedPicker : MonoBehaviour
 
         }
 
-        // Music switches only when the selected island changes; id -1 plays "Level0".
-        if (lastIslandId != GameManager.AA.CurrentIslandID)
+        // Music switches only when another island is selected; with none centred (id -1) it goes on.
+        if (lastIslandId != GameManager.AA.CurrentIslandID && GameManager.AA.CurrentIslandID >= 0)
         {
             lastIslandId = GameManager.AA.CurrentIslandID;
             AudioManager.StopBGM();

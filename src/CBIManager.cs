@@ -37,7 +37,7 @@ public class CBIManager : MonoBehaviour
 	}   
 	public bool ShowInterstitial () {
 
-		float randomValue = UnityEngine.Random.value; // Valor aleatorio entre 0.0 y 1.0
+		randomValue = UnityEngine.Random.value; // Valor aleatorio entre 0.0 y 1.0
 
 		if (randomValue < 0.5f) {
 			if (Chartboost.hasInterstitial (CBLocation.ItemStore)) {

@@ -80,10 +80,10 @@ public class LevelSelectManager : MonoBehaviour
                 currentLevelPropsId = GameManager.AA.LevelProps.FindIndex(item => item.Name.Equals(currentLevelName));
             }
 
-            // Levels without an entry get no click listener, so they stay locked.
+            // Levels without an entry only play the disabled click, so they stay locked.
             if (currentLevelPropsId < 0)
             {
-                PlaySoundLevelUnlocked();
+                btnLevelSelected.onClick.AddListener(PlaySoundLevelUnlocked);
             }
             else
             {
@@ -130,7 +130,7 @@ public class LevelSelectManager : MonoBehaviour
     IEnumerator LoadSceneAsync(string scene)
     {
         GameManager.AA.CameraAnimation = false;
-        // Blocks Escape from starting a second load.
+        // Blocks Escape and the level buttons from starting a second load.
         isLoading = true;
         GUIAnimSystem.Instance.MoveOutAll();
         back.gameObject.SetActive(false);
@@ -161,6 +161,7 @@ public class LevelSelectManager : MonoBehaviour
     }
     void LoadLevel(string levelName)
     {
+        if (isLoading) return;
         GameManager.AA.GameRestarts = 0;
         GameManager.AA.IsHintMode = false;
         GameManager.AA.CurrentLevelName = levelName;

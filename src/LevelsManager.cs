@@ -32,6 +32,7 @@ public class LevelsManager : MonoBehaviour
     private string nextLevel;
     private bool isWinPanelShowed;
     private bool blinkTimer;
+    private int timeFontSize;
     private bool isLoading;
     private int targetMoves;
     public int restartsToShowHint = 5;
@@ -64,11 +65,11 @@ public class LevelsManager : MonoBehaviour
         while (GameManager.AA.ShadowOnOff)
         {
             var fps = 1f / Time.smoothDeltaTime;
-            // panels.help == null means the tutorial panel has already been destroyed, so the
-            // warning never stacks on top of help. panels.warning != null stops the warning from
-            // being shown again after CloseWarning destroys it.
+            // The warning waits only while the tutorial help panel shows, so it never stacks on
+            // top of help. panels.warning != null stops the warning from being shown again after
+            // CloseWarning destroys it.
             if (fps < 16f && !GameManager.AA.IsPaused && !GameManager.AA.IsPathComplete && !GameManager.AA.IsGameOver
-                && !GameManager.AA.IsHintMode && panels.help == null && panels.warning != null && !isLoading && !isRestarting)
+                && !GameManager.AA.IsHintMode && !(panels.help && panels.help.activeSelf) && panels.warning != null && !isLoading && !isRestarting)
             {
                 // Setting Hints to 16 while the warning shows means Start skips the FPS check on
                 // the next 16 level loads, because Start only starts it when Hints <= 0 and lowers
@@ -197,6 +198,7 @@ public class LevelsManager : MonoBehaviour
         {
             bars.time.SetActive(true);
             solveTime = GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime;
+            timeFontSize = labels.targetTime.fontSize;
             byTime = true;
         }
         else
@@ -303,6 +305,7 @@ public class LevelsManager : MonoBehaviour
     /// </summary>
     private void ShowHelpPanel()
     {
+        isRestarting = false;
         // Skipped when another panel already holds the pause, so two overlays never compete.
         if (GameManager.AA.IsPaused)
         {
@@ -605,6 +608,7 @@ public class LevelsManager : MonoBehaviour
         {
             solveTime = GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime;
             labels.targetTime.color = Color.white;
+            labels.targetTime.fontSize = timeFontSize;
             // BlinkTimer must be stopped by name because it was started by name. blinkTimer stays
             // true, so the red blink does not restart after a refill.
             StopCoroutine("BlinkTimer");
@@ -765,7 +769,9 @@ public class LevelsManager : MonoBehaviour
             {
                 solveTime = GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime;
                 labels.targetTime.color = Color.white;
+                labels.targetTime.fontSize = timeFontSize;
                 StopCoroutine("BlinkTimer");
+                blinkTimer = false;
             }
             tileManager.ResetTiles();
             // Drops pending panel and title invokes from before the restart, so stale panels do
@@ -801,6 +807,7 @@ public class LevelsManager : MonoBehaviour
     /// </summary>
     private void ShowHintPanel()
     {
+        isRestarting = false;
         // Not shown when another overlay already holds the pause or the round has ended.
         if (GameManager.AA.IsPaused || GameManager.AA.IsGameOver || GameManager.AA.IsPathComplete)
         {
@@ -1248,7 +1255,8 @@ public class LevelsManager : MonoBehaviour
             AudioManager.Play2D("TicTac");
             labels.targetTime.fontSize += 2;
             yield return new WaitForSeconds(0.5f);
-            // Stopping the coroutine between these two lines leaves the font 2 points larger.
+            // Stopping the coroutine between these two lines leaves the font 2 points larger until
+            // a hint or restart puts it back.
             labels.targetTime.fontSize -= 2;
             yield return new WaitForSeconds(0.5f);
         }
@@ -1340,9 +1348,8 @@ public class LevelsManager : MonoBehaviour
     private void ShowWinPanel()
     {
         isWinPanelShowed = true;
-        // Time.time is seconds since app start, not since level start, and it is added to the
-        // total as is.
-        GameManager.AA.PlayedTime += Time.time;
+        // Adds the seconds since this level's scene loaded.
+        GameManager.AA.PlayedTime += Time.timeSinceLevelLoad;
         panels.win.SetActive(true);
         panels.win.GetComponent<GAui>().MoveIn();
         GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].LevelComplete = true;

@@ -251,7 +251,7 @@ public class RewardManager : MonoBehaviour
             // Here diff becomes the seconds left until the next claim. For example, 3,600 seconds
             // after a claim it is 86,400 - 3,600 = 82,800, shown as 23:00:00.
             diff = nextRewardSeconds - (ulong)(DateTime.Now.Ticks - (long)ulong.Parse(GameManager.AA.LastRewardedTime)) / ticksToSeconds;
-            nextRewardTime.text = FloatToTime(diff, "#00:00:00");
+            nextRewardTime.text = FloatToTime(diff > nextRewardSeconds ? 0 : diff, "#00:00:00");
         }
     }
 

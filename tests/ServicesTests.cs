@@ -251,7 +251,12 @@ public class ServicesTests
 			Assert.Equal("N/A", Label(play, "button"));
 			Assert.False(AdsManager.isAdAvailable);
 			Advertisement.AdAvailable = true;
+			Advertisement.PlayerSkips = true;
 			play.Do("wait 0.2", "click button", "wait 0.2");
+			Assert.Equal(3, GameManager.AA.AvailableHints);
+			Assert.Equal("OK", Label(play, "button"));
+			Advertisement.PlayerSkips = false;
+			play.Do("click button", "wait 0.2");
 			Assert.Equal(4, Saved().AvailableHints);
 			Assert.Equal("✔", Label(play, "button"));
 			Assert.False(play.On("button"));

@@ -268,9 +268,10 @@ public class WorldTests
 			Assert.Equal("icons.unlock", Sprite(play.Find("Level-2")));
 			Assert.Equal("Level-3", Sprite(play.Find("Level-3")));
 			Assert.Equal("icons.unlock", Sprite(play.Find("Level-5")));
-			Assert.Equal("audios.clickDisable", LastEffect);
+			Assert.NotEqual("audios.clickDisable", LastEffect);
 			Assert.False(Music.isPlaying);
 			play.Do("click Level-3", "wait 1");
+			Assert.Equal("audios.clickDisable", LastEffect);
 			Assert.Equal("LevelSelect", Scene);
 			play.Do("key Escape");
 			play.ToWorld();

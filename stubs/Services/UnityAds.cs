@@ -22,6 +22,8 @@ namespace UnityEngine.Advertisements
 	{
 		// Switch a test sets to false to simulate that no ad is available.
 		public static bool AdAvailable = true;
+		// Switch a test sets to true to simulate a player who skips the video.
+		public static bool PlayerSkips;
 		public static int ShowCount;
 
 		static bool initialized;
@@ -30,6 +32,7 @@ namespace UnityEngine.Advertisements
 		{
 			Engine.Resetting += () => {
 				AdAvailable = true;
+				PlayerSkips = false;
 				ShowCount = 0;
 				initialized = false;
 			};
@@ -55,7 +58,7 @@ namespace UnityEngine.Advertisements
 			ShowResult result;
 			if (IsReady()) {
 				ShowCount++;
-				result = ShowResult.Finished;
+				result = PlayerSkips ? ShowResult.Skipped : ShowResult.Finished;
 			} else {
 				result = ShowResult.Failed;
 			}

@@ -335,6 +335,8 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float smoothDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
+		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+		internal static float levelLoadTime;
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 	}
@@ -658,6 +660,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.Where(g => !g.IsAsset && !g.transform.root.gameObject.keepOnLoad && g.transform.parent == null).ToList()) DestroyNow(g);
 			List<GameObject> kept = objects.Where(g => !g.IsAsset).ToList();
 			activeScene = index;
+			Time.levelLoadTime = Time.time;
 			Build(scenes[index].Value);
 			foreach (GameObject g in kept) if (g && g.activeInHierarchy) Send(g, "OnLevelWasLoaded", index);
 		}
