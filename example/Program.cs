@@ -166,7 +166,7 @@ namespace Example
 				+ "   fade: " + iTween.CameraFadeAmount.ToString("0.00", CultureInfo.InvariantCulture)
 				+ (music != null && music.OneShots.Count > 0 ? "   last effect: " + music.OneShots[music.OneShots.Count - 1].name : "")
 				+ (Cursor.CurrentTexture != null ? "   cursor: " + Cursor.CurrentTexture.name : ""));
-			GameAA aa = GameManager.AA;
+			GameAA aa = GameManager.State;
 			s.AppendLine("state: hints " + aa.AvailableHints + ", moves " + aa.Moves + ", stars " + aa.TotalStars + ", medals " + aa.TotalMedals
 				+ ", levels " + aa.TotalLevels + ", language " + aa.Language + ", level " + aa.CurrentLevelName
 				+ (aa.IsPaused ? ", paused" : "") + (aa.IsHintMode ? ", hint mode" : "") + (aa.IsGameOver ? ", game over" : "") + (aa.IsPathComplete ? ", path complete" : ""));

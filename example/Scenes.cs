@@ -24,7 +24,7 @@ namespace Example
 		{
 			Engine.Reset();
 			PoolManager.Pools.Clear();
-			GameManager.AA = new GameAA();
+			GameManager.State = new GameAA();
 			Application.persistentDataPath = dataPath;
 			var options = new JsonSerializerOptions { PropertyNameCaseInsensitive = true, IncludeFields = true };
 			options.Converters.Add(new JsonStringEnumConverter());

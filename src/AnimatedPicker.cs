@@ -26,21 +26,21 @@ public class AnimatedPicker : MonoBehaviour
     void Start()
     {
         // Start on the current stage's island; IdWorld is 1-based.
-        pickerScroll.initialPositionItemIndex = GameManager.AA.Stages[GameManager.AA.CurrentStageID].IdWorld - 1;
+        pickerScroll.initialPositionItemIndex = GameManager.State.Stages[GameManager.State.CurrentStageID].IdWorld - 1;
 
         for (int i = 0; i < itemIslands.Count; i++)
         {
-            if (!GameManager.AA.Islands[i].Unlock)
+            if (!GameManager.State.Islands[i].Unlock)
             {
                 // Islands list index i is compared with 1-based IdWorld, so this finds the last
                 // stage of the previous island.
-                var lastStageOfActualIsland = GameManager.AA.Stages.FindLastIndex(item => item.IdWorld.Equals(i));
+                var lastStageOfActualIsland = GameManager.State.Stages.FindLastIndex(item => item.IdWorld.Equals(i));
 
                 // Unlocking needs both that stage completed and enough total stars; the picker
                 // then starts on the new island.
-                if (GameManager.AA.Stages[lastStageOfActualIsland].Completed && GameManager.AA.TotalStars >= GameManager.AA.Islands[i].RequiredStars)
+                if (GameManager.State.Stages[lastStageOfActualIsland].Completed && GameManager.State.TotalStars >= GameManager.State.Islands[i].RequiredStars)
                 {
-                    GameManager.AA.Islands[i].Unlock = true;
+                    GameManager.State.Islands[i].Unlock = true;
                      pickerScroll.initialPositionItemIndex = i;
                    
                 }
@@ -56,8 +56,8 @@ public class AnimatedPicker : MonoBehaviour
             }
         }
 
-        AudioManager.PlayLoopBGM("Level" + (GameManager.AA.CurrentIslandID + 1));
-        lastIslandId = GameManager.AA.CurrentIslandID;
+        AudioManager.PlayLoopBGM("Level" + (GameManager.State.CurrentIslandID + 1));
+        lastIslandId = GameManager.State.CurrentIslandID;
 
     }
 
@@ -96,21 +96,21 @@ public class AnimatedPicker : MonoBehaviour
             // -1.
             if (itemIslands[i].localScale.x >= 110)
             {
-                GameManager.AA.CurrentIslandID = i;
+                GameManager.State.CurrentIslandID = i;
                 sky.color = colors[i];
                 break;
             }
             else
-                GameManager.AA.CurrentIslandID = -1;
+                GameManager.State.CurrentIslandID = -1;
 
         }
 
         // Music switches only when another island is selected; with none centred (id -1) it goes on.
-        if (lastIslandId != GameManager.AA.CurrentIslandID && GameManager.AA.CurrentIslandID >= 0)
+        if (lastIslandId != GameManager.State.CurrentIslandID && GameManager.State.CurrentIslandID >= 0)
         {
-            lastIslandId = GameManager.AA.CurrentIslandID;
+            lastIslandId = GameManager.State.CurrentIslandID;
             AudioManager.StopBGM();
-            AudioManager.PlayLoopBGM("Level" + (GameManager.AA.CurrentIslandID + 1));
+            AudioManager.PlayLoopBGM("Level" + (GameManager.State.CurrentIslandID + 1));
         }
     }
 

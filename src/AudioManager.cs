@@ -98,7 +98,7 @@ public class AudioManager : MonoBehaviour {
 
             // A missing stage or a stage id out of range throws here, so the music does not change
             // on that load.
-            switch(GameManager.AA.Stages[GameManager.AA.CurrentStageID].IdWorld) {
+            switch(GameManager.State.Stages[GameManager.State.CurrentStageID].IdWorld) {
                 case 1:
                     clip = audios.level1;
                     break;
@@ -139,7 +139,7 @@ public class AudioManager : MonoBehaviour {
     /// already assigned. Returns silently when sound is off or no instance exists.
     /// </summary>
     public static void PlayLoopBGM(string clip) {
-        if(!GameManager.AA.SfxOnOff)
+        if(!GameManager.State.SfxOnOff)
             return;
 
         if (!instance) {
@@ -184,7 +184,7 @@ public class AudioManager : MonoBehaviour {
     /// pooled one-shot sources too.
     /// </summary>
     void Update() {
-        if (GameManager.AA.SfxOnOff)
+        if (GameManager.State.SfxOnOff)
             AudioListener.volume = 1f;
         else
             AudioListener.volume = 0f;
@@ -193,7 +193,7 @@ public class AudioManager : MonoBehaviour {
         // In any scene whose name contains "Level", music is cut while the win screen or game over
         // state holds; calling PlayLoopBGM then is stopped again on the next frame.
         if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.Contains("Level"))
-            if(GameManager.AA.ShowWin || GameManager.AA.IsGameOver)
+            if(GameManager.State.ShowWin || GameManager.State.IsGameOver)
                 _audio.Stop();
     }
 
@@ -234,7 +234,7 @@ public class AudioManager : MonoBehaviour {
     /// Only "Walk" sets a clip on the second source; other names restart its current clip, if any.
     /// </summary>
     public static void PlayLoop2D(string clip) {
-        if(!GameManager.AA.SfxOnOff)
+        if(!GameManager.State.SfxOnOff)
             return;
 
         if (!instance) {
@@ -269,7 +269,7 @@ public class AudioManager : MonoBehaviour {
     /// replacing it, but stopping the music also cuts them. An unknown name plays nothing.
     /// </summary>
     public static void Play2D(string clip) {
-        if(!GameManager.AA.SfxOnOff)
+        if(!GameManager.State.SfxOnOff)
             return;
 
         if (!instance) {

@@ -49,7 +49,7 @@ public class CameraManager : MonoBehaviour {
     /// </summary>
     void Start(){
 
-        if (GameManager.AA.Levels [GameManager.AA.CurrentLevelID].Tiles.Count >= 9 && GameManager.AA.Levels [GameManager.AA.CurrentLevelID].Tiles.Count < 16) {
+        if (GameManager.State.Levels [GameManager.State.CurrentLevelID].Tiles.Count >= 9 && GameManager.State.Levels [GameManager.State.CurrentLevelID].Tiles.Count < 16) {
 			camOrgPos = position3x3;
 
 			board3x3.SetActive (true);
@@ -57,7 +57,7 @@ public class CameraManager : MonoBehaviour {
 
 			// Once the intro has played, the camera snaps straight to the final pose; the first
 			// time, the animation runs after animDelay seconds.
-			if (GameManager.AA.CameraAnimation) { 
+			if (GameManager.State.CameraAnimation) { 
 				transform.localPosition = position3x3;
 				transform.localEulerAngles = finalRot;
 				GetComponent <Camera>().fieldOfView = finalFOV3x3;
@@ -67,12 +67,12 @@ public class CameraManager : MonoBehaviour {
 				Invoke ("CameraIntroAnim", animDelay);
 			}
 
-		} else if (GameManager.AA.Levels [GameManager.AA.CurrentLevelID].Tiles.Count >= 16 && GameManager.AA.Levels [GameManager.AA.CurrentLevelID].Tiles.Count < 25) {
+		} else if (GameManager.State.Levels [GameManager.State.CurrentLevelID].Tiles.Count >= 16 && GameManager.State.Levels [GameManager.State.CurrentLevelID].Tiles.Count < 25) {
 			camOrgPos = position4x4;
 
 			board3x3.SetActive (false);
 			board4x4.SetActive (true);
-			if (GameManager.AA.CameraAnimation)
+			if (GameManager.State.CameraAnimation)
             { 
                 transform.localPosition = position4x4;
 				transform.localEulerAngles = finalRot;
@@ -88,7 +88,7 @@ public class CameraManager : MonoBehaviour {
 
 			board3x3.SetActive (false);
 			board4x4.SetActive (false);
-			if (GameManager.AA.CameraAnimation)
+			if (GameManager.State.CameraAnimation)
             {
 			   
                 
@@ -113,7 +113,7 @@ public class CameraManager : MonoBehaviour {
 
         // After the heroes meet, the first second is skipped, then the close-up starts once; flag
         // keeps it from restarting every frame.
-        if (GameManager.AA.TheyMet){
+        if (GameManager.State.TheyMet){
 
             if (delay > 0)
             {
@@ -123,7 +123,7 @@ public class CameraManager : MonoBehaviour {
 
             float dist = Vector3.Distance(TileManager.nino.position, transform.position);
             if (dist <= minDistance){
-                GameManager.AA.ShowWin = true;
+                GameManager.State.ShowWin = true;
                 return;
             }
 
@@ -149,7 +149,7 @@ public class CameraManager : MonoBehaviour {
     /// </summary>
     void CameraIntroAnim()
     {
-        GameManager.AA.CameraAnimation = true;
+        GameManager.State.CameraAnimation = true;
         Hashtable ht = new Hashtable();
         ht["position"] = positionTo;
         ht["movetopath"] = false;
@@ -205,7 +205,7 @@ public class CameraManager : MonoBehaviour {
     /// Called by name when the path ends, in case the distance check never fired.
     /// </summary>
     void SetShowWin(){
-        GameManager.AA.ShowWin  = true;
+        GameManager.State.ShowWin  = true;
     }
 
 }

@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the shared state (GameManager.AA, every saved field) in one XML file under persistentDataPath.
+/// Keeps the shared state (GameManager.State, every saved field) in one XML file under persistentDataPath.
 /// </summary>
 public static class DataManager
 {
@@ -17,7 +17,7 @@ public static class DataManager
 	{
 		Directory.CreateDirectory(Application.persistentDataPath);
 		using (var stream = File.Create(FilePath)) {
-			serializer.Serialize(stream, GameManager.AA);
+			serializer.Serialize(stream, GameManager.State);
 		}
 	}
 
@@ -29,7 +29,7 @@ public static class DataManager
 		if (!File.Exists(FilePath))
 			return;
 		using (var stream = File.OpenRead(FilePath)) {
-			GameManager.AA = (GameAA)serializer.Deserialize(stream);
+			GameManager.State = (GameAA)serializer.Deserialize(stream);
 		}
 	}
 }

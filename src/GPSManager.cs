@@ -39,7 +39,7 @@ public class GPSManager : MonoBehaviour {
 
 
     void loadPlayerStatsSucceededEvent(Dictionary<string, object> stats) {
-        GameManager.AA.SpendProbability = stats["spendPropbability"].ToString();
+        GameManager.State.SpendProbability = stats["spendPropbability"].ToString();
 
         Utils.logObject(stats);
     }
@@ -47,14 +47,14 @@ public class GPSManager : MonoBehaviour {
 
     void authenticationFailedEvent(string error) {
         if (error.Contains("Canceled")) {
-            GameManager.AA.ShowGPS = false;
+            GameManager.State.ShowGPS = false;
         }
         Debug.Log("authenticationFailedEvent: " + error);
     }
 
 
     void userSignedOutEvent() {
-        GameManager.AA.ShowGPS = false;
+        GameManager.State.ShowGPS = false;
         Debug.Log("userSignedOutEvent");
     }
 
@@ -70,7 +70,7 @@ public class GPSManager : MonoBehaviour {
 
 
     void Start() {
-        if (GameManager.AA.ShowGPS) {
+        if (GameManager.State.ShowGPS) {
             if (!PlayGameServices.isSignedIn()) {
                 PlayGameServices.authenticate();
             }
@@ -115,7 +115,7 @@ public class GPSManager : MonoBehaviour {
     }
 
     private void GPGSAuthenticationOK() {
-        GameManager.AA.ShowGPS = true;
+        GameManager.State.ShowGPS = true;
 
         SetLeaderBoards();
         SetAchievements();
@@ -131,73 +131,73 @@ public class GPSManager : MonoBehaviour {
     }
 
     private void SetLeaderBoards() {
-        PlayGameServices.submitScore("LEADERBOARD_MOST_LEVELS_ID", GameManager.AA.TotalLevels, string.Empty);
-        PlayGameServices.submitScore("LEADERBOARD_MOST_STARS_ID", GameManager.AA.TotalStars, string.Empty);
-        PlayGameServices.submitScore("LEADERBOARD_MOST_MEDALS_ID", GameManager.AA.TotalMedals, string.Empty);
+        PlayGameServices.submitScore("LEADERBOARD_MOST_LEVELS_ID", GameManager.State.TotalLevels, string.Empty);
+        PlayGameServices.submitScore("LEADERBOARD_MOST_STARS_ID", GameManager.State.TotalStars, string.Empty);
+        PlayGameServices.submitScore("LEADERBOARD_MOST_MEDALS_ID", GameManager.State.TotalMedals, string.Empty);
     }
 
     private void SetAchievements() {
         PlayGameServices.unlockAchievement("ACHIEVEMENT_UNIVERSAL_DJINN_ID", true);
 
-        if (GameManager.AA.TotalLevels > 0) {
+        if (GameManager.State.TotalLevels > 0) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_GOLEM_ZOMBIE_ID", true);
         }
 
-        if (GameManager.AA.TotalStars >= 50) {
+        if (GameManager.State.TotalStars >= 50) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_GOLEM_KEEPER_INITIATE_ID", true);
         }
-        if (GameManager.AA.TotalStars >= 150) {
+        if (GameManager.State.TotalStars >= 150) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_GOLEM_KEEPER_MAGE_ID", true);
         }
-        if (GameManager.AA.TotalStars >= 450) {
+        if (GameManager.State.TotalStars >= 450) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_PINHEAD_ID", true);
         }
-        if (GameManager.AA.LevelProps.Count >= 64) {
+        if (GameManager.State.LevelProps.Count >= 64) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_GOLEM_ID", true);
         }
-        if (GameManager.AA.LevelProps.Count >= 96) {
+        if (GameManager.State.LevelProps.Count >= 96) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_PIZZA_GOLEM_ID", true);
         }
-        if (GameManager.AA.LevelProps.Count >= 128) {
+        if (GameManager.State.LevelProps.Count >= 128) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_GOLEM_KEEPER_ID", true);
         }
-        if (GameManager.AA.LevelProps.Count >= 192) {
+        if (GameManager.State.LevelProps.Count >= 192) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_GOLEM_BASHER_ID", true);
         }
-        if (GameManager.AA.LevelProps.Count >= 256) {
+        if (GameManager.State.LevelProps.Count >= 256) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_GOLEM_WISEACRE_ID", true);
         }
-        if (GameManager.AA.PlayedTime >= 460800) {
+        if (GameManager.State.PlayedTime >= 460800) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_VAMPIRE_DJINNSLAYER_ID", true);
         }
-        if (GameManager.AA.AvailableHints >= 5) {
+        if (GameManager.State.AvailableHints >= 5) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_HOARDER_ID", true);
         }
-        if (GameManager.AA.AvailableHints >= 25) {
+        if (GameManager.State.AvailableHints >= 25) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_HOARDER_CALLER_ID", true);
         }
-        if (GameManager.AA.AvailableHints >= 50) {
+        if (GameManager.State.AvailableHints >= 50) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_HOARDER_MASTER_ID", true);
         }
-        if (GameManager.AA.TotalMedals >= 1) {
+        if (GameManager.State.TotalMedals >= 1) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINN_SUMMONER_ID", true);
         }
-        if (GameManager.AA.TotalMedals >= 5) {
+        if (GameManager.State.TotalMedals >= 5) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_GREEDY_DJINN_ID", true);
         }
-        if (GameManager.AA.TotalMedals >= 15) {
+        if (GameManager.State.TotalMedals >= 15) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINN_BUSTER_ID", true);
         }
-        if (GameManager.AA.TotalMedals >= 30) {
+        if (GameManager.State.TotalMedals >= 30) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINN_CALLER_ID", true);
         }
-        if (GameManager.AA.TotalMedals >= 60) {
+        if (GameManager.State.TotalMedals >= 60) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINNIFICATION_ID", true);
         }
-        if (GameManager.AA.TotalMedals >= 100) {
+        if (GameManager.State.TotalMedals >= 100) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_DJINNMASTER_ID", true);
         }
-        if (GameManager.AA.TotalMedals >= 200) {
+        if (GameManager.State.TotalMedals >= 200) {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_GALAXY_DJINN_ID", true);
         }
 

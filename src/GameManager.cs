@@ -15,11 +15,6 @@ public static class GameManager {
 			state = value;
 		}
 	}
-
-	/// <summary>
-	/// The same state as State, under the name most scripts use.
-	/// </summary>
-	public static GameAA AA { get { return state; } set { state = value; } }
 	#endregion
 
 	private static GameAA state = new GameAA();

@@ -41,7 +41,7 @@ public class IAPManager : MonoBehaviour, IStoreListener {
         foreach (Product prod in controller.products.all) {
             for (int i = 0; i < iaps.Count; i++) {
                 if (iaps[i].sku == prod.definition.storeSpecificId) {
-                    if (iaps[i].sku.Equals("com.pepelineadventures.adfree") && GameManager.AA.AdFree) {
+                    if (iaps[i].sku.Equals("com.pepelineadventures.adfree") && GameManager.State.AdFree) {
                         iaps[i].label.text = "✔";
                     } else {
                         iaps[i].label.text = prod.metadata.localizedPriceString;
@@ -100,7 +100,7 @@ public class IAPManager : MonoBehaviour, IStoreListener {
 
     // Start is called before the first frame update
     void Start() {
-        if (GameManager.AA.AdFree) {
+        if (GameManager.State.AdFree) {
             iaps[4].button.GetComponentInChildren<Text>().text = "✔";
             iaps[4].button.enabled = false;
         } else {
@@ -152,27 +152,27 @@ public class IAPManager : MonoBehaviour, IStoreListener {
             PlayGameServices.unlockAchievement("ACHIEVEMENT_CAPITALISM_ID", true);
         }
         if (currentSKU.Equals("com.pepelineadventures.adfree")) {
-            GameManager.AA.AdFree = true;
+            GameManager.State.AdFree = true;
             iaps[4].button.GetComponentInChildren<Text>().text = "✔";
             iaps[4].button.enabled = false;
         } else if (currentSKU.Equals("com.pepelineadventures.unlock")) {
-            GameManager.AA.Stages [GameManager.AA.CurrentStageID].Unlock = true;
+            GameManager.State.Stages [GameManager.State.CurrentStageID].Unlock = true;
             StartCoroutine(LoadSceneAsync("LevelSelect"));
         } else {
             for (int i = 0; i < iaps.Count; i++) {
                 if (iaps[i].sku.Equals(currentSKU)) {
                     if (iaps[i].type == IAPType.Hint) {
-                        int availableHints = GameManager.AA.AvailableHints;
-                        GameManager.AA.AvailableHints += iaps[i].amount;
-                        while (availableHints < GameManager.AA.AvailableHints) {
+                        int availableHints = GameManager.State.AvailableHints;
+                        GameManager.State.AvailableHints += iaps[i].amount;
+                        while (availableHints < GameManager.State.AvailableHints) {
                             availableHints++;
                             hints.text = availableHints + "";
                         }
                     }
                     if (iaps[i].type == IAPType.Medal) {
-                        GameManager.AA.TotalMedals += iaps[i].amount;
+                        GameManager.State.TotalMedals += iaps[i].amount;
                         if (PlayGameServices.isSignedIn()) {
-                            PlayGameServices.submitScore("LEADERBOARD_MOST_MEDALS_ID", GameManager.AA.TotalMedals, string.Empty);
+                            PlayGameServices.submitScore("LEADERBOARD_MOST_MEDALS_ID", GameManager.State.TotalMedals, string.Empty);
                         }
                     }
                     break;
@@ -186,7 +186,7 @@ public class IAPManager : MonoBehaviour, IStoreListener {
     public void OnPurchaseFailed(Product item, PurchaseFailureReason r) {
         if (r.ToString().Contains("Item Already Owned")) {
             if (currentSKU.Equals("com.pepelineadventures.adfree")) {
-                GameManager.AA.AdFree = true;
+                GameManager.State.AdFree = true;
                 iaps[4].button.GetComponentInChildren<Text>().text = "✔";
                 iaps[4].button.enabled = false;
             }
@@ -208,8 +208,8 @@ public class IAPManager : MonoBehaviour, IStoreListener {
 
     private void FacebookShareStatus(bool flag) {
         if (flag) {
-            GameManager.AA.LastTimeFacebook = System.DateTime.Now.toEpochTime();
-            GameManager.AA.AvailableHints++;
+            GameManager.State.LastTimeFacebook = System.DateTime.Now.toEpochTime();
+            GameManager.State.AvailableHints++;
             facebook.GetComponentInChildren<Text>().text = "✔";
             facebook.GetComponent<Button>().enabled = false;
             if (PlayGameServices.isSignedIn()) {
@@ -237,8 +237,8 @@ public class IAPManager : MonoBehaviour, IStoreListener {
         if (!panelIAP.activeSelf) {
             return;
         }
-        hints.text = GameManager.AA.AvailableHints + "";
-        if (facebook.activeSelf && GameManager.AA.LastTimeFacebook + facebookInterval < System.DateTime.Now.toEpochTime()) {
+        hints.text = GameManager.State.AvailableHints + "";
+        if (facebook.activeSelf && GameManager.State.LastTimeFacebook + facebookInterval < System.DateTime.Now.toEpochTime()) {
             facebook.GetComponent<Button>().enabled = true;
 
             facebook.GetComponentInChildren<Text>().text = "OK";

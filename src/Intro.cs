@@ -66,8 +66,8 @@ public class Intro : MonoBehaviour
         // An empty name is not caught here, only null.
         if (nextScene != null)
         {
-            GameManager.AA.SupportsShadow = SystemInfo.supportsShadows;
-            GameManager.AA.GoToTheShop = false;
+            GameManager.State.SupportsShadow = SystemInfo.supportsShadows;
+            GameManager.State.GoToTheShop = false;
             DataManager.Save();
             SceneManager.LoadSceneAsync(nextScene);
         }

@@ -46,20 +46,20 @@ public class LevelSelectManager : MonoBehaviour
     {
 
         // IdWorld is 1-based, so world 1 uses colors[0].
-        background.color = colors[(GameManager.AA.Stages[GameManager.AA.CurrentStageID].IdWorld - 1)];
+        background.color = colors[(GameManager.State.Stages[GameManager.State.CurrentStageID].IdWorld - 1)];
 
         loading.SetActive(false);
 
-        stageName.text = I2.Loc.ScriptLocalization.Get("Stage") + " " + GameManager.AA.Stages[GameManager.AA.CurrentStageID].Name;
+        stageName.text = I2.Loc.ScriptLocalization.Get("Stage") + " " + GameManager.State.Stages[GameManager.State.CurrentStageID].Name;
 
         // Id of this stage's first level, used to decide whether level 2 gets unlocked.
-        int actualLevelID = GameManager.AA.LevelProps.FindIndex(item => item.Name.Equals("Level-" + GameManager.AA.CurrentStageID + "-1"));
+        int actualLevelID = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals("Level-" + GameManager.State.CurrentStageID + "-1"));
         for (int i = 0; i < levels.Count; i++)
         {
 
             // Level names follow "Level-<stage>-<n>", with n starting at 1.
-            var currentLevelName = "Level-" + GameManager.AA.CurrentStageID + "-" + (i + 1);
-            var currentLevelPropsId = GameManager.AA.LevelProps.FindIndex(item => item.Name.Equals(currentLevelName));
+            var currentLevelName = "Level-" + GameManager.State.CurrentStageID + "-" + (i + 1);
+            var currentLevelPropsId = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals(currentLevelName));
 
             var stars = levels[i].GetComponentsInChildren<Transform>().Cast<Transform>().Where(g => g.name.Contains("Stars")).ToList();
             var btnLevelSelected = levels[i].GetComponentInChildren<Button>();
@@ -68,16 +68,16 @@ public class LevelSelectManager : MonoBehaviour
             // The first level of a stage is always created unlocked if it has no saved entry.
             if (i == 0 && currentLevelPropsId < 0)
             {
-                GameManager.AA.LevelProps.Add(new LevelProps() { Name = currentLevelName, LevelUnlock = true });
-                currentLevelPropsId = GameManager.AA.LevelProps.FindIndex(item => item.Name.Equals(currentLevelName));
+                GameManager.State.LevelProps.Add(new LevelProps() { Name = currentLevelName, LevelUnlock = true });
+                currentLevelPropsId = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals(currentLevelName));
             }
 
             // Level 2 is unlocked the first time level 1 is complete and the stage is unlocked;
             // later levels must already have an entry.
-            if (i == 1 && actualLevelID >= 0 && GameManager.AA.LevelProps[actualLevelID].LevelComplete && currentLevelPropsId < 0 && GameManager.AA.Stages[GameManager.AA.CurrentStageID].Unlock)
+            if (i == 1 && actualLevelID >= 0 && GameManager.State.LevelProps[actualLevelID].LevelComplete && currentLevelPropsId < 0 && GameManager.State.Stages[GameManager.State.CurrentStageID].Unlock)
             {
-                GameManager.AA.LevelProps.Add(new LevelProps() { Name = currentLevelName, LevelUnlock = true });
-                currentLevelPropsId = GameManager.AA.LevelProps.FindIndex(item => item.Name.Equals(currentLevelName));
+                GameManager.State.LevelProps.Add(new LevelProps() { Name = currentLevelName, LevelUnlock = true });
+                currentLevelPropsId = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals(currentLevelName));
             }
 
             // Levels without an entry only play the disabled click, so they stay locked.
@@ -87,25 +87,25 @@ public class LevelSelectManager : MonoBehaviour
             }
             else
             {
-                if (GameManager.AA.LevelProps[currentLevelPropsId].LevelComplete)
+                if (GameManager.State.LevelProps[currentLevelPropsId].LevelComplete)
                 {
                     // Only 1 to 3 stars change the sprite; other counts keep the default.
-                    if (GameManager.AA.LevelProps[currentLevelPropsId].Stars == 1)
+                    if (GameManager.State.LevelProps[currentLevelPropsId].Stars == 1)
                     {
                         stars[0].GetComponent<Image>().sprite = icons.star1;
                     }
-                    else if (GameManager.AA.LevelProps[currentLevelPropsId].Stars == 2)
+                    else if (GameManager.State.LevelProps[currentLevelPropsId].Stars == 2)
                     {
                         stars[0].GetComponent<Image>().sprite = icons.star2;
                     }
-                    else if (GameManager.AA.LevelProps[currentLevelPropsId].Stars == 3)
+                    else if (GameManager.State.LevelProps[currentLevelPropsId].Stars == 3)
                     {
                         stars[0].GetComponent<Image>().sprite = icons.star3;
                     }
 
                     btnLevelSelected.GetComponent<Image>().sprite = icons.cleared;
                 }
-                else if (GameManager.AA.LevelProps[currentLevelPropsId].LevelUnlock)
+                else if (GameManager.State.LevelProps[currentLevelPropsId].LevelUnlock)
                 {
                     btnLevelSelected.GetComponent<Image>().sprite = icons.unlock;
                     btnLevelSelected.GetComponentInChildren<Text>().color = icons.color;
@@ -129,7 +129,7 @@ public class LevelSelectManager : MonoBehaviour
 
     IEnumerator LoadSceneAsync(string scene)
     {
-        GameManager.AA.CameraAnimation = false;
+        GameManager.State.CameraAnimation = false;
         // Blocks Escape and the level buttons from starting a second load.
         isLoading = true;
         GUIAnimSystem.Instance.MoveOutAll();
@@ -162,23 +162,23 @@ public class LevelSelectManager : MonoBehaviour
     void LoadLevel(string levelName)
     {
         if (isLoading) return;
-        GameManager.AA.GameRestarts = 0;
-        GameManager.AA.IsHintMode = false;
-        GameManager.AA.CurrentLevelName = levelName;
+        GameManager.State.GameRestarts = 0;
+        GameManager.State.IsHintMode = false;
+        GameManager.State.CurrentLevelName = levelName;
         GetLevelIDs(levelName);
         // Level scenes are named by world, e.g. world 2 loads "Level2".
-        StartCoroutine(LoadSceneAsync("Level" + GameManager.AA.Stages[GameManager.AA.CurrentStageID].IdWorld));
+        StartCoroutine(LoadSceneAsync("Level" + GameManager.State.Stages[GameManager.State.CurrentStageID].IdWorld));
     }
 
     void GetLevelIDs(string levelName)
     {
-        GameManager.AA.CurrentLevelID = GameManager.AA.Levels.FindIndex(item => item.Name.Equals(GameManager.AA.CurrentLevelName));
-        GameManager.AA.CurrentLevelPropsID = GameManager.AA.LevelProps.FindIndex(item => item.Name.Equals(GameManager.AA.CurrentLevelName));
+        GameManager.State.CurrentLevelID = GameManager.State.Levels.FindIndex(item => item.Name.Equals(GameManager.State.CurrentLevelName));
+        GameManager.State.CurrentLevelPropsID = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals(GameManager.State.CurrentLevelName));
         // Adds an empty entry so CurrentLevelPropsID always points to a valid record.
-        if (GameManager.AA.CurrentLevelPropsID == -1)
+        if (GameManager.State.CurrentLevelPropsID == -1)
         {
-            GameManager.AA.LevelProps.Add(new LevelProps() { Name = GameManager.AA.CurrentLevelName });
-            GameManager.AA.CurrentLevelPropsID = GameManager.AA.LevelProps.Count - 1;
+            GameManager.State.LevelProps.Add(new LevelProps() { Name = GameManager.State.CurrentLevelName });
+            GameManager.State.CurrentLevelPropsID = GameManager.State.LevelProps.Count - 1;
         }
     }
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Drives the in-level HUD and its overlays. GameManager.AA carries the shared game state; this
+/// Drives the in-level HUD and its overlays. GameManager.State carries the shared game state; this
 /// class reads flags such as IsGameOver, IsPathComplete and ShowWin each frame and reacts to them.
 /// IsPaused is set and cleared by the panel methods here, so every panel that sets it needs a
 /// matching path that clears it.
@@ -62,22 +62,22 @@ public class LevelsManager : MonoBehaviour
     private IEnumerator CheckFPS()
     {
         yield return new WaitForSeconds(5f);
-        while (GameManager.AA.ShadowOnOff)
+        while (GameManager.State.ShadowOnOff)
         {
             var fps = 1f / Time.smoothDeltaTime;
             // The warning waits only while the tutorial help panel shows, so it never stacks on
             // top of help. panels.warning != null stops the warning from being shown again after
             // CloseWarning destroys it.
-            if (fps < 16f && !GameManager.AA.IsPaused && !GameManager.AA.IsPathComplete && !GameManager.AA.IsGameOver
-                && !GameManager.AA.IsHintMode && !(panels.help && panels.help.activeSelf) && panels.warning != null && !isLoading && !isRestarting)
+            if (fps < 16f && !GameManager.State.IsPaused && !GameManager.State.IsPathComplete && !GameManager.State.IsGameOver
+                && !GameManager.State.IsHintMode && !(panels.help && panels.help.activeSelf) && panels.warning != null && !isLoading && !isRestarting)
             {
                 // Setting Hints to 16 while the warning shows means Start skips the FPS check on
                 // the next 16 level loads, because Start only starts it when Hints <= 0 and lowers
                 // Hints once per load.
-                GameManager.AA.Hints = 16;
+                GameManager.State.Hints = 16;
                 panels.top.SetActive(false);
                 panels.bottom.SetActive(false);
-                GameManager.AA.IsPaused = true;
+                GameManager.State.IsPaused = true;
                 panels.warning.SetActive(true);
                 GUIAnimSystem.Instance.MoveIn(panels.warning.transform, true);
             }
@@ -102,7 +102,7 @@ public class LevelsManager : MonoBehaviour
         // cannot reappear.
         StopCoroutine("CheckFPS");
         Destroy(panels.warning);
-        GameManager.AA.IsPaused = false;
+        GameManager.State.IsPaused = false;
         panels.top.SetActive(true);
         panels.bottom.SetActive(true);
     }
@@ -114,7 +114,7 @@ public class LevelsManager : MonoBehaviour
     /// </summary>
     private IEnumerator Start()
     {
-        if (!GameManager.AA.ShadowOnOff || !GameManager.AA.SupportsShadow)
+        if (!GameManager.State.ShadowOnOff || !GameManager.State.SupportsShadow)
         {
             GameObject.FindGameObjectWithTag("Light").GetComponent<Light>().shadows = LightShadows.None;
         }
@@ -132,24 +132,24 @@ public class LevelsManager : MonoBehaviour
         }            
         }
 
-        if (!GameManager.AA.SupportsShadow)
+        if (!GameManager.State.SupportsShadow)
         {
             Destroy(panels.warning);
         }
         else
         {
-            if (GameManager.AA.ShadowOnOff)
+            if (GameManager.State.ShadowOnOff)
             {
                 // Hints acts as a countdown of level loads here. The FPS check only runs once it
                 // reaches zero or below, and it is lowered on every load while shadows are on. For
                 // example, after the warning sets it to 16, the check returns on the 17th load.
-                if (GameManager.AA.Hints <= 0)
+                if (GameManager.State.Hints <= 0)
                 {
                     StartCoroutine("CheckFPS");
                     buttons.okWarning.onClick.AddListener(OkWarning);
                     buttons.closeWarning.onClick.AddListener(CloseWarning);
                 }
-                GameManager.AA.Hints--;
+                GameManager.State.Hints--;
             }
             else
             {
@@ -173,31 +173,31 @@ public class LevelsManager : MonoBehaviour
 
         // Counts every entry into the level, including a full reload through Restart(false). Once
         // the count reaches restartsToShowHint, the hint offer opens instead of tutorial help.
-        GameManager.AA.GameRestarts++;
+        GameManager.State.GameRestarts++;
 
         // The move target equals the number of steps in the level's hint solution.
-        targetMoves = GameManager.AA.Levels[GameManager.AA.CurrentLevelID].Hints.Count;
+        targetMoves = GameManager.State.Levels[GameManager.State.CurrentLevelID].Hints.Count;
 
         // This level's target is one more than its hint path length.
-        if (GameManager.AA.CurrentLevelName == "Level-0-6")
+        if (GameManager.State.CurrentLevelName == "Level-0-6")
         {
             targetMoves++;
         }
 
         // Level names have the form "Level-<stage>-<number>". r[1] indexes Stages and r[2] is
         // shown as written. A name without two dashes throws here.
-        var r = GameManager.AA.CurrentLevelName.Split('-');
+        var r = GameManager.State.CurrentLevelName.Split('-');
 
-        labels.levelName.text = ScriptLocalization.Get("Stage") + " " + GameManager.AA.Stages[int.Parse(r[1])].Name +
+        labels.levelName.text = ScriptLocalization.Get("Stage") + " " + GameManager.State.Stages[int.Parse(r[1])].Name +
             "\n" + ScriptLocalization.Get("Level") + " " + r[2];
         labels.targetMoves.text = targetMoves + string.Empty;
 
         // A TargetTime above zero turns the level into a countdown level, and Update then ticks
         // solveTime down.
-        if (GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime > 0)
+        if (GameManager.State.Levels[GameManager.State.CurrentLevelID].TargetTime > 0)
         {
             bars.time.SetActive(true);
-            solveTime = GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime;
+            solveTime = GameManager.State.Levels[GameManager.State.CurrentLevelID].TargetTime;
             timeFontSize = labels.targetTime.fontSize;
             byTime = true;
         }
@@ -206,10 +206,10 @@ public class LevelsManager : MonoBehaviour
             bars.time.SetActive(false);
         }
 
-        if (GameManager.AA.Levels[GameManager.AA.CurrentLevelID].IsStarMode)
+        if (GameManager.State.Levels[GameManager.State.CurrentLevelID].IsStarMode)
         {
-            GameManager.AA.CurrentLevelStars = 0;
-            lastLevelStars = GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].Stars;
+            GameManager.State.CurrentLevelStars = 0;
+            lastLevelStars = GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].Stars;
             bars.target.SetActive(false);
             bars.stars.SetActive(true);
             labels.stars.text = lastLevelStars + string.Empty;
@@ -242,11 +242,11 @@ public class LevelsManager : MonoBehaviour
         buttons.goRestart.onClick.AddListener(() => Restart(false));
         buttons.goHint.onClick.AddListener(() => Hint());
         buttons.music.onClick.AddListener(MusicOnOff);
-        buttons.music.GetComponent<Image>().sprite = GameManager.AA.SfxOnOff ? icons.on : icons.off;
+        buttons.music.GetComponent<Image>().sprite = GameManager.State.SfxOnOff ? icons.on : icons.off;
         buttons.language.onClick.AddListener(SetLanguage);
         // On devices without shadow support the shadow button gets no listener and only shows the
         // disabled icon.
-        if (!GameManager.AA.SupportsShadow)
+        if (!GameManager.State.SupportsShadow)
         {
             labels.shadowSupport.gameObject.SetActive(true);
             buttons.shadow.GetComponent<Image>().sprite = icons.disable;
@@ -255,7 +255,7 @@ public class LevelsManager : MonoBehaviour
         {
             labels.shadowSupport.gameObject.SetActive(false);
             buttons.shadow.onClick.AddListener(ShadowOnOff);
-            if (GameManager.AA.ShadowOnOff)
+            if (GameManager.State.ShadowOnOff)
             {
                 buttons.shadow.GetComponent<Image>().sprite = icons.on;
             }
@@ -268,24 +268,24 @@ public class LevelsManager : MonoBehaviour
         // With camera animation the panels appear sooner: help or hint after 0.5 s instead of 3.5
         // s, and the stage title at once instead of after 3 s.
         var showTime = 3.5f;
-        if (GameManager.AA.CameraAnimation)
+        if (GameManager.State.CameraAnimation)
         {
             showTime = .5f;
         }
         // Hint offer and help panel are exclusive, and the hint offer wins once there have been
         // enough restarts.
-        if (GameManager.AA.GameRestarts >= restartsToShowHint)
+        if (GameManager.State.GameRestarts >= restartsToShowHint)
         {            
             Invoke("ShowHintPanel", showTime);
         }
         else
-        if (panels.help != null && !GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].LevelComplete)
+        if (panels.help != null && !GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].LevelComplete)
         {
             Invoke("ShowHelpPanel", showTime);
         }
         tileManager = GameObject.FindWithTag("TileManager").GetComponent<TileManager>();
         showTime = 3f;
-        if (GameManager.AA.CameraAnimation)
+        if (GameManager.State.CameraAnimation)
         {
             showTime = 0;
         }
@@ -295,7 +295,7 @@ public class LevelsManager : MonoBehaviour
 
     private void GoToTheShop()
     {
-        GameManager.AA.GoToTheShop = true;
+        GameManager.State.GoToTheShop = true;
         StartCoroutine(LoadScene("World"));
     }
 
@@ -307,14 +307,14 @@ public class LevelsManager : MonoBehaviour
     {
         isRestarting = false;
         // Skipped when another panel already holds the pause, so two overlays never compete.
-        if (GameManager.AA.IsPaused)
+        if (GameManager.State.IsPaused)
         {
             return;
         }
 
         var panelId = -1;
 
-        switch (GameManager.AA.CurrentLevelName)
+        switch (GameManager.State.CurrentLevelName)
         {
             case "Level-0-1":
                 panelId = 0;
@@ -351,7 +351,7 @@ public class LevelsManager : MonoBehaviour
             return;
         }
 
-        GameManager.AA.IsPaused = true;
+        GameManager.State.IsPaused = true;
         panels.top.SetActive(false);
         panels.bottom.SetActive(false);
         panels.help.SetActive(true);
@@ -367,11 +367,11 @@ public class LevelsManager : MonoBehaviour
     private void CloseHelpPanel()
     {
         Destroy(panels.help);
-        GameManager.AA.IsPaused = false;
+        GameManager.State.IsPaused = false;
         panels.top.SetActive(true);
         panels.bottom.SetActive(true);
 
-        switch (GameManager.AA.CurrentLevelName)
+        switch (GameManager.State.CurrentLevelName)
         {
             case "Level-0-1":
                 // flag false plays the hint without spending an available hint.
@@ -449,14 +449,14 @@ public class LevelsManager : MonoBehaviour
     {
         AudioManager.Play2D("Click");
         // Only the SfxOnOff flag and the icon change here.
-        if(GameManager.AA.SfxOnOff)
+        if(GameManager.State.SfxOnOff)
         {
-            GameManager.AA.SfxOnOff = false;
+            GameManager.State.SfxOnOff = false;
             buttons.music.GetComponent<Image>().sprite = icons.off;
         }
         else
         {
-            GameManager.AA.SfxOnOff = true;
+            GameManager.State.SfxOnOff = true;
             buttons.music.GetComponent<Image>().sprite = icons.on;
         }
     }
@@ -468,15 +468,15 @@ public class LevelsManager : MonoBehaviour
     private void ShadowOnOff()
     {
         AudioManager.Play2D("Click");
-        if (GameManager.AA.ShadowOnOff)
+        if (GameManager.State.ShadowOnOff)
         {
-            GameManager.AA.ShadowOnOff = false;
+            GameManager.State.ShadowOnOff = false;
             buttons.shadow.GetComponent<Image>().sprite = icons.off;
             GameObject.FindGameObjectWithTag("Light").GetComponent<Light>().shadows = LightShadows.None;
         }
         else
         {
-            GameManager.AA.ShadowOnOff = true;
+            GameManager.State.ShadowOnOff = true;
             buttons.shadow.GetComponent<Image>().sprite = icons.on;
             GameObject.FindGameObjectWithTag("Light").GetComponent<Light>().shadows = LightShadows.Hard;
         }
@@ -491,65 +491,65 @@ public class LevelsManager : MonoBehaviour
     {
         AudioManager.Play2D("Click");
 
-        switch (GameManager.AA.Language)
+        switch (GameManager.State.Language)
         {
             case "English":
-                GameManager.AA.Language = "Spanish";
+                GameManager.State.Language = "Spanish";
                 buttons.language.GetComponent<Image>().sprite = flags[1];
                 break;
             case "Spanish":
-                GameManager.AA.Language = "Portuguese";
+                GameManager.State.Language = "Portuguese";
                 buttons.language.GetComponent<Image>().sprite = flags[2];
                 break;
             case "Portuguese":
-                GameManager.AA.Language = "Russian";
+                GameManager.State.Language = "Russian";
                 buttons.language.GetComponent<Image>().sprite = flags[3];
                 break;
             case "Russian":
-                GameManager.AA.Language = "French";
+                GameManager.State.Language = "French";
                 buttons.language.GetComponent<Image>().sprite = flags[4];
                 break;
             case "French":
-                GameManager.AA.Language = "German";
+                GameManager.State.Language = "German";
                 buttons.language.GetComponent<Image>().sprite = flags[5];
                 break;
             case "German":
-                GameManager.AA.Language = "Italian";
+                GameManager.State.Language = "Italian";
                 buttons.language.GetComponent<Image>().sprite = flags[6];
                 break;
             case "Italian":
-                GameManager.AA.Language = "Chinese";
+                GameManager.State.Language = "Chinese";
                 buttons.language.GetComponent<Image>().sprite = flags[7];
                 break;
             case "Chinese":
-                GameManager.AA.Language = "Korean";
+                GameManager.State.Language = "Korean";
                 buttons.language.GetComponent<Image>().sprite = flags[8];
                 break;
             case "Korean":
-                GameManager.AA.Language = "Japanese";
+                GameManager.State.Language = "Japanese";
                 buttons.language.GetComponent<Image>().sprite = flags[9];
                 break;
             case "Japanese":
-                GameManager.AA.Language = "Arabic";
+                GameManager.State.Language = "Arabic";
                 buttons.language.GetComponent<Image>().sprite = flags[10];
                 break;
             case "Arabic":
-                GameManager.AA.Language = "Armenian";
+                GameManager.State.Language = "Armenian";
                 buttons.language.GetComponent<Image>().sprite = flags[11];
                 break;
             case "Armenian":
-                GameManager.AA.Language = "English";
+                GameManager.State.Language = "English";
                 buttons.language.GetComponent<Image>().sprite = flags[0];
                 break;
             default:
-                GameManager.AA.Language = "English";
+                GameManager.State.Language = "English";
                 buttons.language.GetComponent<Image>().sprite = flags[0];
                 break;
         }
 
         // Pushes the choice to I2 Localization. Text built before this, such as the level title,
         // is not rebuilt here.
-        LocalizationManager.CurrentLanguage = GameManager.AA.Language;
+        LocalizationManager.CurrentLanguage = GameManager.State.Language;
     }
 
     /// <summary>
@@ -583,30 +583,30 @@ public class LevelsManager : MonoBehaviour
     /// </summary>
     private void Hint(bool flag = true)
     {
-        if (GameManager.AA.IsHintMode)
+        if (GameManager.State.IsHintMode)
         {
             return;
         }
 
         if (flag)
         {
-            if (GameManager.AA.AvailableHints <= 0)
+            if (GameManager.State.AvailableHints <= 0)
             {
                 ShowAdPanel();
                 return;
             }
-            GameManager.AA.AvailableHints--;
+            GameManager.State.AvailableHints--;
         }
         
-        GameManager.AA.IsHintMode = true;
+        GameManager.State.IsHintMode = true;
         // Starting a hint also rescues a lost level: it clears game-over and path-complete, refills
         // the timer and brings the music back. Update then resumes ticking, and the ad and shop
         // panels slide out.
-        GameManager.AA.IsGameOver = false;
-        GameManager.AA.IsPathComplete = false;
-        if (GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime > 0)
+        GameManager.State.IsGameOver = false;
+        GameManager.State.IsPathComplete = false;
+        if (GameManager.State.Levels[GameManager.State.CurrentLevelID].TargetTime > 0)
         {
-            solveTime = GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime;
+            solveTime = GameManager.State.Levels[GameManager.State.CurrentLevelID].TargetTime;
             labels.targetTime.color = Color.white;
             labels.targetTime.fontSize = timeFontSize;
             // BlinkTimer must be stopped by name because it was started by name. blinkTimer stays
@@ -638,11 +638,11 @@ public class LevelsManager : MonoBehaviour
     /// </summary>
     private void ShowAdPanel()
     {
-        if (GameManager.AA.IsPaused)
+        if (GameManager.State.IsPaused)
         {
             return;
         }
-        GameManager.AA.IsPaused = true;
+        GameManager.State.IsPaused = true;
         currentPanel = panels.hint;
         panels.top.SetActive(false);
         panels.bottom.SetActive(false);
@@ -666,7 +666,7 @@ public class LevelsManager : MonoBehaviour
     /// </summary>
     private void Hint2()
     {
-        if (GameManager.AA.AvailableHints <= 0)
+        if (GameManager.State.AvailableHints <= 0)
         {
             return;
         }
@@ -683,8 +683,8 @@ public class LevelsManager : MonoBehaviour
         }
         // Gives the move-out animations 0.25 s before the HUD comes back and the pause is cleared.
         Invoke("ShowTopPanel", .25f);
-        GameManager.AA.AvailableHints--;
-        GameManager.AA.IsHintMode = true;
+        GameManager.State.AvailableHints--;
+        GameManager.State.IsHintMode = true;
         tileManager.InitHint();
     }
 
@@ -754,7 +754,7 @@ public class LevelsManager : MonoBehaviour
     {
         isRestarting = true;
         AudioManager.Play2D("Click");
-        GameManager.AA.IsHintMode = false;
+        GameManager.State.IsHintMode = false;
 
         if (flag)
         {
@@ -765,9 +765,9 @@ public class LevelsManager : MonoBehaviour
             iTween.CameraFadeAdd();
             iTween.CameraFadeFrom(1f, 1f);
             DataManager.Save();
-            if (GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime > 0)
+            if (GameManager.State.Levels[GameManager.State.CurrentLevelID].TargetTime > 0)
             {
-                solveTime = GameManager.AA.Levels[GameManager.AA.CurrentLevelID].TargetTime;
+                solveTime = GameManager.State.Levels[GameManager.State.CurrentLevelID].TargetTime;
                 labels.targetTime.color = Color.white;
                 labels.targetTime.fontSize = timeFontSize;
                 StopCoroutine("BlinkTimer");
@@ -778,15 +778,15 @@ public class LevelsManager : MonoBehaviour
             // not pop up over the new attempt. Resume then queues ShowMenu again.
             CancelInvoke();
             Resume();
-            GameManager.AA.GameRestarts++;
+            GameManager.State.GameRestarts++;
             // Same priority as in Start: the hint offer first, then unfinished-level help,
             // otherwise only the stage title.
-            if (GameManager.AA.GameRestarts >= restartsToShowHint)
+            if (GameManager.State.GameRestarts >= restartsToShowHint)
             {
                 Invoke("ShowHintPanel", .5f);
             }
             else 
-            if (panels.help && !GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].LevelComplete)
+            if (panels.help && !GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].LevelComplete)
             {
                 Invoke("ShowHelpPanel", .5f);
             }
@@ -809,13 +809,13 @@ public class LevelsManager : MonoBehaviour
     {
         isRestarting = false;
         // Not shown when another overlay already holds the pause or the round has ended.
-        if (GameManager.AA.IsPaused || GameManager.AA.IsGameOver || GameManager.AA.IsPathComplete)
+        if (GameManager.State.IsPaused || GameManager.State.IsGameOver || GameManager.State.IsPathComplete)
         {
             return;
         }
 
         restartsToShowHint = 5;
-        GameManager.AA.IsPaused = true;
+        GameManager.State.IsPaused = true;
         currentPanel = panels.hint;
         panels.top.SetActive(false);
         panels.bottom.SetActive(false);
@@ -823,9 +823,9 @@ public class LevelsManager : MonoBehaviour
         panels.hint.SetActive(true);
         GUIAnimSystem.Instance.MoveIn(panels.hint.transform, true);
 
-        labels.hintAvailableHints.text = GameManager.AA.AvailableHints + string.Empty;
+        labels.hintAvailableHints.text = GameManager.State.AvailableHints + string.Empty;
 
-        if (GameManager.AA.AvailableHints <= 0)
+        if (GameManager.State.AvailableHints <= 0)
         {
             buttons.hint2.GetComponent<Image>().sprite = icons.hint2Off;
         }
@@ -865,7 +865,7 @@ public class LevelsManager : MonoBehaviour
     private void CloseHintPanel()
     {
         AudioManager.Play2D("Click");
-        GameManager.AA.GameRestarts = 0;
+        GameManager.State.GameRestarts = 0;
         GUIAnimSystem.Instance.MoveOut(panels.hint.transform, true);
         if (panels.ad.activeSelf)
         {
@@ -902,7 +902,7 @@ public class LevelsManager : MonoBehaviour
         }
         panels.top.SetActive(true);
         panels.bottom.SetActive(true);
-        GameManager.AA.IsPaused = false;
+        GameManager.State.IsPaused = false;
     }
 
     /// <summary>
@@ -914,9 +914,9 @@ public class LevelsManager : MonoBehaviour
         if (!nextLevel.Equals("World") && !nextLevel.Equals("LevelSelect"))
         {
             // FindIndex returns -1 when nothing matches, and later indexing with -1 would throw.
-            GameManager.AA.CurrentLevelID = GameManager.AA.Levels.FindIndex(item => item.Name.Equals(GameManager.AA.CurrentLevelName));
-            GameManager.AA.CurrentLevelPropsID = GameManager.AA.LevelProps.FindIndex(item => item.Name.Equals(GameManager.AA.CurrentLevelName));
-            return "Level" + GameManager.AA.Stages[GameManager.AA.CurrentStageID].IdWorld;
+            GameManager.State.CurrentLevelID = GameManager.State.Levels.FindIndex(item => item.Name.Equals(GameManager.State.CurrentLevelName));
+            GameManager.State.CurrentLevelPropsID = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals(GameManager.State.CurrentLevelName));
+            return "Level" + GameManager.State.Stages[GameManager.State.CurrentStageID].IdWorld;
         }
         return nextLevel;
     }
@@ -928,9 +928,9 @@ public class LevelsManager : MonoBehaviour
     private void LoadNextLevel()
     {        
         AudioManager.Play2D("Click");
-        GameManager.AA.GameRestarts = 0;
-        GameManager.AA.IsHintMode = false;
-        GameManager.AA.CurrentLevelName = nextLevel;        
+        GameManager.State.GameRestarts = 0;
+        GameManager.State.IsHintMode = false;
+        GameManager.State.CurrentLevelName = nextLevel;        
         
         string tempLevel = SetNextSceneName();
         StartCoroutine(LoadScene(tempLevel));
@@ -942,14 +942,14 @@ public class LevelsManager : MonoBehaviour
     /// </summary>
     private void Pause()
     {
-        GameManager.AA.IsPaused = true;
+        GameManager.State.IsPaused = true;
         HideAll();
         panels.top.SetActive(false);
         panels.bottom.SetActive(false);
         panels.pause.SetActive(true);
         panels.pause.GetComponentInChildren<GAui>().MoveIn();
 
-        switch (GameManager.AA.Language)
+        switch (GameManager.State.Language)
         {
             case "English":
                 buttons.language.GetComponent<Image>().sprite = flags[0];
@@ -1009,7 +1009,7 @@ public class LevelsManager : MonoBehaviour
 
     private void ShowMenu()
     {
-        GameManager.AA.IsPaused = false;
+        GameManager.State.IsPaused = false;
         panels.top.SetActive(true);
         panels.bottom.SetActive(true);
         panels.pause.SetActive(false);
@@ -1022,7 +1022,7 @@ public class LevelsManager : MonoBehaviour
     {
         if (!flag)
         {
-            if (!GameManager.AA.IsPaused && !GameManager.AA.IsGameOver && !GameManager.AA.IsPathComplete && !panels.win.activeSelf && !isLoading)
+            if (!GameManager.State.IsPaused && !GameManager.State.IsGameOver && !GameManager.State.IsPathComplete && !panels.win.activeSelf && !isLoading)
             {
                 Pause();
             }
@@ -1051,11 +1051,11 @@ public class LevelsManager : MonoBehaviour
             {
                 CloseHintPanel();
             }
-            else if (GameManager.AA.IsPathComplete && !GameManager.AA.TheyMet)
+            else if (GameManager.State.IsPathComplete && !GameManager.State.TheyMet)
             {
                 return;
             }
-            else if (GameManager.AA.IsGameOver || panels.win.activeSelf)
+            else if (GameManager.State.IsGameOver || panels.win.activeSelf)
             {
                 StartCoroutine(LoadScene("LevelSelect"));
             }            
@@ -1067,7 +1067,7 @@ public class LevelsManager : MonoBehaviour
             {
                 CloseShopPanel();
             }
-            else if (GameManager.AA.IsPaused)
+            else if (GameManager.State.IsPaused)
             {
                 ShowMenu();
             }
@@ -1079,13 +1079,13 @@ public class LevelsManager : MonoBehaviour
 
         // ShowWin is read each frame, and isWinPanelShowed makes the win panel run only once. The
         // early return skips the timer and buttons for that frame.
-        if (GameManager.AA.ShowWin && !isWinPanelShowed)
+        if (GameManager.State.ShowWin && !isWinPanelShowed)
         {
             ShowWinPanel();
             return;
         }
 
-        if (GameManager.AA.AvailableHints <= 0)
+        if (GameManager.State.AvailableHints <= 0)
         {
             buttons.goHint.GetComponent<Image>().sprite = icons.hint2Off;
             buttons.hint2.GetComponent<Image>().sprite = icons.hint2Off;
@@ -1096,12 +1096,12 @@ public class LevelsManager : MonoBehaviour
             buttons.hint2.GetComponent<Image>().sprite = icons.hint2On;
         }
 
-        labels.hintAvailableHints.text = GameManager.AA.AvailableHints + string.Empty;
-        labels.goAvailableHints.text = GameManager.AA.AvailableHints + string.Empty;
+        labels.hintAvailableHints.text = GameManager.State.AvailableHints + string.Empty;
+        labels.goAvailableHints.text = GameManager.State.AvailableHints + string.Empty;
 
         // After a win or loss the HUD stays hidden and the timer stops. Because this runs every
         // frame, the HUD cannot come back until a hint or restart clears these flags.
-        if (GameManager.AA.IsGameOver || GameManager.AA.IsPathComplete)
+        if (GameManager.State.IsGameOver || GameManager.State.IsPathComplete)
         {
             panels.stageLevel.SetActive(false);
             panels.top.SetActive(false);
@@ -1114,7 +1114,7 @@ public class LevelsManager : MonoBehaviour
             return;
         }
 
-        if (byTime && !GameManager.AA.IsPathComplete)
+        if (byTime && !GameManager.State.IsPathComplete)
         {
             labels.targetTime.text = FloatToTime(solveTime, "#00:00");
             // BlinkTimer starts once when 10 s or less are left and then keeps looping.
@@ -1124,7 +1124,7 @@ public class LevelsManager : MonoBehaviour
                 blinkTimer = true;
             }
             // The clock stops during hint playback and while paused.
-            if (!GameManager.AA.IsHintMode && !GameManager.AA.IsPaused)
+            if (!GameManager.State.IsHintMode && !GameManager.State.IsPaused)
             {
                 solveTime -= Time.deltaTime;
             }
@@ -1134,17 +1134,17 @@ public class LevelsManager : MonoBehaviour
             if (solveTime <= 0)
             {
                 StopCoroutine("BlinkTimer");
-                GameManager.AA.IsGameOver = true;
+                GameManager.State.IsGameOver = true;
                 ShowGameOverPanel();
                 Debug.LogError("Game Over");
             }
         }
     
-        labels.currentMoves2.text = GameManager.AA.Moves + string.Empty;
-        labels.availableHints.text = GameManager.AA.AvailableHints + string.Empty;
+        labels.currentMoves2.text = GameManager.State.Moves + string.Empty;
+        labels.availableHints.text = GameManager.State.AvailableHints + string.Empty;
 
         // Restart and undo are only usable after at least one move and outside hint playback.
-        if (GameManager.AA.Moves > 0 && !GameManager.AA.IsHintMode)
+        if (GameManager.State.Moves > 0 && !GameManager.State.IsHintMode)
         {
             buttons.restart2.GetComponent<Image>().sprite = icons.restartOn;
             buttons.restart2.enabled = true;
@@ -1155,7 +1155,7 @@ public class LevelsManager : MonoBehaviour
             buttons.restart2.enabled = false;
         }
 
-        if (GameManager.AA.Moves == 0 || GameManager.AA.IsHintMode)
+        if (GameManager.State.Moves == 0 || GameManager.State.IsHintMode)
         {
             buttons.undo.GetComponent<Image>().sprite = icons.undoOff;
             buttons.undo.enabled = false;
@@ -1165,7 +1165,7 @@ public class LevelsManager : MonoBehaviour
             buttons.undo.GetComponent<Image>().sprite = icons.undoOn;
             buttons.undo.enabled = true;
         }
-        if (GameManager.AA.IsHintMode)
+        if (GameManager.State.IsHintMode)
         {
             if (buttons.hint.enabled)
             {
@@ -1188,7 +1188,7 @@ public class LevelsManager : MonoBehaviour
         // the target moves, then offers a hint. Every other level just sets the flag.
         if (!needHelpOnlyOnceUpdate)
         {
-            switch (GameManager.AA.CurrentLevelName)
+            switch (GameManager.State.CurrentLevelName)
             {
                 case "Level-0-1":
                     needHelpOnlyOnceUpdate = true;
@@ -1200,21 +1200,21 @@ public class LevelsManager : MonoBehaviour
                     needHelpOnlyOnceUpdate = true;
                     break;
                 case "Level-0-4":
-                    if (GameManager.AA.Moves > targetMoves)
+                    if (GameManager.State.Moves > targetMoves)
                     {
                         needHelpOnlyOnceUpdate = true;
                         Invoke("ShowHintPanel", .5f);
                     }
                     break;
                 case "Level-0-5":
-                    if (GameManager.AA.Moves > targetMoves)
+                    if (GameManager.State.Moves > targetMoves)
                     {
                         needHelpOnlyOnceUpdate = true;
                         Invoke("ShowHintPanel", .5f);
                     }
                     break;
                 case "Level-0-6":
-                    if (GameManager.AA.Moves > targetMoves)
+                    if (GameManager.State.Moves > targetMoves)
                     {
                         needHelpOnlyOnceUpdate = true;
                         Invoke("ShowHintPanel", .5f);
@@ -1247,7 +1247,7 @@ public class LevelsManager : MonoBehaviour
 
         while (true)
         {
-            while (GameManager.AA.IsPaused || GameManager.AA.IsGameOver || GameManager.AA.IsPathComplete)
+            while (GameManager.State.IsPaused || GameManager.State.IsGameOver || GameManager.State.IsPathComplete)
             {
                 yield return null;
             }
@@ -1271,9 +1271,9 @@ public class LevelsManager : MonoBehaviour
         panels.gameOver.SetActive(true);
         GUIAnimSystem.Instance.MoveIn(panels.gameOver.transform, true);
 
-        labels.goAvailableHints.text = GameManager.AA.AvailableHints + string.Empty;
+        labels.goAvailableHints.text = GameManager.State.AvailableHints + string.Empty;
 
-        if (GameManager.AA.AvailableHints <= 0)
+        if (GameManager.State.AvailableHints <= 0)
         {
             buttons.goHint.GetComponent<Image>().sprite = icons.hint2Off;
         }
@@ -1299,27 +1299,27 @@ public class LevelsManager : MonoBehaviour
     /// </summary>
     private string GetNextLevelName()
     {
-        var t = GameManager.AA.CurrentLevelName.Split('-');
+        var t = GameManager.State.CurrentLevelName.Split('-');
         string nextLevel = null;
         // For example, "Level-2-7" unlocks "Level-2-8" and returns it, adding a LevelProps entry
         // if there is none.
         if (int.Parse(t[2]) < 16)
         {
-            if (!GameManager.AA.Stages[GameManager.AA.CurrentStageID].Unlock)
+            if (!GameManager.State.Stages[GameManager.State.CurrentStageID].Unlock)
             {
                 nextLevel = "LevelSelect";
             }
             else
             {
                 nextLevel = t[0] + "-" + t[1] + "-" + (int.Parse(t[2]) + 1);
-                var id = GameManager.AA.LevelProps.FindIndex(item => item.Name.Equals(nextLevel));
+                var id = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals(nextLevel));
                 if (id < 0)
                 {
-                    GameManager.AA.LevelProps.Add(new LevelProps() { Name = nextLevel, LevelUnlock = true });
+                    GameManager.State.LevelProps.Add(new LevelProps() { Name = nextLevel, LevelUnlock = true });
                 }
                 else
                 {
-                    GameManager.AA.LevelProps[id].LevelUnlock = true;
+                    GameManager.State.LevelProps[id].LevelUnlock = true;
                 }
             }
         }
@@ -1328,11 +1328,11 @@ public class LevelsManager : MonoBehaviour
             // The stage index comes from the name here, but Completed is set through
             // CurrentStageID, so the two must point at the same stage.
             var t2 = int.Parse(t[1]) + 1;
-            GameManager.AA.Stages[GameManager.AA.CurrentStageID].Completed = true;
+            GameManager.State.Stages[GameManager.State.CurrentStageID].Completed = true;
 
-            if (t2 < GameManager.AA.Stages.Count)
+            if (t2 < GameManager.State.Stages.Count)
             {
-                GameManager.AA.Stages[t2].Unlock = true;
+                GameManager.State.Stages[t2].Unlock = true;
             }
 
             nextLevel = "World";
@@ -1349,23 +1349,23 @@ public class LevelsManager : MonoBehaviour
     {
         isWinPanelShowed = true;
         // Adds the seconds since this level's scene loaded.
-        GameManager.AA.PlayedTime += Time.timeSinceLevelLoad;
+        GameManager.State.PlayedTime += Time.timeSinceLevelLoad;
         panels.win.SetActive(true);
         panels.win.GetComponent<GAui>().MoveIn();
-        GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].LevelComplete = true;
+        GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].LevelComplete = true;
 
-        if (GameManager.AA.Levels[GameManager.AA.CurrentLevelID].IsStarMode)
+        if (GameManager.State.Levels[GameManager.State.CurrentLevelID].IsStarMode)
         {
             // CurrentLevelStars is used as a count into stars and must not exceed stars.Count.
-            for (var i = 0; i < GameManager.AA.CurrentLevelStars; i++)
+            for (var i = 0; i < GameManager.State.CurrentLevelStars; i++)
             {
                 stars[i].SetActive(true);
             }
 
             // The best star count is kept. A worse run never lowers it.
-            if (GameManager.AA.CurrentLevelStars > GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].Stars)
+            if (GameManager.State.CurrentLevelStars > GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].Stars)
             {
-                GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].Stars = GameManager.AA.CurrentLevelStars;
+                GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].Stars = GameManager.State.CurrentLevelStars;
             }
 
             labels.winTargetMoves.text = "-";
@@ -1375,12 +1375,12 @@ public class LevelsManager : MonoBehaviour
             // The ratio of target moves to moves used. For example, target 8 with 8 moves gives
             // 1.0 and 3 stars, 10 moves gives 0.8 and 2 stars, 12 moves gives 0.67 and 1 star.
             // With zero moves the float division gives infinity, which counts as 3 stars.
-            var t = (float)targetMoves / GameManager.AA.Moves;
+            var t = (float)targetMoves / GameManager.State.Moves;
             if (t >= 1f)
             {
                 // Three stars always overwrites the stored value, since it is the highest. Lower
                 // results only raise the stored value.
-                GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].Stars = 3;
+                GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].Stars = 3;
                 stars[0].SetActive(true);
                 stars[1].SetActive(true);
                 stars[2].SetActive(true);
@@ -1389,17 +1389,17 @@ public class LevelsManager : MonoBehaviour
             {
                 stars[0].SetActive(true);
                 stars[1].SetActive(true);
-                if (GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].Stars < 2)
+                if (GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].Stars < 2)
                 {
-                    GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].Stars = 2;
+                    GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].Stars = 2;
                 }
             }
             else
             {
                 stars[0].SetActive(true);
-                if (GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].Stars < 1)
+                if (GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].Stars < 1)
                 {
-                    GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].Stars = 1;
+                    GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].Stars = 1;
                 }
             }
 
@@ -1414,14 +1414,14 @@ public class LevelsManager : MonoBehaviour
             }
         }
 
-        labels.winTotalMoves.text = GameManager.AA.Moves + string.Empty;
+        labels.winTotalMoves.text = GameManager.State.Moves + string.Empty;
 
         // A medal needs strictly fewer moves than the target and is given at most once per level,
         // so TotalMedals counts each level only once.
-        if (GameManager.AA.Moves < targetMoves && !GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].LevelCompleteWithMedal)//medal
+        if (GameManager.State.Moves < targetMoves && !GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].LevelCompleteWithMedal)//medal
         {
-            GameManager.AA.TotalMedals++;
-            GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].LevelCompleteWithMedal = true;
+            GameManager.State.TotalMedals++;
+            GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].LevelCompleteWithMedal = true;
             Invoke("ShowMedalIcon", .5f);
         }
         else
@@ -1430,12 +1430,12 @@ public class LevelsManager : MonoBehaviour
         }
 
         // A BestMoves of 0 means no best yet, so the first win always sets it.
-        if (GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].BestMoves == 0 || GameManager.AA.Moves < GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].BestMoves)
+        if (GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].BestMoves == 0 || GameManager.State.Moves < GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].BestMoves)
         {
-            GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].BestMoves = GameManager.AA.Moves;
+            GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].BestMoves = GameManager.State.Moves;
         }
 
-        labels.winBestMoves.text = GameManager.AA.LevelProps[GameManager.AA.CurrentLevelPropsID].BestMoves + string.Empty;
+        labels.winBestMoves.text = GameManager.State.LevelProps[GameManager.State.CurrentLevelPropsID].BestMoves + string.Empty;
 
         // Computing the next level here also unlocks it at win time, before the player presses
         // next.

@@ -129,7 +129,7 @@ public class NextTileManager : MonoBehaviour {
 	void CheckMath()
 	{
 		// Once a path is complete, further moves do not rebuild it.
-		if (GameManager.AA.IsPathComplete)
+		if (GameManager.State.IsPathComplete)
 			return;
 		
 		UpdateNeighbourTile();
@@ -214,7 +214,7 @@ public class NextTileManager : MonoBehaviour {
 			// path.
 			if ( (nextDir == 1 && goNext.name.Contains ("EndDown")) || (nextDir == 0 && goNext.name.Contains ("EndRight")) ) {
 				transform.GetComponentInParent<TileManager>().Path.Add(goNext.transform.position);
-				GameManager.AA.IsPathComplete = true;
+				GameManager.State.IsPathComplete = true;
 			}
 			else {
 				if (nextDir == 1) {
@@ -242,7 +242,7 @@ public class NextTileManager : MonoBehaviour {
 			if (!goNext) return;
 			if ( (nextDir == 1 && goNext.name.Contains ("EndDown")) || (nextDir == 0 && goNext.name.Contains ("EndLeft")) ) {
 				transform.GetComponentInParent<TileManager>().Path.Add(goNext.transform.position);
-				GameManager.AA.IsPathComplete = true;
+				GameManager.State.IsPathComplete = true;
 			}
 			else {
 				if (nextDir == 1) {
@@ -270,7 +270,7 @@ public class NextTileManager : MonoBehaviour {
 			if (!goNext) return;
 			if ( (nextDir == 1 && goNext.name.Contains ("EndLeft")) || (nextDir == 0 && goNext.name.Contains ("EndUp")) ) {
 				transform.GetComponentInParent<TileManager>().Path.Add(goNext.transform.position);
-				GameManager.AA.IsPathComplete = true;
+				GameManager.State.IsPathComplete = true;
 			}
 			else {
 				if (nextDir == 1) {
@@ -298,7 +298,7 @@ public class NextTileManager : MonoBehaviour {
 			if (!goNext) return;
 			if ( (nextDir == 1 && goNext.name.Contains ("EndRight")) || (nextDir == 0 && goNext.name.Contains ("EndUp")) ) {
 				transform.GetComponentInParent<TileManager>().Path.Add(goNext.transform.position);
-				GameManager.AA.IsPathComplete = true;
+				GameManager.State.IsPathComplete = true;
 			}
 			else {
 				if (nextDir == 1) {
@@ -326,7 +326,7 @@ public class NextTileManager : MonoBehaviour {
 			if (!goNext) return;
 			if ( (nextDir == 1 && goNext.name.Contains ("EndDown")) || (nextDir == 0 && goNext.name.Contains ("EndUp")) ) {
 				transform.GetComponentInParent<TileManager>().Path.Add(goNext.transform.position);
-				GameManager.AA.IsPathComplete = true;
+				GameManager.State.IsPathComplete = true;
 			}
 			else {
 				if (nextDir == 1) {
@@ -354,7 +354,7 @@ public class NextTileManager : MonoBehaviour {
 			if (!goNext) return;
 			if ( (nextDir == 1 && goNext.name.Contains ("EndLeft")) || (nextDir == 0 && goNext.name.Contains ("EndRight")) ) {
 				transform.GetComponentInParent<TileManager>().Path.Add(goNext.transform.position);
-				GameManager.AA.IsPathComplete = true;
+				GameManager.State.IsPathComplete = true;
 			}
 			else {
 				if (nextDir == 1) {

@@ -40,7 +40,7 @@ public class PlayerController : MonoBehaviour
 		lastIdle2 -= Time.deltaTime;
 		// Starts the walk once, when the game allows movement; isMoving keeps this from restarting
 		// the tween each frame.
-		if (GameManager.AA.TheyCanMove && !isMoving && !isFinish)
+		if (GameManager.State.TheyCanMove && !isMoving && !isFinish)
 		{
 			var tiles = new List<Vector3>(GameObject.FindWithTag("TileManager").GetComponent<TileManager>().Path);
 
@@ -87,7 +87,7 @@ public class PlayerController : MonoBehaviour
 		// Meeting happens within 0.5 units; the heart effect spawns at the midpoint, 1 unit up.
 		if (Vector3.Distance(transform.position, couple.transform.position) <= 0.5f)
 		{
-			GameManager.AA.TheyMet = true;
+			GameManager.State.TheyMet = true;
 			couple.SendMessage("Finish", SendMessageOptions.DontRequireReceiver);
 			// Kills every tween, not just this walk, so OnComplete and Finish never run after a
 			// meeting.

@@ -63,17 +63,17 @@ public class RewardManager : MonoBehaviour
 
         // LastRewardedTime is stored as a decimal string of DateTime.Now ticks; dividing the tick
         // difference by 10,000,000 gives whole seconds elapsed since the last claim.
-        if (GameManager.AA.LastRewardedTime != null && GameManager.AA.LastRewardedTime != string.Empty)
-            diff = (ulong)(DateTime.Now.Ticks - (long)ulong.Parse(GameManager.AA.LastRewardedTime)) / ticksToSeconds;
+        if (GameManager.State.LastRewardedTime != null && GameManager.State.LastRewardedTime != string.Empty)
+            diff = (ulong)(DateTime.Now.Ticks - (long)ulong.Parse(GameManager.State.LastRewardedTime)) / ticksToSeconds;
 
         // More than two days since the last claim means a day was missed, so the streak restarts
         // from the first block.
         if (diff > maxRewardSeconds)
-            GameManager.AA.LastRewardedDay = 0;
+            GameManager.State.LastRewardedDay = 0;
 
         // The panel opens only when a claim is possible: a fresh streak, or at least a day since
         // the last claim. Otherwise it stays hidden.
-        if (GameManager.AA.LastRewardedDay > 0 && diff < nextRewardSeconds)
+        if (GameManager.State.LastRewardedDay > 0 && diff < nextRewardSeconds)
             gameObject.SetActive(false);
         else
             Invoke("SetActive", .5f);
@@ -106,19 +106,19 @@ public class RewardManager : MonoBehaviour
 
     void Check()
     {
-        if (GameManager.AA.LastRewardedTime != null && GameManager.AA.LastRewardedTime != string.Empty)
-            diff = (ulong)(DateTime.Now.Ticks - (long)ulong.Parse(GameManager.AA.LastRewardedTime)) / ticksToSeconds;
+        if (GameManager.State.LastRewardedTime != null && GameManager.State.LastRewardedTime != string.Empty)
+            diff = (ulong)(DateTime.Now.Ticks - (long)ulong.Parse(GameManager.State.LastRewardedTime)) / ticksToSeconds;
  
         if (diff > maxRewardSeconds)
-            GameManager.AA.LastRewardedDay = 0;
+            GameManager.State.LastRewardedDay = 0;
 
         // After the fourth claim, the streak restarts once a full day has passed.
-        if (GameManager.AA.LastRewardedDay >= 4 && diff > nextRewardSeconds)
-            GameManager.AA.LastRewardedDay = 0;
+        if (GameManager.State.LastRewardedDay >= 4 && diff > nextRewardSeconds)
+            GameManager.State.LastRewardedDay = 0;
 
         // LastRewardedDay counts claims in the current streak, so it is also the index of the next
         // block to claim.
-        if (GameManager.AA.LastRewardedDay == 0)
+        if (GameManager.State.LastRewardedDay == 0)
         {
             blocks[0].panel.GetComponent<Image>().sprite = backgroundOn[0];
             blocks[0].button.GetComponent<Image>().sprite = buttonOn;
@@ -141,7 +141,7 @@ public class RewardManager : MonoBehaviour
             for (int i = 0; i < blocks.Count; i++)
             {
                 // Blocks before the streak position are already claimed and shown with a tick.
-                if (i < GameManager.AA.LastRewardedDay)
+                if (i < GameManager.State.LastRewardedDay)
                 {
                     blocks[i].panel.GetComponent<Image>().sprite = backgroundOn[i];
                     blocks[i].button.GetComponent<Image>().sprite = buttonOn;
@@ -150,9 +150,9 @@ public class RewardManager : MonoBehaviour
                     blocks[i].reward.text = "+" + rewards[i];
                     blocks[i].day.text = I2.Loc.ScriptLocalization.Get("Day") + " " + (i + 1);
                 }
-                else if (i == GameManager.AA.LastRewardedDay && diff > nextRewardSeconds && diff < maxRewardSeconds)
+                else if (i == GameManager.State.LastRewardedDay && diff > nextRewardSeconds && diff < maxRewardSeconds)
                 {
-                    Debug.Log(diff + " " + GameManager.AA.LastRewardedDay + " " + nextRewardSeconds + " " + maxRewardSeconds + " " + GameManager.AA.LastRewardedTime);
+                    Debug.Log(diff + " " + GameManager.State.LastRewardedDay + " " + nextRewardSeconds + " " + maxRewardSeconds + " " + GameManager.State.LastRewardedTime);
 
                     blocks[i].panel.GetComponent<Image>().sprite = backgroundOn[i];
                     blocks[i].button.GetComponent<Image>().sprite = buttonOn;
@@ -179,9 +179,9 @@ public class RewardManager : MonoBehaviour
         AudioManager.Play2D("Medal");
         // Day, time and total are updated before saving so a restart sees the claim; the next
         // Check call, within a second, redraws the blocks.
-        GameManager.AA.LastRewardedDay++;
-        GameManager.AA.LastRewardedTime = ((ulong)DateTime.Now.Ticks).ToString();
-        GameManager.AA.TotalMedals += amount;
+        GameManager.State.LastRewardedDay++;
+        GameManager.State.LastRewardedTime = ((ulong)DateTime.Now.Ticks).ToString();
+        GameManager.State.TotalMedals += amount;
         button.GetComponentInChildren<Text>().text = "✓";
         button.enabled = false;
 
@@ -201,26 +201,26 @@ public class RewardManager : MonoBehaviour
         if (!Prime31.PlayGameServices.isSignedIn())
             return;
 
-        Prime31.PlayGameServices.submitScore("YOUR_LEADERBOARD_ID_MEDALS", GameManager.AA.TotalMedals, string.Empty);
+        Prime31.PlayGameServices.submitScore("YOUR_LEADERBOARD_ID_MEDALS", GameManager.State.TotalMedals, string.Empty);
 
         if (flag)
             Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_BIG_REWARD", true);
 
         // Every threshold already reached is unlocked again on each claim, so an unlock missed
         // earlier is caught up later.
-        if (GameManager.AA.TotalMedals >= 1)
+        if (GameManager.State.TotalMedals >= 1)
             Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_1", true);
-        if (GameManager.AA.TotalMedals >= 5)
+        if (GameManager.State.TotalMedals >= 5)
             Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_5", true);
-        if (GameManager.AA.TotalMedals >= 15)
+        if (GameManager.State.TotalMedals >= 15)
             Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_15", true);
-        if (GameManager.AA.TotalMedals >= 30)
+        if (GameManager.State.TotalMedals >= 30)
             Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_30", true);
-        if (GameManager.AA.TotalMedals >= 60)
+        if (GameManager.State.TotalMedals >= 60)
             Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_60", true);
-        if (GameManager.AA.TotalMedals >= 100)
+        if (GameManager.State.TotalMedals >= 100)
             Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_100", true);
-        if (GameManager.AA.TotalMedals >= 200)
+        if (GameManager.State.TotalMedals >= 200)
             Prime31.PlayGameServices.unlockAchievement("YOUR_ACHIEVEMENT_ID_MEDALS_200", true);
     }
 
@@ -235,22 +235,22 @@ public class RewardManager : MonoBehaviour
         }
 
         delay -= Time.deltaTime;
-        totalMedals.text = GameManager.AA.TotalMedals + string.Empty;
+        totalMedals.text = GameManager.State.TotalMedals + string.Empty;
 
         // While diff is above a day the countdown shows zero and diff is recomputed as elapsed
         // time, so the panel stays claimable.
         if (diff > nextRewardSeconds)
         {
             nextRewardTime.text = "00:00:00";
-            diff = (ulong)(DateTime.Now.Ticks - (long)ulong.Parse(GameManager.AA.LastRewardedTime)) / ticksToSeconds;
+            diff = (ulong)(DateTime.Now.Ticks - (long)ulong.Parse(GameManager.State.LastRewardedTime)) / ticksToSeconds;
             return;
         }
 
-        if (GameManager.AA.LastRewardedTime != null && GameManager.AA.LastRewardedTime != string.Empty)
+        if (GameManager.State.LastRewardedTime != null && GameManager.State.LastRewardedTime != string.Empty)
         {
             // Here diff becomes the seconds left until the next claim. For example, 3,600 seconds
             // after a claim it is 86,400 - 3,600 = 82,800, shown as 23:00:00.
-            diff = nextRewardSeconds - (ulong)(DateTime.Now.Ticks - (long)ulong.Parse(GameManager.AA.LastRewardedTime)) / ticksToSeconds;
+            diff = nextRewardSeconds - (ulong)(DateTime.Now.Ticks - (long)ulong.Parse(GameManager.State.LastRewardedTime)) / ticksToSeconds;
             nextRewardTime.text = FloatToTime(diff > nextRewardSeconds ? 0 : diff, "#00:00:00");
         }
     }

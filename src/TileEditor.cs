@@ -13,7 +13,7 @@ public class TileEditor : MonoBehaviour {
 
 		// Each level object registers itself on Start, so level order follows the order their
 		// Start methods run.
-		GameManager.AA.Levels.Add(new Level {
+		GameManager.State.Levels.Add(new Level {
 			Name = gameObject.name,
 			Tiles = tiles,
 			Hints = hints,

@@ -96,17 +96,17 @@ public class TileManager : MonoBehaviour
 	private void Start () 
 	{
 		//Inicializacion de variables
-		GameManager.AA.IsPathComplete = false;
-		GameManager.AA.TheyMet = false;
-		GameManager.AA.IsGameOver = false;
-		GameManager.AA.IsPaused = false;
-		GameManager.AA.ShowWin = false;
-		GameManager.AA.TheyCanMove = false;
-		GameManager.AA.IsStarMode = false;
-		GameManager.AA.Moves = 0;
+		GameManager.State.IsPathComplete = false;
+		GameManager.State.TheyMet = false;
+		GameManager.State.IsGameOver = false;
+		GameManager.State.IsPaused = false;
+		GameManager.State.ShowWin = false;
+		GameManager.State.TheyCanMove = false;
+		GameManager.State.IsStarMode = false;
+		GameManager.State.Moves = 0;
 
 		//Obtiene la lista de fichas del nivel que se esta jugando.
-		tiles = GameManager.AA.Levels[GameManager.AA.CurrentLevelID].Tiles;
+		tiles = GameManager.State.Levels[GameManager.State.CurrentLevelID].Tiles;
 
 		//Recorrido de fichas para instanciar las fichas y controlar si es Inicio o Fin
 		int i = 0;
@@ -126,7 +126,7 @@ public class TileManager : MonoBehaviour
 			i++;
 		}
 		
-		if(GameManager.AA.IsHintMode)
+		if(GameManager.State.IsHintMode)
 		{
 			AudioManager.Play2D("Hint");
 		}
@@ -157,7 +157,7 @@ public class TileManager : MonoBehaviour
 		tilesUndo.Add(_undo);
 		
 		//Si esta en modo Hint, debe destruir la mano y mostrarla en la nueva posicion.
-		if(GameManager.AA.IsHintMode)
+		if(GameManager.State.IsHintMode)
 		{
 			Destroy(hand);
 			
@@ -177,19 +177,19 @@ public class TileManager : MonoBehaviour
 	//Muestra la mano y su movimiento cuando esta en Hint Mode.
 	private void HintTile()
 	{
-		GameManager.AA.IsHintMode = true;
+		GameManager.State.IsHintMode = true;
 
 		// Once every hint step is shown the counter wraps to 0 and hint mode ends, so the next
 		// InitHint starts the sequence over.
-		if (currentTileToHint >= GameManager.AA.Levels[GameManager.AA.CurrentLevelID].Hints.Count) 
+		if (currentTileToHint >= GameManager.State.Levels[GameManager.State.CurrentLevelID].Hints.Count) 
 		{
 			currentTileToHint = 0;
-			GameManager.AA.IsHintMode = false;
+			GameManager.State.IsHintMode = false;
 			return;
 		}
 		
 		//Asigna la ficha que se va a mostrar en hint.
-		currentHint = GameManager.AA.Levels[GameManager.AA.CurrentLevelID].Hints[currentTileToHint];
+		currentHint = GameManager.State.Levels[GameManager.State.CurrentLevelID].Hints[currentTileToHint];
 		
 		//Instancia la mano.
 		hand = PoolManager.Pools["Extra"].Spawn("Hand", Vector3.zero, Quaternion.identity).gameObject;
@@ -207,13 +207,13 @@ public class TileManager : MonoBehaviour
 	//Deshace la ultima accion hecha, solo si no ha terminado el path.
 	public void Undo () 
 	{
-		if (GameManager.AA.IsPathComplete)
+		if (GameManager.State.IsPathComplete)
 			return;
 
 		if (tilesUndo.Count > 0) 
 		{
 			AudioManager.Play2D("Undo");
-			GameManager.AA.Moves--;
+			GameManager.State.Moves--;
 			
 			// Only the most recent snapshot is restored; positions are set directly, with no
 			// tween.
@@ -285,12 +285,12 @@ public class TileManager : MonoBehaviour
 		}
 		
 		//Permite mover a Nino y Nina.
-		GameManager.AA.TheyCanMove = true;
+		GameManager.State.TheyCanMove = true;
 	}
 	
 	public void ResetTiles()
 	{
-		GameManager.AA.Moves = 0;
+		GameManager.State.Moves = 0;
 		
 		//Limpia los movimientos que hizo el usuario.
 		tilesUndo.Clear();
@@ -358,7 +358,7 @@ public class TileManager : MonoBehaviour
 			_star.transform.parent = _obj.transform;
 			_star = null;
 			
-			GameManager.AA.IsStarMode = true;
+			GameManager.State.IsStarMode = true;
 		}
 		
 		//si es AutoRotableTile la rotacion no habia sido inicializada asi que la hace de igual manera.
@@ -620,11 +620,11 @@ public class TileManager : MonoBehaviour
 	public void Move(Transform _tile, MoveDir dir)
 	{
 		//Si ya ganó no se puede mover
-		if (GameManager.AA.IsGameOver) 
+		if (GameManager.State.IsGameOver) 
 			return;
 		
 		//Si es hintMode no puede mover si no selecciona la ficha correcta
-		if(GameManager.AA.IsHintMode)
+		if(GameManager.State.IsHintMode)
 		{
 			// In hint mode only the hinted tile, swiped in the hinted direction, is accepted;
 			// anything else is ignored.
@@ -997,7 +997,7 @@ public class TileManager : MonoBehaviour
 		transform.BroadcastMessage("ReceiveMove", _tile.transform);
 
 		//Aumenta los moves.
-		GameManager.AA.Moves++;
+		GameManager.State.Moves++;
 
 		//Efecto de movimiento
 		iTween.ScaleTo(_tile, Vector3.one * 0.5f, tileSpeed * 0.5f);
@@ -1011,7 +1011,7 @@ public class TileManager : MonoBehaviour
 		
 		yield return new WaitForSeconds(tileSpeed);
 
-		if (GameManager.AA.IsGameOver) {
+		if (GameManager.State.IsGameOver) {
 			yield return null;
 		}
 		
@@ -1020,7 +1020,7 @@ public class TileManager : MonoBehaviour
 	private void Update () 
 	{
 		//Si termino el juego, no debe continuar.
-		if (GameManager.AA.IsGameOver) 
+		if (GameManager.State.IsGameOver) 
 		{
 			return;
 		}
@@ -1029,7 +1029,7 @@ public class TileManager : MonoBehaviour
 		lastMoveTime -= Time.deltaTime;
 
 		//Instancia los fuegos al terminar.
-		if (GameManager.AA.IsPathComplete && !showFireworks) 
+		if (GameManager.State.IsPathComplete && !showFireworks) 
 		{
 			StartCoroutine("ShowFireworks");
 			showFireworks = true;

@@ -30,7 +30,7 @@ public class TileMovement : MonoBehaviour
 		// A frozen tile no longer moves, as TileManager's runs treat it; while a panel holds the pause
 		// it covers the board, so the touch never reaches a tile; once the path is joined the board is done.
 		NextTileManager tile = GetComponent<NextTileManager>();
-		if (GameManager.AA.IsPaused || GameManager.AA.IsPathComplete || (tile.isToFreeze && tile.toFreezeMoves <= 0)) return;
+		if (GameManager.State.IsPaused || GameManager.State.IsPathComplete || (tile.isToFreeze && tile.toFreezeMoves <= 0)) return;
 		Camera cam = Camera.main;
 		Vector3 origin = cam.WorldToScreenPoint(transform.position);
 		Vector2 right = (Vector2)(cam.WorldToScreenPoint(transform.position + transform.parent.right) - origin);

@@ -71,11 +71,11 @@ public class WorldCameraManager : MonoBehaviour {
     void Start() {
         // Sum total Stars collected
         Vector2 dt = GetTotalStarsLevels();
-        GameManager.AA.TotalStars  = (int)dt.x;
-        GameManager.AA.TotalLevels = (int)dt.y;
+        GameManager.State.TotalStars  = (int)dt.x;
+        GameManager.State.TotalLevels = (int)dt.y;
 
         // Set Current Language
-        I2.Loc.LocalizationManager.CurrentLanguage = GameManager.AA.Language;
+        I2.Loc.LocalizationManager.CurrentLanguage = GameManager.State.Language;
 
         panels.startHere.SetActive(false);
 
@@ -127,12 +127,12 @@ public class WorldCameraManager : MonoBehaviour {
         });
         // Devices without shadow support get a disabled icon and no click handler, so the shadow
         // button does nothing there.
-        if(GameManager.AA.SupportsShadow){
+        if(GameManager.State.SupportsShadow){
             labels.shadowSupport.gameObject.SetActive(false);
             uibuttons.shadow.onClick.AddListener(() => {
                 ShadowOnOff();
             });
-            if(GameManager.AA.ShadowOnOff) 
+            if(GameManager.State.ShadowOnOff) 
             	uibuttons.shadow.GetComponent<Image>().sprite = icons.on;
             else 
             	uibuttons.shadow.GetComponent<Image>().sprite = icons.off;
@@ -150,8 +150,8 @@ public class WorldCameraManager : MonoBehaviour {
         stageDesc = labels.stageDesc.text;
         
         // Show Stars and Medals
-        labels.stars.text  = GameManager.AA.TotalStars+"";
-        labels.medals.text = GameManager.AA.TotalMedals+"";
+        labels.stars.text  = GameManager.State.TotalStars+"";
+        labels.medals.text = GameManager.State.TotalMedals+"";
         
         ShowButtons();
 
@@ -159,7 +159,7 @@ public class WorldCameraManager : MonoBehaviour {
         ShowMenu();
 
             // Check if GoToTheShop
-        if(GameManager.AA.GoToTheShop)
+        if(GameManager.State.GoToTheShop)
             ShowShopPanel();
         else{
             // The reward panel is switched on here without being animated in; LateUpdate keeps the
@@ -167,8 +167,8 @@ public class WorldCameraManager : MonoBehaviour {
             panels.reward.SetActive(true);
             // Counts visits to the world screen; once it goes past 10, the rate prompt appears.
             // Closing the prompt sets it back to 0.
-            GameManager.AA.RateTime++;
-            if(GameManager.AA.RateTime>10)
+            GameManager.State.RateTime++;
+            if(GameManager.State.RateTime>10)
                 ShowRatePanel();
         }
     }
@@ -176,17 +176,17 @@ public class WorldCameraManager : MonoBehaviour {
     private void UnlockIsland(){
         // Spends medals only when the island's full price is covered; otherwise the shop opens so
         // the player can get more.
-        if(GameManager.AA.Islands[GameManager.AA.CurrentIslandID].MedalsToUnlock <= GameManager.AA.TotalMedals){
-            GameManager.AA.Islands[GameManager.AA.CurrentIslandID].Unlock = true;
-            GameManager.AA.TotalMedals -= GameManager.AA.Islands[GameManager.AA.CurrentIslandID].MedalsToUnlock;
+        if(GameManager.State.Islands[GameManager.State.CurrentIslandID].MedalsToUnlock <= GameManager.State.TotalMedals){
+            GameManager.State.Islands[GameManager.State.CurrentIslandID].Unlock = true;
+            GameManager.State.TotalMedals -= GameManager.State.Islands[GameManager.State.CurrentIslandID].MedalsToUnlock;
             // Islands and stages are linked by IdWorld being one greater than the island ID, e.g.
             // island 0 opens the stage whose IdWorld is 1. FindIndex returns -1 when no stage
             // matches.
-            int island = GameManager.AA.Stages.FindIndex(item => item.IdWorld.Equals(GameManager.AA.CurrentIslandID+1));
-            GameManager.AA.Stages[island].Unlock = true;
+            int island = GameManager.State.Stages.FindIndex(item => item.IdWorld.Equals(GameManager.State.CurrentIslandID+1));
+            GameManager.State.Stages[island].Unlock = true;
             // Passing true also finds colliders on inactive children, so stage objects hidden
             // while the island was locked are switched on here.
-            Collider[] cols = islandPicker.itemIslands[GameManager.AA.CurrentIslandID].GetComponentsInChildren<Collider>(true);
+            Collider[] cols = islandPicker.itemIslands[GameManager.State.CurrentIslandID].GetComponentsInChildren<Collider>(true);
             foreach(Collider col in cols)
                 col.gameObject.SetActive(true);
             ShowButtons();
@@ -197,8 +197,8 @@ public class WorldCameraManager : MonoBehaviour {
     }
 
     private void ShowStartHere(){
-        int index = GameManager.AA.LevelProps.FindIndex(item => item.Name.Equals("Level-0-1"));
-        if(index >= 0 && GameManager.AA.LevelProps[index].LevelComplete)
+        int index = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals("Level-0-1"));
+        if(index >= 0 && GameManager.State.LevelProps[index].LevelComplete)
             return;
         panels.startHere.SetActive(true);
     }
@@ -212,7 +212,7 @@ public class WorldCameraManager : MonoBehaviour {
 	}
 
 	private void CloseRatePanel(){
-		GameManager.AA.RateTime = 0;
+		GameManager.State.RateTime = 0;
 		GUIAnimSystem.Instance.MoveOutAll();
 		// The 0.5 s delay lets the slide-out animation finish before the panels are reset.
 		Invoke("ShowMenu", 0.5f);
@@ -242,7 +242,7 @@ public class WorldCameraManager : MonoBehaviour {
         CloseRatePanel();
         // A large negative value means RateTime would need many sessions of increments before it
         // passes 10 again, so the prompt does not come back soon.
-        GameManager.AA.RateTime = -99999;
+        GameManager.State.RateTime = -99999;
     }
     #endregion
     #region GetTotalStarsLevels
@@ -253,9 +253,9 @@ public class WorldCameraManager : MonoBehaviour {
     private Vector2 GetTotalStarsLevels() {
         int stars = 0;
         int levels = 0;
-        for(int i=0;i<GameManager.AA.LevelProps.Count;i++){
-            stars += GameManager.AA.LevelProps[i].Stars;
-            if(GameManager.AA.LevelProps[i].LevelComplete)
+        for(int i=0;i<GameManager.State.LevelProps.Count;i++){
+            stars += GameManager.State.LevelProps[i].Stars;
+            if(GameManager.State.LevelProps[i].LevelComplete)
                 levels++;
         }
         Vector2 sum = new Vector2(stars,levels);
@@ -269,61 +269,61 @@ public class WorldCameraManager : MonoBehaviour {
     /// </summary>
     private void SetLanguage() {
         AudioManager.Play2D("Click");
-        switch(GameManager.AA.Language){
+        switch(GameManager.State.Language){
             case "English":
-                GameManager.AA.Language = "Spanish";
+                GameManager.State.Language = "Spanish";
                 uibuttons.language.GetComponent<Image>().sprite = flags[1];
                 break;
             case "Spanish":
-                GameManager.AA.Language = "Portuguese";
+                GameManager.State.Language = "Portuguese";
                 uibuttons.language.GetComponent<Image>().sprite = flags[2];
                 break;
             case "Portuguese":
-                GameManager.AA.Language = "Russian";
+                GameManager.State.Language = "Russian";
                 uibuttons.language.GetComponent<Image>().sprite = flags[3];
                 break;
             case "Russian":
-                GameManager.AA.Language = "French";
+                GameManager.State.Language = "French";
                 uibuttons.language.GetComponent<Image>().sprite = flags[4];
                 break;
             case "French":
-                GameManager.AA.Language = "German";
+                GameManager.State.Language = "German";
                 uibuttons.language.GetComponent<Image>().sprite = flags[5];
                 break;
             case "German":
-                GameManager.AA.Language = "Italian";
+                GameManager.State.Language = "Italian";
                 uibuttons.language.GetComponent<Image>().sprite = flags[6];
                 break;
             case "Italian":
-                GameManager.AA.Language = "Chinese";
+                GameManager.State.Language = "Chinese";
                 uibuttons.language.GetComponent<Image>().sprite = flags[7];
                 break;
             case "Chinese":
-                GameManager.AA.Language = "Korean";
+                GameManager.State.Language = "Korean";
                 uibuttons.language.GetComponent<Image>().sprite = flags[8];
                 break;
             case "Korean":
-                GameManager.AA.Language = "Japanese";
+                GameManager.State.Language = "Japanese";
                 uibuttons.language.GetComponent<Image>().sprite = flags[9];
                 break;
             case "Japanese":
-                GameManager.AA.Language = "Arabic";
+                GameManager.State.Language = "Arabic";
                 uibuttons.language.GetComponent<Image>().sprite = flags[10];
                 break;
             case "Arabic":
-                GameManager.AA.Language = "Armenian";
+                GameManager.State.Language = "Armenian";
                 uibuttons.language.GetComponent<Image>().sprite = flags[11];
                 break;
             case "Armenian":
-                GameManager.AA.Language = "English";
+                GameManager.State.Language = "English";
                 uibuttons.language.GetComponent<Image>().sprite = flags[0];
                 break;
             default:
-                GameManager.AA.Language = "English";
+                GameManager.State.Language = "English";
                 uibuttons.language.GetComponent<Image>().sprite = flags[0];
                 break;
             }
-        I2.Loc.LocalizationManager.CurrentLanguage = GameManager.AA.Language;
+        I2.Loc.LocalizationManager.CurrentLanguage = GameManager.State.Language;
         DataManager.Save();
     }
 
@@ -333,7 +333,7 @@ public class WorldCameraManager : MonoBehaviour {
         // Moves the shop blocks only on the first opening per screen load; justOnce stops the
         // offsets from adding up each time the shop opens. Requires at least seven blocks when the
         // array is not empty.
-        if(blocks.Length > 0 && GameManager.AA.SpendProbability.Equals("1")  && !justOnce) {
+        if(blocks.Length > 0 && GameManager.State.SpendProbability.Equals("1")  && !justOnce) {
             justOnce = true;
             blocks[0].localPosition -= new Vector3(0,400,0);
             blocks[1].localPosition -= new Vector3(0,400,0);
@@ -394,24 +394,24 @@ public class WorldCameraManager : MonoBehaviour {
     #region Music On/Off
     private void MusicOnOff() {
         AudioManager.Play2D("Click");
-        if(GameManager.AA.SfxOnOff){
-            GameManager.AA.SfxOnOff = false;
+        if(GameManager.State.SfxOnOff){
+            GameManager.State.SfxOnOff = false;
             uibuttons.music.GetComponent<Image>().sprite = icons.off;
         }
         else{
-            GameManager.AA.SfxOnOff = true;
+            GameManager.State.SfxOnOff = true;
             uibuttons.music.GetComponent<Image>().sprite = icons.on;
-            AudioManager.PlayLoopBGM("Level" + (GameManager.AA.CurrentIslandID + 1));
+            AudioManager.PlayLoopBGM("Level" + (GameManager.State.CurrentIslandID + 1));
         }
     }
     private void ShadowOnOff() {
         AudioManager.Play2D("Click");
-        if(GameManager.AA.ShadowOnOff){
-            GameManager.AA.ShadowOnOff = false;
+        if(GameManager.State.ShadowOnOff){
+            GameManager.State.ShadowOnOff = false;
             uibuttons.shadow.GetComponent<Image>().sprite = icons.off;
         }
         else{
-            GameManager.AA.ShadowOnOff = true;
+            GameManager.State.ShadowOnOff = true;
             uibuttons.shadow.GetComponent<Image>().sprite = icons.on;
         }
     }
@@ -459,18 +459,18 @@ public class WorldCameraManager : MonoBehaviour {
         panels.credits.SetActive(false);
         panels.progressConfirmation.SetActive(false);
 
-        if(GameManager.AA.SfxOnOff)
+        if(GameManager.State.SfxOnOff)
             uibuttons.music.GetComponent<Image>().sprite = icons.on;
         else
             uibuttons.music.GetComponent<Image>().sprite = icons.off;
-        if(!GameManager.AA.SupportsShadow)
+        if(!GameManager.State.SupportsShadow)
             uibuttons.shadow.GetComponent<Image>().sprite = icons.disable;
-        else if(GameManager.AA.ShadowOnOff)
+        else if(GameManager.State.ShadowOnOff)
             uibuttons.shadow.GetComponent<Image>().sprite = icons.on;
         else
             uibuttons.shadow.GetComponent<Image>().sprite = icons.off;
         // Shows the flag for the stored language using the same index order as SetLanguage.
-        switch(GameManager.AA.Language){
+        switch(GameManager.State.Language){
             case "English":
                 uibuttons.language.GetComponent<Image>().sprite = flags[0];
                 break;
@@ -537,7 +537,7 @@ public class WorldCameraManager : MonoBehaviour {
 
         // Clears the shop request and saves before leaving, so the next World load does not open
         // the shop again.
-        GameManager.AA.GoToTheShop = false;
+        GameManager.State.GoToTheShop = false;
         DataManager.Save();
 
         iTween.CameraFadeAdd();
@@ -565,11 +565,11 @@ public class WorldCameraManager : MonoBehaviour {
     private void ShowButtons() {
         int index = 0;
         foreach(Transform button in buttons) {
-            if(GameManager.AA.Stages[index].Unlock) {
+            if(GameManager.State.Stages[index].Unlock) {
                 Renderer[] rs = button.GetComponentsInChildren<Renderer>();
                 foreach(Renderer r in rs) {
                     if(r.name.Equals("Button")){
-                        if(GameManager.AA.Stages[index].Completed){
+                        if(GameManager.State.Stages[index].Completed){
                             r.material.SetColor("_Color", new Color(0,1,0,1));
                         }
                         else{
@@ -594,11 +594,11 @@ public class WorldCameraManager : MonoBehaviour {
     private IEnumerator ShowButtons2() {
         int index = 0;
         foreach(Transform button in buttons) {
-            if(GameManager.AA.Stages[index].Unlock) {
+            if(GameManager.State.Stages[index].Unlock) {
                 Renderer[] rs = button.GetComponentsInChildren<Renderer>();
                 foreach(Renderer r in rs) {
                     if(r.name.Equals("Button")){
-                        if(GameManager.AA.Stages[index].Completed)
+                        if(GameManager.State.Stages[index].Completed)
                             r.material.SetColor("_Color", new Color(0,1,0,1));
                         else{
                             r.material.SetColor("_Color", new Color(0.27f,0.64f,1f,1));
@@ -627,11 +627,11 @@ public class WorldCameraManager : MonoBehaviour {
             return;
 
         // Update Medals
-        labels.medals.text  = GameManager.AA.TotalMedals+"";
+        labels.medals.text  = GameManager.State.TotalMedals+"";
         
         // The start hint shows only on island 0 with no overlay panel open; -1 means no island is
         // selected, and any higher ID hides it.
-        if(GameManager.AA.CurrentIslandID==-1 || GameManager.AA.CurrentIslandID>0 || panels.config.activeSelf || 
+        if(GameManager.State.CurrentIslandID==-1 || GameManager.State.CurrentIslandID>0 || panels.config.activeSelf || 
            panels.rate.activeSelf || panels.preview.activeSelf || panels.shop.activeSelf){
             panels.startHere.SetActive(false);
         }
@@ -644,12 +644,12 @@ public class WorldCameraManager : MonoBehaviour {
             panels.locked.SetActive(false);
         }
         else{
-            if(GameManager.AA.CurrentIslandID==-1){
+            if(GameManager.State.CurrentIslandID==-1){
                 panels.comingsoon.SetActive(false);
                 panels.locked.SetActive(false);
             }
             else{
-                if(GameManager.AA.Islands[GameManager.AA.CurrentIslandID].Comingsoon){
+                if(GameManager.State.Islands[GameManager.State.CurrentIslandID].Comingsoon){
                     // Starts the fade only on the frame the panel first appears; LateUpdate runs
                     // every frame, so without this check the fade would restart over and over.
                     if(!panels.comingsoon.activeSelf){
@@ -661,13 +661,13 @@ public class WorldCameraManager : MonoBehaviour {
                     }
                     panels.locked.SetActive(false);
                 }
-                else if(!GameManager.AA.Islands[GameManager.AA.CurrentIslandID].Unlock){
+                else if(!GameManager.State.Islands[GameManager.State.CurrentIslandID].Unlock){
                     panels.comingsoon.SetActive(false);
                     // Fills in the required star and medal counts only when the locked panel first
                     // opens.
                     if(!panels.locked.activeSelf){
-                        labels.requiredStars.text = GameManager.AA.Islands[GameManager.AA.CurrentIslandID].RequiredStars+"";
-                        labels.requiredMedals.text = GameManager.AA.Islands[GameManager.AA.CurrentIslandID].MedalsToUnlock+"";
+                        labels.requiredStars.text = GameManager.State.Islands[GameManager.State.CurrentIslandID].RequiredStars+"";
+                        labels.requiredMedals.text = GameManager.State.Islands[GameManager.State.CurrentIslandID].MedalsToUnlock+"";
                         panels.locked.SetActive(true);
                         StopCoroutine("FadeIn");
                         StartCoroutine("FadeIn",panels.locked.GetComponent<CanvasGroup>());
@@ -744,7 +744,7 @@ public class WorldCameraManager : MonoBehaviour {
             // Button names are expected in the form "Stage-<name>"; the part after the first dash
             // is matched against Stages[].Name. An unmatched name gives index -1.
             string[] stage = button.name.Split("-"[0]);
-            GameManager.AA.CurrentStageID = GameManager.AA.Stages.FindIndex(item => item.Name.Equals(stage[1]));
+            GameManager.State.CurrentStageID = GameManager.State.Stages.FindIndex(item => item.Name.Equals(stage[1]));
             button.GetComponent<Animator>().SetTrigger("Press");
             lastButton = button;
 
@@ -756,8 +756,8 @@ public class WorldCameraManager : MonoBehaviour {
         // a button cancels.
         if(lastButton == button) {
             string[] stage = button.name.Split("-"[0]);
-            GameManager.AA.CurrentStageID = GameManager.AA.Stages.FindIndex(item => item.Name.Equals(stage[1]));
-            if(GameManager.AA.Stages[GameManager.AA.CurrentStageID].Unlock)
+            GameManager.State.CurrentStageID = GameManager.State.Stages.FindIndex(item => item.Name.Equals(stage[1]));
+            if(GameManager.State.Stages[GameManager.State.CurrentStageID].Unlock)
                 StartCoroutine(LoadSceneAsync("LevelSelect"));
             else
                 ShowPreviewPanel();
@@ -777,10 +777,10 @@ public class WorldCameraManager : MonoBehaviour {
         panelIsActive = true;
         panels.preview.SetActive(true);
 		GUIAnimSystem.Instance.MoveInAll();
-        labels.stageName.text = I2.Loc.ScriptLocalization.Get("Stage")+" "+GameManager.AA.Stages[GameManager.AA.CurrentStageID].Name;
+        labels.stageName.text = I2.Loc.ScriptLocalization.Get("Stage")+" "+GameManager.State.Stages[GameManager.State.CurrentStageID].Name;
         // Inserts the previous stage's name into the description template; this reads index
         // CurrentStageID-1, so the first stage in the list has no predecessor to name.
-        labels.stageDesc.text = labels.stageDesc.text.Replace("XXX",GameManager.AA.Stages[GameManager.AA.CurrentStageID-1].Name);
+        labels.stageDesc.text = labels.stageDesc.text.Replace("XXX",GameManager.State.Stages[GameManager.State.CurrentStageID-1].Name);
     }
     private void ClosePreviewPanel() {
         currentPanel = panels.preview;

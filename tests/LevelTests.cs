@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Issue 4: playing a level, undo and restart, special tiles, pause and the in-level settings.</summary>
 public class LevelTests
 {
-	static GameAA AA { get { return GameManager.AA; } }
+	static GameAA State { get { return GameManager.State; } }
 
 	/// <summary>Swipes ("X Z dir"), each given time to slide.</summary>
 	static string Swipes(Play play, params string[] swipes)
@@ -22,7 +22,7 @@ public class LevelTests
 			&& Mathf.RoundToInt(g.transform.localPosition.x) == x && Mathf.RoundToInt(g.transform.localPosition.z) == z);
 	}
 
-	static LevelProps Props(string name) { return AA.LevelProps.Find(p => p.Name == name); }
+	static LevelProps Props(string name) { return State.LevelProps.Find(p => p.Name == name); }
 	static int Spawned(string pool, string name) { return PoolManager.Pools[pool].transform.Cast<Transform>().Count(t => t.name.StartsWith(name)); }
 
 	[Fact]
@@ -32,10 +32,10 @@ public class LevelTests
 		{
 			Swipes(play, "0 1 up", "3 1 down");
 			play.Do("swipe 1 1 left", "wait 1.2");
-			Assert.True(AA.IsPathComplete);
+			Assert.True(State.IsPathComplete);
 			// The joined board takes no more swipes.
 			play.Do("swipe 1 1 left", "swipe 0 0 up", "wait 0.1");
-			Assert.Equal(3, AA.Moves);
+			Assert.Equal(3, State.Moves);
 			var path = UnityEngine.Object.FindObjectOfType<TileManager>().Path;
 			Assert.Equal(new Vector3(1, 0, -1), path.First());
 			Assert.Equal(new Vector3(4, 0, 2), path.Last());
@@ -44,7 +44,7 @@ public class LevelTests
 			Assert.Equal(1.1f, TileManager.nino.GetComponent<Animator>().GetFloat("Speed"));
 
 			play.Do("wait 16");
-			Assert.True(AA.TheyMet && AA.ShowWin);
+			Assert.True(State.TheyMet && State.ShowWin);
 			Assert.True(Vector3.Distance(TileManager.nino.position, TileManager.nina.position) <= 0.5f);
 			Assert.Equal(1, Spawned("FX", "FX_Heart"));
 			Assert.Contains("Win", TileManager.nino.GetComponent<Animator>().FiredTriggers);
@@ -60,7 +60,7 @@ public class LevelTests
 
 			play.Do("click buttons.next", "wait 3");
 			Assert.Equal("Level1", SceneManager.GetActiveScene().name);
-			Assert.Equal("Level-0-15", AA.CurrentLevelName);
+			Assert.Equal("Level-0-15", State.CurrentLevelName);
 			Assert.Equal(2, Tile(1, 1).GetComponent<NextTileManager>().toFreezeMoves);
 		}
 	}
@@ -76,17 +76,17 @@ public class LevelTests
 			play.Do("swipe 1 2 left", "swipe 0 3 right", "wait 1");
 			Assert.Same(b, Tile(0, 2));
 			Assert.Same(a, Tile(1, 2));
-			Assert.Equal(1, AA.Moves);
+			Assert.Equal(1, State.Moves);
 			Assert.Same(row[0], Tile(0, 3));
 			// A run blocked at once by the still tile, or by the board's edge, and the still tile itself move nothing.
 			GameObject still = Tile(2, 2);
 			Swipes(play, "3 2 left", "3 2 right", "2 2 up");
-			Assert.Equal(1, AA.Moves);
+			Assert.Equal(1, State.Moves);
 			Assert.Same(still, Tile(2, 2));
 			// Right: the rightmost wraps to the first slot.
 			Swipes(play, "1 3 right");
 			Assert.Equal(new[] { row[3], row[0], row[1], row[2] }, Enumerable.Range(0, 4).Select(x => Tile(x, 3)));
-			Assert.Equal(2, AA.Moves);
+			Assert.Equal(2, State.Moves);
 		}
 	}
 
@@ -101,12 +101,12 @@ public class LevelTests
 			Assert.Null(play.Find("stars[2]"));
 			Assert.NotNull(play.Find("stars[1]"));
 			Assert.True(Props("Level-0-9").Stars == 2 && Props("Level-0-9").BestMoves == 4);
-			Assert.Equal(0, AA.TotalMedals);
+			Assert.Equal(0, State.TotalMedals);
 
 			LevelsManager first = UnityEngine.Object.FindObjectOfType<LevelsManager>();
 			play.Do("click buttons.winRestart", "wait 3");
 			Assert.NotSame(first, UnityEngine.Object.FindObjectOfType<LevelsManager>());
-			Assert.Equal(0, AA.Moves);
+			Assert.Equal(0, State.Moves);
 			Swipes(play, "2 1 down", "0 1 right", "0 1 right", "0 1 right", "0 1 down");
 			play.Do("wait 20");
 			Assert.Null(play.Find("stars[1]"));
@@ -126,14 +126,14 @@ public class LevelTests
 			// Level-0-6's target is one more than its three hint moves.
 			Swipes(play, "0 0 right", "2 1 down", "0 0 right");
 			play.Do("wait 20");
-			Assert.Equal(1, AA.TotalMedals);
+			Assert.Equal(1, State.TotalMedals);
 			Assert.NotNull(play.Find("panels.medal"));
 			Assert.True(Props("Level-0-6").LevelCompleteWithMedal && Props("Level-0-6").Stars == 3);
 
 			play.Do("click buttons.winRestart", "wait 3");
 			Swipes(play, "0 0 right", "2 1 down", "0 0 right");
 			play.Do("wait 20");
-			Assert.Equal(1, AA.TotalMedals);
+			Assert.Equal(1, State.TotalMedals);
 			Assert.Null(play.Find("panels.medal"));
 		}
 	}
@@ -145,7 +145,7 @@ public class LevelTests
 		{
 			Swipes(play, "0 3 right", "0 3 right", "1 1 left", "0 2 down");
 			play.Do("wait 20");
-			Assert.True(AA.Stages[0].Completed && AA.Stages[1].Unlock);
+			Assert.True(State.Stages[0].Completed && State.Stages[1].Unlock);
 			play.Do("click buttons.next", "wait 3");
 			Assert.Equal("World", SceneManager.GetActiveScene().name);
 		}
@@ -162,15 +162,15 @@ public class LevelTests
 			Assert.True(play.On("buttons.undo") && play.On("buttons.restart2"));
 			play.Do("click buttons.undo", "wait 0.1");
 			Assert.Equal(row, Enumerable.Range(0, 4).Select(x => Tile(x, 0)));
-			Assert.Equal(0, AA.Moves);
+			Assert.Equal(0, State.Moves);
 			Assert.False(play.On("buttons.undo"));
 
 			// In hint mode only the hinted move (0,2 right) goes, and undo and restart stay off.
 			play.Do("click buttons.hint", "wait 1");
 			Swipes(play, "1 0 left");
-			Assert.Equal(0, AA.Moves);
+			Assert.Equal(0, State.Moves);
 			Swipes(play, "0 2 right");
-			Assert.Equal(1, AA.Moves);
+			Assert.Equal(1, State.Moves);
 			Assert.False(play.On("buttons.undo") || play.On("buttons.restart2"));
 		}
 	}
@@ -190,7 +190,7 @@ public class LevelTests
 			Assert.Equal(start, tiles.Select(t => t.name + t.transform.localPosition + t.transform.localRotation.eulerAngles));
 			Assert.Equal(2, freeze.GetComponent<NextTileManager>().toFreezeMoves);
 			Assert.Equal(TileType.DownRight, Tile(1, 0).GetComponent<NextTileManager>().type);
-			Assert.Equal(0, AA.Moves);
+			Assert.Equal(0, State.Moves);
 			Assert.Null(play.Find("panels.stageLevel"));
 			play.Do("wait 1.2");
 			Assert.NotNull(play.Find("panels.stageLevel"));
@@ -204,13 +204,13 @@ public class LevelTests
 		using (var play = Play.Level(7))
 		{
 			play.Do("wait 31");
-			Assert.True(AA.IsGameOver);
+			Assert.True(State.IsGameOver);
 			Swipes(play, "1 0 left");
-			Assert.Equal(0, AA.Moves);
+			Assert.Equal(0, State.Moves);
 			LevelsManager first = UnityEngine.Object.FindObjectOfType<LevelsManager>();
 			play.Do("click buttons.goRestart", "wait 3");
 			Assert.NotSame(first, UnityEngine.Object.FindObjectOfType<LevelsManager>());
-			Assert.False(AA.IsGameOver);
+			Assert.False(State.IsGameOver);
 		}
 	}
 
@@ -226,7 +226,7 @@ public class LevelTests
 			Assert.True(freeze.GetComponent<Animator>().GetBool("Freeze"));
 			Assert.Same(freeze, Tile(0, 0));
 			Swipes(play, "0 0 up", "0 1 down");
-			Assert.Equal(2, AA.Moves);
+			Assert.Equal(2, State.Moves);
 			Assert.Same(freeze, Tile(0, 0));
 
 			play.Do("click buttons.undo", "wait 0.1");
@@ -238,7 +238,7 @@ public class LevelTests
 			Assert.Same(freeze, Tile(0, 0));
 			Assert.Equal("DownLeftTile", Tile(2, 0).name);
 			play.Do("wait 0.5");
-			Assert.True(AA.IsPathComplete);
+			Assert.True(State.IsPathComplete);
 		}
 	}
 
@@ -278,7 +278,7 @@ public class LevelTests
 			NextTileManager tile = part.GetComponent<NextTileManager>();
 			// Unbuilt, it takes no swipe and stops its row: only the row below moves.
 			Swipes(play, "1 1 left", "0 1 right", "1 0 left");
-			Assert.Equal(1, AA.Moves);
+			Assert.Equal(1, State.Moves);
 			Assert.Equal(1, part.GetComponent<Animator>().GetInteger("Assemble"));
 			Assert.False(part.GetComponent<Collider>().enabled);
 			Swipes(play, "1 0 right");
@@ -301,27 +301,27 @@ public class LevelTests
 		using (var play = Play.Level(11))
 		{
 			Assert.Equal("Stage A\nLevel 11", play.Find("labels.levelName").GetComponent<Text>().text);
-			AA.Language = "German";
+			State.Language = "German";
 			play.Do("click buttons.pause", "wait 0.1");
-			Assert.True(AA.IsPaused);
+			Assert.True(State.IsPaused);
 			Assert.Null(play.Find("panels.top"));
 			Assert.Equal("flag-German", play.Find("buttons.language").GetComponent<Image>().sprite.name);
 			play.Do("click buttons.language", "click buttons.shadow", "click buttons.music", "wait 0.1");
 			Assert.Equal("Italian", LocalizationManager.CurrentLanguage);
 			Assert.Equal("flag-Italian", play.Find("buttons.language").GetComponent<Image>().sprite.name);
 			Light light = Object.FindObjectOfType<Light>();
-			Assert.True(light.shadows == LightShadows.None && !AA.ShadowOnOff);
+			Assert.True(light.shadows == LightShadows.None && !State.ShadowOnOff);
 			Assert.Equal(0f, AudioListener.volume);
 			play.Do("click buttons.shadow", "click buttons.music", "wait 0.1");
-			Assert.True(light.shadows == LightShadows.Hard && AA.ShadowOnOff && AudioListener.volume == 1f);
+			Assert.True(light.shadows == LightShadows.Hard && State.ShadowOnOff && AudioListener.volume == 1f);
 			// The pause panel covers the board: a swipe under it moves nothing.
 			play.Do("swipe 0 2 right", "wait 1");
-			Assert.Equal(0, AA.Moves);
+			Assert.Equal(0, State.Moves);
 
 			play.Do("click buttons.resume", "wait 0.3");
-			Assert.True(AA.IsPaused);
+			Assert.True(State.IsPaused);
 			play.Do("wait 0.3");
-			Assert.False(AA.IsPaused);
+			Assert.False(State.IsPaused);
 			Assert.Null(play.Find("panels.pause"));
 			Assert.NotNull(play.Find("panels.top"));
 			// The title leaves five seconds after it came, and is off two seconds later.
@@ -343,20 +343,20 @@ public class LevelTests
 			play.Do("wait 1");
 			Assert.NotNull(play.Find("panels.help"));
 			play.Do("key Escape");
-			Assert.True(play.Find("panels.help") == null && !AA.IsPaused);
+			Assert.True(play.Find("panels.help") == null && !State.IsPaused);
 			play.Do("key Escape");
-			Assert.True(AA.IsPaused && play.Find("panels.pause") != null);
+			Assert.True(State.IsPaused && play.Find("panels.pause") != null);
 			play.Do("key Escape");
-			Assert.False(AA.IsPaused);
+			Assert.False(State.IsPaused);
 			play.Do("focus off");
-			Assert.True(AA.IsPaused);
+			Assert.True(State.IsPaused);
 			play.Do("key Escape");
 
 			Swipes(play, "1 1 left");
 			play.Do("swipe 0 1 down", "wait 2");
-			Assert.True(AA.IsPathComplete && !AA.TheyMet);
+			Assert.True(State.IsPathComplete && !State.TheyMet);
 			play.Do("key Escape", "focus off");
-			Assert.False(AA.IsPaused);
+			Assert.False(State.IsPaused);
 			play.Do("wait 20", "key Escape", "wait 3");
 			Assert.Equal("LevelSelect", SceneManager.GetActiveScene().name);
 		}

@@ -44,8 +44,8 @@ public class Play : IDisposable
 	{
 		ToWorld();
 		string name = "Level-0-" + number;
-		if (!GameManager.AA.LevelProps.Exists(p => p.Name == name))
-			GameManager.AA.LevelProps.Add(new LevelProps { Name = name, LevelUnlock = true });
+		if (!GameManager.State.LevelProps.Exists(p => p.Name == name))
+			GameManager.State.LevelProps.Add(new LevelProps { Name = name, LevelUnlock = true });
 		Do("press Stage-A", "wait 2.5", "click Level-" + number, "wait 6");
 	}
 
@@ -57,7 +57,7 @@ public class Play : IDisposable
 		if (complete)
 		{
 			play.ToWorld();
-			GameManager.AA.LevelProps.Add(new LevelProps { Name = "Level-0-" + number, LevelUnlock = true, LevelComplete = true });
+			GameManager.State.LevelProps.Add(new LevelProps { Name = "Level-0-" + number, LevelUnlock = true, LevelComplete = true });
 		}
 		play.OpenLevel(number);
 		play.Do("wait 1");
@@ -67,7 +67,7 @@ public class Play : IDisposable
 	/// <summary>Saves a change to the state and starts the game again on that saved data, as a player's next session.</summary>
 	public Play Restart(Action<GameAA> change, bool toWorld = false)
 	{
-		change(GameManager.AA);
+		change(GameManager.State);
 		DataManager.Save();
 		Start();
 		if (toWorld) ToWorld(); else Do("wait 6");

@@ -18,10 +18,10 @@ public class ServicesTests
 
 	static GameAA Saved()
 	{
-		GameAA live = GameManager.AA;
+		GameAA live = GameManager.State;
 		DataManager.Load();
-		GameAA saved = GameManager.AA;
-		GameManager.AA = live;
+		GameAA saved = GameManager.State;
+		GameManager.State = live;
 		return saved;
 	}
 
@@ -38,7 +38,7 @@ public class ServicesTests
 			Assert.False(play.On("blocks[1].button"));
 
 			play.Do("click blocks[0].button", "wait 1.5");
-			Assert.Equal(1, GameManager.AA.TotalMedals);
+			Assert.Equal(1, GameManager.State.TotalMedals);
 			Assert.Equal(1, Saved().LastRewardedDay);
 			Assert.Equal("✓", Label(play, "blocks[0].button"));
 			Assert.False(play.On("blocks[1].button"));
@@ -54,7 +54,7 @@ public class ServicesTests
 			Assert.Equal("✓", Label(play, "blocks[0].button"));
 			play.Do("click blocks[1].button", "wait 1");
 			Assert.Equal(3, Saved().TotalMedals);
-			Assert.Equal(2, GameManager.AA.LastRewardedDay);
+			Assert.Equal(2, GameManager.State.LastRewardedDay);
 		}
 	}
 
@@ -67,7 +67,7 @@ public class ServicesTests
 			string old = (DateTime.Now.Ticks - 25 * TicksPerHour).ToString();
 			play.Restart(aa => { aa.LastRewardedDay = 3; aa.LastRewardedTime = old; aa.TotalMedals = 12; });
 			play.Do("click blocks[3].button", "wait 1");
-			Assert.Equal(16, GameManager.AA.TotalMedals);
+			Assert.Equal(16, GameManager.State.TotalMedals);
 			Assert.Equal(16, PlayGameServices.SubmittedScores["YOUR_LEADERBOARD_ID_MEDALS"]);
 			Assert.Contains("YOUR_ACHIEVEMENT_ID_BIG_REWARD", PlayGameServices.UnlockedAchievements);
 			Assert.Contains("YOUR_ACHIEVEMENT_ID_MEDALS_15", PlayGameServices.UnlockedAchievements);
@@ -80,11 +80,11 @@ public class ServicesTests
 			// Signed out, a claim records nothing with the service.
 			play.Restart(aa => { aa.LastRewardedDay = 1; aa.LastRewardedTime = old; aa.ShowGPS = false; });
 			play.Do("click blocks[1].button", "wait 1");
-			Assert.Equal(18, GameManager.AA.TotalMedals);
+			Assert.Equal(18, GameManager.State.TotalMedals);
 			Assert.Empty(PlayGameServices.UnlockedAchievements);
 
 			play.Restart(aa => aa.LastRewardedTime = (DateTime.Now.Ticks - 50 * TicksPerHour).ToString());
-			Assert.Equal(0, GameManager.AA.LastRewardedDay);
+			Assert.Equal(0, GameManager.State.LastRewardedDay);
 			Assert.Equal("Today", play.Find("blocks[0].day").GetComponent<Text>().text);
 			Assert.True(play.On("blocks[0].button"));
 			Assert.False(play.On("blocks[1].button"));
@@ -103,8 +103,8 @@ public class ServicesTests
 			Assert.All(shop.iaps, item => Assert.Equal(store.products.all.Single(p => p.definition.storeSpecificId == item.sku).metadata.localizedPriceString, item.label.text));
 
 			play.Do("click iaps[0].button", "click iaps[5].button", "wait 0.5");
-			Assert.Equal(3, GameManager.AA.AvailableHints);
-			Assert.Equal(0, GameManager.AA.TotalMedals);
+			Assert.Equal(3, GameManager.State.AvailableHints);
+			Assert.Equal(0, GameManager.State.TotalMedals);
 			Assert.Contains("purchaseFailedEvent: item.hints.5, response: PaymentDeclined", Engine.Logs);
 			Assert.Contains("purchaseFailedEvent: item.medals.80, response: PaymentDeclined", Engine.Logs);
 
@@ -114,9 +114,9 @@ public class ServicesTests
 			Assert.Equal("✔", Label(play, "facebook"));
 			Assert.Equal("button is disabled: facebook\n", play.Do("click facebook"));
 
-			GameManager.AA.LastTimeFacebook -= 86400 + 600;
+			GameManager.State.LastTimeFacebook -= 86400 + 600;
 			play.Do("wait 0.5", "click facebook", "wait 0.5");
-			Assert.Equal(5, GameManager.AA.AvailableHints);
+			Assert.Equal(5, GameManager.State.AvailableHints);
 		}
 	}
 
@@ -182,7 +182,7 @@ public class ServicesTests
 			PlayGameServices.CancelSignIn = true;
 			play.ToWorld();
 			Assert.False(PlayGameServices.isSignedIn());
-			Assert.False(GameManager.AA.ShowGPS);
+			Assert.False(GameManager.State.ShowGPS);
 			play.Do("press Stage-A", "wait 2.5", "key Escape", "wait 4");
 			Assert.Equal("World", SceneManager.GetActiveScene().name);
 			Assert.Equal(1, PlayGameServices.SignInAttempts);
@@ -190,7 +190,7 @@ public class ServicesTests
 			PlayGameServices.CancelSignIn = false;
 			play.Do("click uibuttons.closeReward", "wait 1", "click leaderboard");
 			Assert.True(PlayGameServices.isSignedIn());
-			Assert.True(GameManager.AA.ShowGPS);
+			Assert.True(GameManager.State.ShowGPS);
 			Assert.Equal(1, PlayGameServices.LeaderboardsShown);
 			Assert.Equal(0, PlayGameServices.AchievementsShown);
 		}
@@ -202,7 +202,7 @@ public class ServicesTests
 		using (var play = new Play())
 		{
 			play.ToWorld();
-			GameManager.AA.LevelProps.Add(new LevelProps { Name = "Level-0-16", LevelUnlock = true, LevelComplete = true });
+			GameManager.State.LevelProps.Add(new LevelProps { Name = "Level-0-16", LevelUnlock = true, LevelComplete = true });
 			UnityEngine.Random.InitState(7);
 			play.Do("press Stage-A", "wait 2.5");
 			int loads = 0;
@@ -223,13 +223,13 @@ public class ServicesTests
 			CBIManager cbi = GameObject.Find("CBIManager").GetComponent<CBIManager>();
 			Assert.False(cbi.RequestInterstitial());
 			var level16 = new LevelProps { Name = "Level-0-16", LevelUnlock = true };
-			GameManager.AA.LevelProps.Add(level16);
+			GameManager.State.LevelProps.Add(level16);
 			Assert.False(cbi.RequestInterstitial());
 			level16.LevelComplete = true;
-			GameManager.AA.AdFree = true;
+			GameManager.State.AdFree = true;
 			Assert.False(cbi.RequestInterstitial());
 			Assert.False(Chartboost.hasInterstitial(CBLocation.ItemStore));
-			GameManager.AA.AdFree = false;
+			GameManager.State.AdFree = false;
 			UnityEngine.Random.InitState(3);
 			Assert.True(cbi.RequestInterstitial());
 			Assert.True(cbi.ShowInterstitial());
@@ -253,14 +253,14 @@ public class ServicesTests
 			Advertisement.AdAvailable = true;
 			Advertisement.PlayerSkips = true;
 			play.Do("wait 0.2", "click button", "wait 0.2");
-			Assert.Equal(3, GameManager.AA.AvailableHints);
+			Assert.Equal(3, GameManager.State.AvailableHints);
 			Assert.Equal("OK", Label(play, "button"));
 			Advertisement.PlayerSkips = false;
 			play.Do("click button", "wait 0.2");
 			Assert.Equal(4, Saved().AvailableHints);
 			Assert.Equal("✔", Label(play, "button"));
 			Assert.False(play.On("button"));
-			GameManager.AA.LastTimeVideo -= 86400 + 600;
+			GameManager.State.LastTimeVideo -= 86400 + 600;
 			play.Do("wait 0.2");
 			Assert.Equal("OK", Label(play, "button"));
 		}

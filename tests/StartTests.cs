@@ -12,7 +12,7 @@ public class StartTests
 		{
 			play.Do("wait 6");
 			Assert.Equal("World", SceneManager.GetActiveScene().name);
-			GameAA aa = GameManager.AA;
+			GameAA aa = GameManager.State;
 			Assert.Equal(6, aa.Islands.Count);
 			Assert.True(aa.Islands[0].Unlock);
 			Assert.False(aa.Islands[1].Unlock);
@@ -31,7 +31,7 @@ public class StartTests
 			DataManager.Save();
 			play.Start();
 			play.Do("wait 6");
-			Assert.Equal(7, GameManager.AA.AvailableHints);
+			Assert.Equal(7, GameManager.State.AvailableHints);
 		}
 	}
 
@@ -46,8 +46,8 @@ public class StartTests
 
 			play.Start();
 			play.Do("wait 6");
-			Assert.True(GameManager.AA.LevelProps.Find(p => p.Name == "Level-0-1").LevelComplete);
-			Assert.True(GameManager.AA.LevelProps.Find(p => p.Name == "Level-0-2").LevelUnlock);
+			Assert.True(GameManager.State.LevelProps.Find(p => p.Name == "Level-0-1").LevelComplete);
+			Assert.True(GameManager.State.LevelProps.Find(p => p.Name == "Level-0-2").LevelUnlock);
 		}
 	}
 }

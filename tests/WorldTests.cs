@@ -47,17 +47,17 @@ public class WorldTests
 			Assert.StartsWith("backgrounds[", Sprite(play.Find("panel")));
 			play.Do("wait 1");
 			Assert.Equal("World", Scene);
-			Assert.Equal("German", GameManager.AA.Language);
+			Assert.Equal("German", GameManager.State.Language);
 
 			// Another build version re-creates the data; a language the game lacks gives English.
-			GameManager.AA.AvailableHints = 9;
+			GameManager.State.AvailableHints = 9;
 			DataManager.Save();
 			PlayerPrefs.SetFloat("BuildVersion", 0.0005f);
 			Example.Scenes.Setup(play.Data, levels);
 			Application.systemLanguage = SystemLanguage.Dutch;
 			Engine.LoadScene(0);
-			Assert.Equal("English", GameManager.AA.Language);
-			Assert.Equal(3, GameManager.AA.AvailableHints);
+			Assert.Equal("English", GameManager.State.Language);
+			Assert.Equal(3, GameManager.State.AvailableHints);
 		}
 	}
 
@@ -74,7 +74,7 @@ public class WorldTests
 		{
 			Assert.Equal("5", World.labels.stars.text);
 			Assert.Equal("4", World.labels.medals.text);
-			Assert.Equal(2, GameManager.AA.TotalLevels);
+			Assert.Equal(2, GameManager.State.TotalLevels);
 			Assert.Equal(new Color(0, 1, 0, 1), ButtonColour(play, "Stage-A"));
 			Assert.Equal(new Color(0.27f, 0.64f, 1f, 1), ButtonColour(play, "Stage-B"));
 			Assert.Equal(Color.white, ButtonColour(play, "Stage-C"));
@@ -91,7 +91,7 @@ public class WorldTests
 		{
 			play.ToWorld();
 			play.Do("scroll 1", "wait 2");
-			Assert.Equal(1, GameManager.AA.CurrentIslandID);
+			Assert.Equal(1, GameManager.State.CurrentIslandID);
 			Assert.Equal(UnityEngine.Object.FindObjectOfType<AnimatedPicker>().colors[1], play.Find("Sky").GetComponent<Image>().color);
 			Assert.Equal("audios.level2", Music.clip.name);
 			Assert.True(World.panels.locked.activeSelf);
@@ -112,9 +112,9 @@ public class WorldTests
 		using (var play = Saved(aa => { for (int i = 0; i < stars; i++) Level(aa, "Level-9-" + i, 1, true);
 			aa.Stages[3].Completed = true; aa.Stages[4].Unlock = true; aa.CurrentStageID = 3; aa.CurrentIslandID = 0; }))
 		{
-			Assert.Equal(unlocks, GameManager.AA.Islands[1].Unlock);
+			Assert.Equal(unlocks, GameManager.State.Islands[1].Unlock);
 			Assert.Equal(unlocks, play.Find("Stage-E") != null);
-			Assert.Equal(unlocks ? 1 : 0, GameManager.AA.CurrentIslandID);
+			Assert.Equal(unlocks ? 1 : 0, GameManager.State.CurrentIslandID);
 			Assert.Equal(unlocks ? "audios.level2" : "audios.level1", Music.clip.name);
 		}
 	}
@@ -172,9 +172,9 @@ public class WorldTests
 		{
 			play.Do("scroll 1", "wait 2", "click uibuttons.unlockIsland", "wait 1");
 			bool enough = medals >= 10;
-			Assert.Equal(enough, GameManager.AA.Islands[1].Unlock);
-			Assert.Equal(enough, GameManager.AA.Stages[4].Unlock);
-			Assert.Equal(enough ? medals - 10 : medals, GameManager.AA.TotalMedals);
+			Assert.Equal(enough, GameManager.State.Islands[1].Unlock);
+			Assert.Equal(enough, GameManager.State.Stages[4].Unlock);
+			Assert.Equal(enough ? medals - 10 : medals, GameManager.State.TotalMedals);
 			Assert.Equal(enough, play.Find("Stage-E") != null);
 			Assert.Equal(!enough, World.panels.shop.activeSelf);
 		}
@@ -189,7 +189,7 @@ public class WorldTests
 			play.Do("click uibuttons.config", "wait 1");
 			Assert.Equal(new[] { "icons.on", "icons.on", "flag-English" }, new[] { w.uibuttons.music, w.uibuttons.shadow, w.uibuttons.language }.Select(b => Sprite(b.gameObject)));
 			play.Do("click uibuttons.music", "click uibuttons.shadow", "wait 0.1");
-			Assert.False(GameManager.AA.SfxOnOff || GameManager.AA.ShadowOnOff);
+			Assert.False(GameManager.State.SfxOnOff || GameManager.State.ShadowOnOff);
 			Assert.Equal(0f, AudioListener.volume);
 			Assert.Equal("icons.off", Sprite(w.uibuttons.music.gameObject));
 			Assert.Equal("icons.off", Sprite(w.uibuttons.shadow.gameObject));
@@ -197,14 +197,14 @@ public class WorldTests
 			Assert.Equal("flag-Spanish", Sprite(w.uibuttons.language.gameObject));
 			Assert.Equal("Etapa", I2.Loc.ScriptLocalization.Get("Stage"));
 			for (int i = 0; i < 11; i++) play.Do("click uibuttons.language");
-			Assert.Equal("English", GameManager.AA.Language);
+			Assert.Equal("English", GameManager.State.Language);
 			play.Do("click uibuttons.language", "click uibuttons.credits");
 			Assert.True(w.panels.credits.activeSelf && !w.panels.props.activeSelf);
 			play.Do("click uibuttons.backCredits", "click uibuttons.resetProgress");
 			Assert.True(w.panels.progressConfirmation.activeSelf);
-			Assert.Equal(9, GameManager.AA.AvailableHints);
+			Assert.Equal(9, GameManager.State.AvailableHints);
 			play.Do("click uibuttons.confirmProgress", "wait 3");
-			GameAA aa = GameManager.AA;
+			GameAA aa = GameManager.State;
 			Assert.Equal("World", Scene);
 			Assert.NotSame(w, World);
 			Assert.Empty(aa.LevelProps);
@@ -230,7 +230,7 @@ public class WorldTests
 			SystemInfo.supportsShadows = false;
 			play.ToWorld();
 			play.Do("click uibuttons.config", "click uibuttons.shadow", "wait 1");
-			Assert.True(GameManager.AA.ShadowOnOff);
+			Assert.True(GameManager.State.ShadowOnOff);
 			Assert.Equal("icons.disable", Sprite(World.uibuttons.shadow.gameObject));
 			Assert.True(World.labels.shadowSupport.gameObject.activeInHierarchy);
 		}
@@ -244,13 +244,13 @@ public class WorldTests
 			Assert.True(World.panels.rate.activeSelf);
 			play.Do("click uibuttons.rate", "wait 1");
 			Assert.Contains("play.google.com/store/apps/details", Application.LastOpenedURL);
-			Assert.Equal(-99999, GameManager.AA.RateTime);
+			Assert.Equal(-99999, GameManager.State.RateTime);
 			Assert.False(World.panels.rate.activeSelf);
 		}
 		using (var play = Saved(aa => aa.RateTime = 10, false))
 		{
 			play.Do("click uibuttons.closeRate", "wait 1");
-			Assert.Equal(0, GameManager.AA.RateTime);
+			Assert.Equal(0, GameManager.State.RateTime);
 			Assert.False(World.panels.rate.activeSelf);
 		}
 	}
@@ -282,7 +282,7 @@ public class WorldTests
 			Assert.Equal("World", Scene);
 			play.Do("press Stage-A", "wait 3", "click Level-1", "wait 3");
 			Assert.Equal("Level1", Scene);
-			Assert.Equal("Level-0-1", GameManager.AA.CurrentLevelName);
+			Assert.Equal("Level-0-1", GameManager.State.CurrentLevelName);
 			Assert.True(Music.isPlaying);
 		}
 	}
@@ -296,7 +296,7 @@ public class WorldTests
 			Assert.Equal("icons.unlock", Sprite(play.Find("Level-1")));
 			play.Do("click Level-1", "wait 3");
 			Assert.Equal("Level2", Scene);
-			Assert.Equal("Level-4-1", GameManager.AA.CurrentLevelName);
+			Assert.Equal("Level-4-1", GameManager.State.CurrentLevelName);
 			Assert.Equal("audios.level2", Music.clip.name);
 		}
 	}
