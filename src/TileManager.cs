@@ -29,7 +29,7 @@ public class TileHint
 }
 
 [System.Serializable]
-public class initls
+public class TileInit
 {
 	public string name;
 	public Vector3 position;
@@ -37,7 +37,7 @@ public class initls
 }
 
 [System.Serializable]
-public class tlsUndo
+public class TileUndo
 {
 	public List<Transform> tiles;
 	public List<Vector3> positions;
@@ -49,17 +49,17 @@ public class TileManager : MonoBehaviour
 	private List<TileData> tiles;
 
 	//Lista de datos iniciales de las fichas para reiniciarlas.
-	private List<initls> initTiles = new List<initls>();
+	private List<TileInit> initTiles = new List<TileInit>();
 	
 	//Velocidad de movimiento de las fichas.
 	public float tileSpeed = 0.5f;
 	
 	//Lista de movimientos para deshacer.
-	private List<tlsUndo> tilesUndo = new List<tlsUndo>();
+	private List<TileUndo> tilesUndo = new List<TileUndo>();
 	
 	//Tiles Connections
 	private List<Vector3> path = new List<Vector3>();
-	private List<GameObject> tutuls = new List<GameObject>(); 
+	private List<GameObject> tileObjects = new List<GameObject>(); 
 	private List<GameObject> assembleTiles = new List<GameObject>(); 
 	
 	//Material de las fichas.
@@ -114,7 +114,7 @@ public class TileManager : MonoBehaviour
 		// tiles.
 		foreach (TileData _tile in tiles) 
 		{
-			//Si el tipo de la me3sa, es uno de inicio o fin entonces la llama por el metodo "CreateStartEnd" sino "CreateTile"
+			//Si el tipo de la mesa, es uno de inicio o fin entonces la llama por el metodo "CreateStartEnd" sino "CreateTile"
 			if(_tile.type.ToString().Contains("Start") || _tile.type.ToString().Contains("End"))
 			{
 				CreateStartEnd(_tile);
@@ -148,7 +148,7 @@ public class TileManager : MonoBehaviour
 		}
 		
 		//Guarda los arrays de transforms y posiciones
-		tlsUndo _undo = new tlsUndo();
+		TileUndo _undo = new TileUndo();
 		
 		_undo.tiles = _tilesTransform;
 		
@@ -296,17 +296,17 @@ public class TileManager : MonoBehaviour
 		tilesUndo.Clear();
 
 		//Recorre los que deben ser reiniciados y le da valores del array initTiles.
-		for(int i = 0; i < tutuls.Count; i++)
+		for(int i = 0; i < tileObjects.Count; i++)
 		{
-			tutuls[i].name = initTiles[i].name;
-			tutuls[i].transform.localPosition = initTiles[i].position;
-			tutuls[i].transform.localRotation = initTiles[i].rotation;	
+			tileObjects[i].name = initTiles[i].name;
+			tileObjects[i].transform.localPosition = initTiles[i].position;
+			tileObjects[i].transform.localRotation = initTiles[i].rotation;	
 
 			//Si no es de los objetos estáticos entonces lo reinicia
-			if(tutuls[i].GetComponent<Animator>() != null)
+			if(tileObjects[i].GetComponent<Animator>() != null)
 			{
-				tutuls[i].GetComponent<NextTileManager>().ResetTile();
-				tutuls[i].GetComponent<Animator>().Play("Start", -1, 0f);
+				tileObjects[i].GetComponent<NextTileManager>().ResetTile();
+				tileObjects[i].GetComponent<Animator>().Play("Start", -1, 0f);
 			}
 		}
 		
@@ -317,11 +317,11 @@ public class TileManager : MonoBehaviour
 		}
 	}
 	
-	//Guarda los tutuls en un array
-	public List<GameObject> Tutuls
+	//Guarda los tileObjects en un array
+	public List<GameObject> TileObjects
 	{
-		get{ return tutuls; }
-		set{ tutuls = value; }
+		get{ return tileObjects; }
+		set{ tileObjects = value; }
 	}
 	
 	//Instancia la ficha de acuerdo con su posicion y tipo.
@@ -335,7 +335,7 @@ public class TileManager : MonoBehaviour
 		
 		//La instancia desde un pool.
 		GameObject _obj = PoolManager.Pools["Tiles"].Spawn(tileName, Vector3.zero, Quaternion.identity).gameObject;
-		tutuls.Add (_obj);
+		tileObjects.Add (_obj);
 
 		_obj.transform.parent = transform;
 		_obj.transform.localPosition = _tile.pos;
@@ -356,7 +356,6 @@ public class TileManager : MonoBehaviour
 			//La estrella se instancia como hijo de la mesa
 			GameObject _star = PoolManager.Pools["Extra"].Spawn("Star", _tile.pos + new Vector3(0,0.35f,0), Quaternion.identity).gameObject;
 			_star.transform.parent = _obj.transform;
-			_star = null;
 			
 			GameManager.State.IsStarMode = true;
 		}
@@ -395,15 +394,13 @@ public class TileManager : MonoBehaviour
 		}
 
 		//Inicializa una lista con las mesas que se van a reiniciar.
-		initls _init = new initls();
+		TileInit _init = new TileInit();
 		_init.name = _obj.name;
 		_init.position = _obj.transform.localPosition;
 		_init.rotation = _obj.transform.localRotation;
 		
 		initTiles.Add(_init);
 	
-		_obj = null;
-		
 	}
 	
 	//Obtiene el nombre de la ficha de acuerdo con su tipo y si es Horizontal o Vertical.
@@ -596,8 +593,6 @@ public class TileManager : MonoBehaviour
 			_obj.transform.localRotation = Quaternion.Euler(0,270,0);
 		else if(dir == Vector3.right)
 			_obj.transform.localRotation = Quaternion.Euler(0,90,0);
-		
-		_obj = null;
 	}
 	
 	//No puede mover las mesas estaticas o estaticas temporales
@@ -647,24 +642,24 @@ public class TileManager : MonoBehaviour
 		int index = 1;
 
 		//index Busqueda
-		int _temp = 0;
-		int _temp2 = 0;
+		int _plusIndex = 0;
+		int _minusIndex = 0;
 		
 		//Lista de mesas que se tendrán en cuenta para mover
-		List<GameObject> _tlts = new List<GameObject>();
+		List<GameObject> _tilesToMove = new List<GameObject>();
 		
 		switch (dir) {
 		case MoveDir.Left:
 			
 			//Busca en Left
-			_temp2 = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) - index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
+			_minusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) - index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
 			
-			if(_temp2 != -1)
+			if(_minusIndex != -1)
 			{
-				if(TileCanMove(tutuls[_temp2]))
+				if(TileCanMove(tileObjects[_minusIndex]))
 				{
-					_tlts.Add (tutuls[_temp2]);
-					_tlts.Add (_tile.gameObject);
+					_tilesToMove.Add (tileObjects[_minusIndex]);
+					_tilesToMove.Add (_tile.gameObject);
 
 					index ++;
 				}else
@@ -676,13 +671,13 @@ public class TileManager : MonoBehaviour
 				while(true)
 				{
 					//Busca en Left
-					_temp2 = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) - index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
+					_minusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) - index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
 					
-					if(_temp2 != -1)
+					if(_minusIndex != -1)
 					{
-						if(TileCanMove(tutuls[_temp2]))
+						if(TileCanMove(tileObjects[_minusIndex]))
 						{
-							_tlts.Insert (0, tutuls[_temp2]);
+							_tilesToMove.Insert (0, tileObjects[_minusIndex]);
 							
 							index ++;
 						}else
@@ -699,14 +694,14 @@ public class TileManager : MonoBehaviour
 				// before this loop.
 				while(true)
 				{
-					_temp = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) + index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
+					_plusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) + index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
 					
 					//Busca en Right
-					if(_temp != -1)
+					if(_plusIndex != -1)
 					{
-						if(TileCanMove(tutuls[_temp]))
+						if(TileCanMove(tileObjects[_plusIndex]))
 						{
-							_tlts.Add (tutuls[_temp]);
+							_tilesToMove.Add (tileObjects[_plusIndex]);
 							
 							index ++;
 						}else
@@ -718,26 +713,26 @@ public class TileManager : MonoBehaviour
 				}
 				
 				//Adiciona a la lista undo los tiles que se van a mover
-				AddUndoTiles(_tlts);
+				AddUndoTiles(_tilesToMove);
 
 				// The leftmost tile wraps to the rightmost slot while the others shift one unit
 				// left, so a run of tiles at x = 0..3 ends with the first tile at x = 3 and the
 				// rest at 0..2.
-				StartCoroutine(TransformTo(_tlts[0], new Vector3(_tlts[_tlts.Count - 1].transform.localPosition.x, 0, _tlts[0].transform.localPosition.z)));
+				StartCoroutine(TransformTo(_tilesToMove[0], new Vector3(_tilesToMove[_tilesToMove.Count - 1].transform.localPosition.x, 0, _tilesToMove[0].transform.localPosition.z)));
 
 				//Mueve el resto de tiles
-				for (int i = 1; i < _tlts.Count; i++) 
+				for (int i = 1; i < _tilesToMove.Count; i++) 
 				{
 					Hashtable _table = new Hashtable();
-					_table["position"] = _tlts[i].transform.localPosition - Vector3.right;
+					_table["position"] = _tilesToMove[i].transform.localPosition - Vector3.right;
 					_table["time"] = tileSpeed;
 					_table["islocal"] = true;
-					iTween.MoveTo(_tlts[i], _table);
+					iTween.MoveTo(_tilesToMove[i], _table);
 					
 					//Actualiza si es tipo Tótem o AutoRotable
-					if(_tlts[i].GetComponent<NextTileManager>().isToFreeze || _tlts[i].GetComponent<NextTileManager>().autoRotable)
+					if(_tilesToMove[i].GetComponent<NextTileManager>().isToFreeze || _tilesToMove[i].GetComponent<NextTileManager>().autoRotable)
 					{
-						_tlts[i].GetComponent<NextTileManager>().ReceiveMove(null);
+						_tilesToMove[i].GetComponent<NextTileManager>().ReceiveMove(null);
 					}
 				}	
 			}
@@ -745,14 +740,14 @@ public class TileManager : MonoBehaviour
 		case MoveDir.Right:
 			
 			//Busca en Right
-			_temp = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) + index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
+			_plusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) + index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
 			
-			if(_temp != -1)
+			if(_plusIndex != -1)
 			{
-				if(TileCanMove(tutuls[_temp]))
+				if(TileCanMove(tileObjects[_plusIndex]))
 				{
-					_tlts.Add (_tile.gameObject);
-					_tlts.Add (tutuls[_temp]);
+					_tilesToMove.Add (_tile.gameObject);
+					_tilesToMove.Add (tileObjects[_plusIndex]);
 					
 					index ++;
 				}else
@@ -761,13 +756,13 @@ public class TileManager : MonoBehaviour
 				while(true)
 				{
 					//Busca en Right
-					_temp = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) + index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
+					_plusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) + index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
 					
-					if(_temp != -1)
+					if(_plusIndex != -1)
 					{
-						if(TileCanMove(tutuls[_temp]))
+						if(TileCanMove(tileObjects[_plusIndex]))
 						{
-							_tlts.Add (tutuls[_temp]);
+							_tilesToMove.Add (tileObjects[_plusIndex]);
 							
 							index ++;
 						}else
@@ -782,14 +777,14 @@ public class TileManager : MonoBehaviour
 				
 				while(true)
 				{
-					_temp2 = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) - index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
+					_minusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x) - index && Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z));
 					
 					//Busca en Left
-					if(_temp2 != -1)
+					if(_minusIndex != -1)
 					{
-						if(TileCanMove(tutuls[_temp2]))
+						if(TileCanMove(tileObjects[_minusIndex]))
 						{
-							_tlts.Insert (0, tutuls[_temp2]);
+							_tilesToMove.Insert (0, tileObjects[_minusIndex]);
 							
 							index ++;
 						}else
@@ -801,39 +796,39 @@ public class TileManager : MonoBehaviour
 				}
 
 				//Adiciona a la lista undo los tiles que se van a mover
-				AddUndoTiles(_tlts);
+				AddUndoTiles(_tilesToMove);
 
 				// For Right and Up the last tile in the ordered run wraps back to the first slot,
 				// and every other tile moves one step toward the end of the list.
-				StartCoroutine(TransformTo(_tlts[_tlts.Count - 1], new Vector3(_tlts[0].transform.localPosition.x, 0, _tlts[0].transform.localPosition.z)));
+				StartCoroutine(TransformTo(_tilesToMove[_tilesToMove.Count - 1], new Vector3(_tilesToMove[0].transform.localPosition.x, 0, _tilesToMove[0].transform.localPosition.z)));
 
 				//Mueve el resto de tiles
-				for (int i = 0; i < _tlts.Count - 1; i++) 
+				for (int i = 0; i < _tilesToMove.Count - 1; i++) 
 				{
 					Hashtable _table = new Hashtable();
-					_table["position"] = _tlts[i].transform.localPosition + Vector3.right;
+					_table["position"] = _tilesToMove[i].transform.localPosition + Vector3.right;
 					_table["time"] = tileSpeed;
 					_table["islocal"] = true;
-					iTween.MoveTo(_tlts[i], _table);
+					iTween.MoveTo(_tilesToMove[i], _table);
 					
 					//Actualiza si es tipo Tótem o AutoRotable
-					if(_tlts[i].GetComponent<NextTileManager>().isToFreeze || _tlts[i].GetComponent<NextTileManager>().autoRotable)
+					if(_tilesToMove[i].GetComponent<NextTileManager>().isToFreeze || _tilesToMove[i].GetComponent<NextTileManager>().autoRotable)
 				 	{
-						_tlts[i].GetComponent<NextTileManager>().ReceiveMove(null);
+						_tilesToMove[i].GetComponent<NextTileManager>().ReceiveMove(null);
 					}
 				}	
 			}
 			break;
 		case MoveDir.Up:
 			//Busca en Up
-			_temp = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) + index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
+			_plusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) + index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
 			
-			if(_temp != -1)
+			if(_plusIndex != -1)
 			{
-				if(TileCanMove(tutuls[_temp]))
+				if(TileCanMove(tileObjects[_plusIndex]))
 				{
-					_tlts.Add (_tile.gameObject);
-					_tlts.Add (tutuls[_temp]);
+					_tilesToMove.Add (_tile.gameObject);
+					_tilesToMove.Add (tileObjects[_plusIndex]);
 					
 					index ++;
 				}else
@@ -842,13 +837,13 @@ public class TileManager : MonoBehaviour
 				while(true)
 				{
 					//Busca en Up
-					_temp = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) + index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
+					_plusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) + index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
 
-					if(_temp != - 1)
+					if(_plusIndex != - 1)
 					{
-						if(TileCanMove(tutuls[_temp]))
+						if(TileCanMove(tileObjects[_plusIndex]))
 						{
-							_tlts.Add (tutuls[_temp]);
+							_tilesToMove.Add (tileObjects[_plusIndex]);
 							
 							index ++;
 						}else
@@ -863,14 +858,14 @@ public class TileManager : MonoBehaviour
 				
 				while(true)
 				{
-					_temp2 = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) - index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
+					_minusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) - index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
 					
 					//Busca en Down
-					if(_temp2 != -1)
+					if(_minusIndex != -1)
 					{
-						if(TileCanMove(tutuls[_temp2]))
+						if(TileCanMove(tileObjects[_minusIndex]))
 						{
-							_tlts.Insert (0, tutuls[_temp2]);
+							_tilesToMove.Insert (0, tileObjects[_minusIndex]);
 
 							index ++;
 						}else
@@ -882,37 +877,37 @@ public class TileManager : MonoBehaviour
 				}
 				
 				//Adiciona a la lista undo los tiles que se van a mover
-				AddUndoTiles(_tlts);
+				AddUndoTiles(_tilesToMove);
 
-				StartCoroutine(TransformTo(_tlts[_tlts.Count - 1], new Vector3(_tlts[0].transform.localPosition.x, 0, _tlts[0].transform.localPosition.z)));
+				StartCoroutine(TransformTo(_tilesToMove[_tilesToMove.Count - 1], new Vector3(_tilesToMove[0].transform.localPosition.x, 0, _tilesToMove[0].transform.localPosition.z)));
 
 				//Mueve el resto de tiles
-				for (int i = 0; i < _tlts.Count - 1; i++) 
+				for (int i = 0; i < _tilesToMove.Count - 1; i++) 
 				{
 					Hashtable _table = new Hashtable();
-					_table["position"] = _tlts[i].transform.localPosition + Vector3.forward;
+					_table["position"] = _tilesToMove[i].transform.localPosition + Vector3.forward;
 					_table["time"] = tileSpeed;
 					_table["islocal"] = true;
-					iTween.MoveTo(_tlts[i], _table);
+					iTween.MoveTo(_tilesToMove[i], _table);
 					
 					//Actualiza si es tipo Tótem o AutoRotable
-					if(_tlts[i].GetComponent<NextTileManager>().isToFreeze || _tlts[i].GetComponent<NextTileManager>().autoRotable)
+					if(_tilesToMove[i].GetComponent<NextTileManager>().isToFreeze || _tilesToMove[i].GetComponent<NextTileManager>().autoRotable)
 					{
-						_tlts[i].GetComponent<NextTileManager>().ReceiveMove(null);
+						_tilesToMove[i].GetComponent<NextTileManager>().ReceiveMove(null);
 					}
 				}	
 			}
 			break;
 		case MoveDir.Down:
 			//Busca en Down
-			_temp2 = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) - index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
+			_minusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) - index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
 			
-			if(_temp2 != -1)
+			if(_minusIndex != -1)
 			{
-				if(TileCanMove(tutuls[_temp2]))
+				if(TileCanMove(tileObjects[_minusIndex]))
 				{
-					_tlts.Add (tutuls[_temp2]);
-					_tlts.Add (_tile.gameObject);
+					_tilesToMove.Add (tileObjects[_minusIndex]);
+					_tilesToMove.Add (_tile.gameObject);
 
 					index ++;
 				}else
@@ -921,13 +916,13 @@ public class TileManager : MonoBehaviour
 				while(true)
 				{
 					//Busca en Down
-					_temp2 = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) - index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
+					_minusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) - index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
 					
-					if(_temp2 != -1)
+					if(_minusIndex != -1)
 					{
-						if(TileCanMove(tutuls[_temp2]))
+						if(TileCanMove(tileObjects[_minusIndex]))
 						{
-							_tlts.Insert (0, tutuls[_temp2]);
+							_tilesToMove.Insert (0, tileObjects[_minusIndex]);
 							
 							index ++;
 						}else
@@ -943,13 +938,13 @@ public class TileManager : MonoBehaviour
 				while(true)
 				{
 					//Busca en Up
-					_temp = tutuls.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) + index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
+					_plusIndex = tileObjects.FindIndex(go => Mathf.FloorToInt(go.transform.localPosition.z) == Mathf.FloorToInt(_tile.localPosition.z) + index && Mathf.FloorToInt(go.transform.localPosition.x) == Mathf.FloorToInt(_tile.localPosition.x));
 					
-					if(_temp != -1)
+					if(_plusIndex != -1)
 					{
-						if(TileCanMove(tutuls[_temp]))
+						if(TileCanMove(tileObjects[_plusIndex]))
 						{
-							_tlts.Add (tutuls[_temp]);
+							_tilesToMove.Add (tileObjects[_plusIndex]);
 							
 							index ++;
 						}else
@@ -961,25 +956,25 @@ public class TileManager : MonoBehaviour
 				}
 				
 				//Adiciona a la lista undo los tiles que se van a mover
-				AddUndoTiles(_tlts);
+				AddUndoTiles(_tilesToMove);
 
 				// For Down the first tile takes the z of the last tile and keeps its own x; the
 				// rest step one unit back along z.
-				StartCoroutine(TransformTo(_tlts[0], new Vector3(_tlts[0].transform.localPosition.x, 0, _tlts[_tlts.Count - 1].transform.localPosition.z)));
+				StartCoroutine(TransformTo(_tilesToMove[0], new Vector3(_tilesToMove[0].transform.localPosition.x, 0, _tilesToMove[_tilesToMove.Count - 1].transform.localPosition.z)));
 				
 				//Mueve el resto de tiles
-				for (int i = 1; i < _tlts.Count; i++) 
+				for (int i = 1; i < _tilesToMove.Count; i++) 
 				{
 					Hashtable _table = new Hashtable();
-					_table["position"] = _tlts[i].transform.localPosition - Vector3.forward;
+					_table["position"] = _tilesToMove[i].transform.localPosition - Vector3.forward;
 					_table["time"] = tileSpeed;
 					_table["islocal"] = true;
-					iTween.MoveTo(_tlts[i], _table);
+					iTween.MoveTo(_tilesToMove[i], _table);
 					
 					//Actualiza si es tipo Tótem o AutoRotable
-					if(_tlts[i].GetComponent<NextTileManager>().isToFreeze || _tlts[i].GetComponent<NextTileManager>().autoRotable)
+					if(_tilesToMove[i].GetComponent<NextTileManager>().isToFreeze || _tilesToMove[i].GetComponent<NextTileManager>().autoRotable)
 					{
-						_tlts[i].GetComponent<NextTileManager>().ReceiveMove(null);
+						_tilesToMove[i].GetComponent<NextTileManager>().ReceiveMove(null);
 					}
 				}			
 			}			

@@ -11,7 +11,7 @@ public class HintTests
 	static Vector3 Hand { get { return Object.FindObjectsOfType<HandManager>().Single().transform.position; } }
 	static bool Active(Play play, string name) { return play.Find(name) != null; }
 	static string Help { get { return Object.FindObjectOfType<HelpManager>().text.text; } }
-	static string Tile(int x, int z) { return Object.FindObjectOfType<TileManager>().Tutuls.Single(t => t.transform.localPosition == new Vector3(x, 0, z)).name; }
+	static string Tile(int x, int z) { return Object.FindObjectOfType<TileManager>().TileObjects.Single(t => t.transform.localPosition == new Vector3(x, 0, z)).name; }
 
 	[Fact]
 	public void HintSpendsOneResetsTheBoardAndTheHandLeadsOnlyTheHintedMoves()

@@ -180,7 +180,7 @@ public class LevelTests
 	{
 		using (var play = Play.Level(15))
 		{
-			var tiles = UnityEngine.Object.FindObjectOfType<TileManager>().Tutuls;
+			var tiles = UnityEngine.Object.FindObjectOfType<TileManager>().TileObjects;
 			var start = tiles.Select(t => t.name + t.transform.localPosition + t.transform.localRotation.eulerAngles).ToList();
 			GameObject freeze = Tile(1, 1);
 			// The freezing tile moves once (2 -> 1), the auto-rotating tile turns.
