@@ -29,8 +29,8 @@ public class TweenGuiAnim : GUIAnim
 		// Time and delay are divided by the global GUI speed, so speed 2 turns a 1 s move with 0.5
 		// s delay into 0.5 s with 0.25 s. m_GUISpeed must be nonzero, since float division by zero
 		// gives infinity.
-		float num = base.m_MoveIn.Time / GUIAnimSystem.Instance.m_GUISpeed;
-		float num2 = base.m_MoveIn.Delay / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_MoveIn.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float delay = base.m_MoveIn.Delay / GUIAnimSystem.Instance.m_GUISpeed;
 		// Reset first so anything reading the value before the tween's first update sees 0, not
 		// the value left by an earlier animation.
 		base.m_MoveVariable = 0f;
@@ -38,7 +38,7 @@ public class TweenGuiAnim : GUIAnim
 		// Time.timeScale is 0. In/out tweens are not stored, so nothing here can kill them.
 		DOTween.To((float x) => {
             base.m_MoveVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(num2).SetEase<Tweener>(DOTweenEaseType(base.m_MoveIn.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_MoveIn.EaseType))
 			.OnUpdate<Tweener>(base.AnimIn_MoveUpdate)
 			.OnComplete<Tweener>(base.AnimIn_MoveComplete)
 			.SetUpdate<Tweener>(UpdateType.Normal, true);
@@ -50,12 +50,12 @@ public class TweenGuiAnim : GUIAnim
 
 	public override void Anim_In_Rotate()
 	{
-		float num = base.m_RotationIn.Time / GUIAnimSystem.Instance.m_GUISpeed;
-		float num2 = base.m_RotationIn.Delay / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_RotationIn.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float delay = base.m_RotationIn.Delay / GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_RotationVariable = 0f;
 		DOTween.To((float x) => {
             base.m_RotationVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(num2).SetEase<Tweener>(DOTweenEaseType(base.m_RotationIn.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_RotationIn.EaseType))
 			.OnUpdate<Tweener>(base.AnimIn_RotationUpdate)
 			.OnComplete<Tweener>(base.AnimIn_RotationComplete)
 			.SetUpdate<Tweener>(UpdateType.Normal, true);
@@ -67,12 +67,12 @@ public class TweenGuiAnim : GUIAnim
 
 	public override void Anim_In_Scale()
 	{
-		float num = base.m_ScaleIn.Time / GUIAnimSystem.Instance.m_GUISpeed;
-		float num2 = base.m_ScaleIn.Delay / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_ScaleIn.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float delay = base.m_ScaleIn.Delay / GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_ScaleVariable = 0f;
 		DOTween.To((float x) => {
             base.m_ScaleVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(num2).SetEase<Tweener>(DOTweenEaseType(base.m_ScaleIn.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_ScaleIn.EaseType))
 			.OnUpdate<Tweener>(base.AnimIn_ScaleUpdate)
 			.OnComplete<Tweener>(base.AnimIn_ScaleComplete)
 			.SetUpdate<Tweener>(UpdateType.Normal, true);
@@ -84,12 +84,12 @@ public class TweenGuiAnim : GUIAnim
 
 	public override void Anim_In_Fade()
 	{
-		float num = base.m_FadeIn.Time / GUIAnimSystem.Instance.m_GUISpeed;
-		float num2 = base.m_FadeIn.Delay / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_FadeIn.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float delay = base.m_FadeIn.Delay / GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_FadeVariable = 0f;
 		DOTween.To((float x) => {
             base.m_FadeVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(num2).SetEase<Tweener>(DOTweenEaseType(base.m_FadeIn.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_FadeIn.EaseType))
 			.OnUpdate<Tweener>(base.AnimIn_FadeUpdate)
 			.OnComplete<Tweener>(base.AnimIn_FadeComplete)
 			.SetUpdate<Tweener>(UpdateType.Normal, true);
@@ -108,12 +108,12 @@ public class TweenGuiAnim : GUIAnim
 		// The exit phases share m_MoveVariable, m_RotationVariable, m_ScaleVariable and
 		// m_FadeVariable with the entrance phases; starting one resets the value the other is
 		// writing.
-		float num = base.m_MoveOut.Time / GUIAnimSystem.Instance.m_GUISpeed;
-		float num2 = base.m_MoveOut.Delay / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_MoveOut.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float delay = base.m_MoveOut.Delay / GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_MoveVariable = 0f;
 		DOTween.To((float x) => {
             base.m_MoveVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(num2).SetEase<Tweener>(DOTweenEaseType(base.m_MoveOut.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_MoveOut.EaseType))
 			.OnUpdate<Tweener>(base.AnimOut_MoveUpdate)
 			.OnComplete<Tweener>(base.AnimOut_MoveComplete)
 			.SetUpdate<Tweener>(UpdateType.Normal, true);
@@ -125,12 +125,12 @@ public class TweenGuiAnim : GUIAnim
 
 	public override void Anim_Out_Rotate()
 	{
-		float num = base.m_RotationOut.Time / GUIAnimSystem.Instance.m_GUISpeed;
-		float num2 = base.m_RotationOut.Delay / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_RotationOut.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float delay = base.m_RotationOut.Delay / GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_RotationVariable = 0f;
 		DOTween.To((float x) => {
             base.m_RotationVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(num2).SetEase<Tweener>(DOTweenEaseType(base.m_RotationOut.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_RotationOut.EaseType))
 			.OnUpdate<Tweener>(base.AnimOut_RotationUpdate)
 			.OnComplete<Tweener>(base.AnimOut_RotationComplete)
 			.SetUpdate<Tweener>(UpdateType.Normal, true);
@@ -142,12 +142,12 @@ public class TweenGuiAnim : GUIAnim
 
 	public override void Anim_Out_Scale()
 	{
-		float num = base.m_ScaleOut.Time / GUIAnimSystem.Instance.m_GUISpeed;
-		float num2 = base.m_ScaleOut.Delay / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_ScaleOut.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float delay = base.m_ScaleOut.Delay / GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_ScaleVariable = 0f;
 		DOTween.To((float x) => {
             base.m_ScaleVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(num2).SetEase<Tweener>(DOTweenEaseType(base.m_ScaleOut.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_ScaleOut.EaseType))
 			.OnUpdate<Tweener>(base.AnimOut_ScaleUpdate)
 			.OnComplete<Tweener>(base.AnimOut_ScaleComplete)
 			.SetUpdate<Tweener>(UpdateType.Normal, true);
@@ -159,12 +159,12 @@ public class TweenGuiAnim : GUIAnim
 
 	public override void Anim_Out_Fade()
 	{
-		float num = base.m_FadeOut.Time / GUIAnimSystem.Instance.m_GUISpeed;
-		float num2 = base.m_FadeOut.Delay / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_FadeOut.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float delay = base.m_FadeOut.Delay / GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_FadeVariable = 0f;
 		DOTween.To((float x) => {
             base.m_FadeVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(num2).SetEase<Tweener>(DOTweenEaseType(base.m_FadeOut.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_FadeOut.EaseType))
 			.OnUpdate<Tweener>(base.AnimOut_FadeUpdate)
 			.OnComplete<Tweener>(base.AnimOut_FadeComplete)
 			.SetUpdate<Tweener>(UpdateType.Normal, true);
@@ -184,7 +184,7 @@ public class TweenGuiAnim : GUIAnim
 	/// </summary>
 	public override void Anim_Idle_RotationLoop(float delay)
 	{
-		float num = base.m_RotationLoop.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_RotationLoop.Time / GUIAnimSystem.Instance.m_GUISpeed;
 		delay /= GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_RotationVariable = 0f;
 		// Rotation types other than Normal and Rewind start no tween and leave
@@ -195,7 +195,7 @@ public class TweenGuiAnim : GUIAnim
 			// completes by itself, so RotationLoopComplete is not reached while it loops.
 			m_DOTweenRotationLoop = DOTween.To((float x) => {
                 base.m_RotationVariable = x;
-            }, 0f, 1f, num).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_RotationLoop.EaseType))
+            }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_RotationLoop.EaseType))
 				.SetLoops<Tweener>(-1, LoopType.Restart)
 				.OnUpdate<Tweener>(base.RotationLoopUpdate)
 				.OnComplete<Tweener>(base.RotationLoopComplete)
@@ -206,7 +206,7 @@ public class TweenGuiAnim : GUIAnim
 			// Yoyo plays 0→1 then 1→0, so the rotation swings back instead of jumping.
 			m_DOTweenRotationLoop = DOTween.To((float x) => {
                 base.m_RotationVariable = x;
-            }, 0f, 1f, num).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_RotationLoop.EaseType))
+            }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_RotationLoop.EaseType))
 				.SetLoops<Tweener>(-1, LoopType.Yoyo)
 				.OnUpdate<Tweener>(base.RotationLoopUpdate)
 				.OnComplete<Tweener>(base.RotationLoopComplete)
@@ -227,13 +227,13 @@ public class TweenGuiAnim : GUIAnim
 
 	public override void Anim_Idle_ScaleLoop(float delay)
 	{
-		float num = base.m_ScaleLoop.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_ScaleLoop.Time / GUIAnimSystem.Instance.m_GUISpeed;
 		delay /= GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_ScaleVariable = 0f;
 		// Scale loops are always Yoyo, whatever the rotation loop type is.
 		m_DOTweenScaleLoop = DOTween.To((float x) => {
             base.m_ScaleVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_ScaleLoop.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_ScaleLoop.EaseType))
 			.SetLoops<Tweener>(-1, LoopType.Yoyo)
 			.OnUpdate<Tweener>(base.ScaleLoopUpdate)
 			.OnComplete<Tweener>(base.ScaleLoopComplete)
@@ -251,12 +251,12 @@ public class TweenGuiAnim : GUIAnim
 
 	public override void Anim_Idle_FadeLoop(float delay)
 	{
-		float num = base.m_FadeLoop.Time / GUIAnimSystem.Instance.m_GUISpeed;
+		float duration = base.m_FadeLoop.Time / GUIAnimSystem.Instance.m_GUISpeed;
 		delay /= GUIAnimSystem.Instance.m_GUISpeed;
 		base.m_FadeVariable = 0f;
 		m_DOTweenFadeLoop = DOTween.To((float x) => {
             base.m_FadeVariable = x;
-        }, 0f, 1f, num).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_FadeLoop.EaseType))
+        }, 0f, 1f, duration).SetDelay<Tweener>(delay).SetEase<Tweener>(DOTweenEaseType(base.m_FadeLoop.EaseType))
 			.SetLoops<Tweener>(-1, LoopType.Yoyo)
 			.OnUpdate<Tweener>(base.FadeLoopUpdate)
 			.OnComplete<Tweener>(base.FadeLoopComplete)
