@@ -138,9 +138,9 @@ public class CameraManager : MonoBehaviour {
     /// <summary>
     /// iTween calls this by name for each value from the field of view tween.
     /// </summary>
-    void OnUpdate(float fow)
+    void OnUpdate(float fov)
     {
-        GetComponent <Camera>().fieldOfView = fow;
+        GetComponent <Camera>().fieldOfView = fov;
     }
 
     /// <summary>

@@ -184,12 +184,12 @@ public class LevelsManager : MonoBehaviour
             targetMoves++;
         }
 
-        // Level names have the form "Level-<stage>-<number>". r[1] indexes Stages and r[2] is
-        // shown as written. A name without two dashes throws here.
-        var r = GameManager.State.CurrentLevelName.Split('-');
+        // Level names have the form "Level-<stage>-<number>". nameParts[1] indexes Stages and
+        // nameParts[2] is shown as written. A name without two dashes throws here.
+        var nameParts = GameManager.State.CurrentLevelName.Split('-');
 
-        labels.levelName.text = ScriptLocalization.Get("Stage") + " " + GameManager.State.Stages[int.Parse(r[1])].Name +
-            "\n" + ScriptLocalization.Get("Level") + " " + r[2];
+        labels.levelName.text = ScriptLocalization.Get("Stage") + " " + GameManager.State.Stages[int.Parse(nameParts[1])].Name +
+            "\n" + ScriptLocalization.Get("Level") + " " + nameParts[2];
         labels.targetMoves.text = targetMoves + string.Empty;
 
         // A TargetTime above zero turns the level into a countdown level, and Update then ticks
@@ -932,8 +932,7 @@ public class LevelsManager : MonoBehaviour
         GameManager.State.IsHintMode = false;
         GameManager.State.CurrentLevelName = nextLevel;        
         
-        string tempLevel = SetNextSceneName();
-        StartCoroutine(LoadScene(tempLevel));
+        StartCoroutine(LoadScene(SetNextSceneName()));
     }
 
     /// <summary>
@@ -1299,11 +1298,11 @@ public class LevelsManager : MonoBehaviour
     /// </summary>
     private string GetNextLevelName()
     {
-        var t = GameManager.State.CurrentLevelName.Split('-');
+        var nameParts = GameManager.State.CurrentLevelName.Split('-');
         string nextLevel = null;
         // For example, "Level-2-7" unlocks "Level-2-8" and returns it, adding a LevelProps entry
         // if there is none.
-        if (int.Parse(t[2]) < 16)
+        if (int.Parse(nameParts[2]) < 16)
         {
             if (!GameManager.State.Stages[GameManager.State.CurrentStageID].Unlock)
             {
@@ -1311,7 +1310,7 @@ public class LevelsManager : MonoBehaviour
             }
             else
             {
-                nextLevel = t[0] + "-" + t[1] + "-" + (int.Parse(t[2]) + 1);
+                nextLevel = nameParts[0] + "-" + nameParts[1] + "-" + (int.Parse(nameParts[2]) + 1);
                 var id = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals(nextLevel));
                 if (id < 0)
                 {
@@ -1327,12 +1326,12 @@ public class LevelsManager : MonoBehaviour
         {
             // The stage index comes from the name here, but Completed is set through
             // CurrentStageID, so the two must point at the same stage.
-            var t2 = int.Parse(t[1]) + 1;
+            var nextStageId = int.Parse(nameParts[1]) + 1;
             GameManager.State.Stages[GameManager.State.CurrentStageID].Completed = true;
 
-            if (t2 < GameManager.State.Stages.Count)
+            if (nextStageId < GameManager.State.Stages.Count)
             {
-                GameManager.State.Stages[t2].Unlock = true;
+                GameManager.State.Stages[nextStageId].Unlock = true;
             }
 
             nextLevel = "World";
@@ -1375,8 +1374,8 @@ public class LevelsManager : MonoBehaviour
             // The ratio of target moves to moves used. For example, target 8 with 8 moves gives
             // 1.0 and 3 stars, 10 moves gives 0.8 and 2 stars, 12 moves gives 0.67 and 1 star.
             // With zero moves the float division gives infinity, which counts as 3 stars.
-            var t = (float)targetMoves / GameManager.State.Moves;
-            if (t >= 1f)
+            var ratio = (float)targetMoves / GameManager.State.Moves;
+            if (ratio >= 1f)
             {
                 // Three stars always overwrites the stored value, since it is the highest. Lower
                 // results only raise the stored value.
@@ -1385,7 +1384,7 @@ public class LevelsManager : MonoBehaviour
                 stars[1].SetActive(true);
                 stars[2].SetActive(true);
             }
-            else if (t >= .75f)
+            else if (ratio >= .75f)
             {
                 stars[0].SetActive(true);
                 stars[1].SetActive(true);

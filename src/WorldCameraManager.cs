@@ -258,8 +258,7 @@ public class WorldCameraManager : MonoBehaviour {
             if(GameManager.State.LevelProps[i].LevelComplete)
                 levels++;
         }
-        Vector2 sum = new Vector2(stars,levels);
-        return sum;
+        return new Vector2(stars,levels);
     }
     #endregion
     #region SetLanguage
@@ -575,11 +574,10 @@ public class WorldCameraManager : MonoBehaviour {
                         else{
                             r.material.SetColor("_Color", new Color(0.27f,0.64f,1f,1));
                             // instancia efeito de pulso
-                            GameObject Hara = Instantiate(buttonFX,UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as GameObject;
-                            Hara.transform.parent = button;
-                            Hara.transform.localPosition = new Vector3(0,0.2f,0);
-                            Hara.transform.localRotation = UnityEngine.Quaternion.identity;
-                            Hara = null;
+                            GameObject pulse = Instantiate(buttonFX,UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
+                            pulse.transform.parent = button;
+                            pulse.transform.localPosition = new Vector3(0,0.2f,0);
+                            pulse.transform.localRotation = UnityEngine.Quaternion.identity;
                         }
                     }
                 }
@@ -603,11 +601,10 @@ public class WorldCameraManager : MonoBehaviour {
                         else{
                             r.material.SetColor("_Color", new Color(0.27f,0.64f,1f,1));
                             // instancia efeito de pulso
-                            GameObject Hara = Instantiate(buttonFX,UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as GameObject;
-                            Hara.transform.parent = button;
-                            Hara.transform.localPosition = new Vector3(0,0.2f,0);
-                            Hara.transform.localRotation = UnityEngine.Quaternion.identity;
-                            Hara = null;
+                            GameObject pulse = Instantiate(buttonFX,UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
+                            pulse.transform.parent = button;
+                            pulse.transform.localPosition = new Vector3(0,0.2f,0);
+                            pulse.transform.localRotation = UnityEngine.Quaternion.identity;
                         }
                     }
                 }
@@ -708,7 +705,7 @@ public class WorldCameraManager : MonoBehaviour {
             Ray ray = Camera.main.ScreenPointToRay(UnityEngine.Input.mousePosition);
             RaycastHit hit = new RaycastHit();
             // Only colliders on the stages layer are tested, up to 1000 units from the camera.
-            if(Physics.Raycast(ray,out hit,1000,(int)stages)) {
+            if(Physics.Raycast(ray,out hit,1000,stages)) {
                 LevelPress(hit.transform);
             }
         }
@@ -717,7 +714,7 @@ public class WorldCameraManager : MonoBehaviour {
         if(Input.GetMouseButtonUp(0)) {
             Ray ray = Camera.main.ScreenPointToRay(UnityEngine.Input.mousePosition);
             RaycastHit hit = new RaycastHit();
-            if(Physics.Raycast(ray,out hit,1000,(int)stages)) {
+            if(Physics.Raycast(ray,out hit,1000,stages)) {
                 LevelSelect(hit.transform);
             }
             ResetButtons();

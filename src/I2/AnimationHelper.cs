@@ -15,15 +15,15 @@ namespace I2
 		{
 			if (mInstance == null)
 			{
-				GameObject val = new GameObject("_Coroutiner");
+				GameObject host = new GameObject("_Coroutiner");
 				// Hidden from the hierarchy and never saved with the scene.
-				val.hideFlags |= HideFlags.HideAndDontSave;
-				mInstance = val.AddComponent<CoroutineManager>();
+				host.hideFlags |= HideFlags.HideAndDontSave;
+				mInstance = host.AddComponent<CoroutineManager>();
 				// DontDestroyOnLoad is only valid in play mode, so an edit-mode host is not kept
 				// across loads.
 				if (Application.isPlaying)
 				{
-					Object.DontDestroyOnLoad(val);
+					Object.DontDestroyOnLoad(host);
 				}
 			}
 			return mInstance.StartCoroutine(coroutine);

@@ -16,9 +16,9 @@ namespace I2.Loc
 			{
 				if (mInstance == null)
 				{
-					GameObject val = new GameObject("GoogleTranslation");
-					val.hideFlags |= HideFlags.HideAndDontSave;
-					mInstance = val.AddComponent<CoroutineManager>();
+					GameObject host = new GameObject("GoogleTranslation");
+					host.hideFlags |= HideFlags.HideAndDontSave;
+					mInstance = host.AddComponent<CoroutineManager>();
 				}
 				return mInstance;
 			}

@@ -39,18 +39,18 @@ namespace I2.Loc
 		private void test()
 		{
 			System.Collections.Generic.List<string> allLanguages = LocalizationManager.GetAllLanguages();
-			int num = allLanguages.IndexOf(LocalizationManager.CurrentLanguage);
-			if (num < 0)
+			int index = allLanguages.IndexOf(LocalizationManager.CurrentLanguage);
+			if (index < 0)
 			{
-				num = 0;
+				index = 0;
 			}
 			else
 			{
 				// Steps to the next index and wraps: with 3 languages, index 2 goes to 0. An
 				// unknown current language goes to 0.
-				num = (num + 1) % allLanguages.Count;
+				index = (index + 1) % allLanguages.Count;
 			}
-			LocalizationManager.CurrentLanguage = allLanguages[num];
+			LocalizationManager.CurrentLanguage = allLanguages[index];
 			Invoke("test", 3f);
 		}
 	}
