@@ -209,7 +209,7 @@ public class AudioManager : MonoBehaviour {
         source.clip = clip;
         source.Play();
 
-        //desapwn object
+        //despawn object
         PoolManager.Pools["Audio"].Despawn(obj, clip.length);
 
     }
@@ -225,7 +225,7 @@ public class AudioManager : MonoBehaviour {
         source.volume = 0.3f;
         source.PlayOneShot(clip);
 
-        //desapwn object
+        //despawn object
         PoolManager.Pools["Audio"].Despawn(obj, clip.length);
 
     }

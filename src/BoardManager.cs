@@ -16,7 +16,7 @@ public class BoardManager : MonoBehaviour {
 	/// </summary>
 	void OnEnable () {
 		//Obtenemos el componente transform
-		gesture = GetComponent<TransformGesture>() as TransformGesture;
+		gesture = GetComponent<TransformGesture>();
 		//Cargamos sus manejadores de eventos
 		gesture.Transformed += transformedHandler;
 		gesture.TransformCompleted += completedHandler;

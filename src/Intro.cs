@@ -14,7 +14,7 @@ public class Intro : MonoBehaviour
     void Awake()
     {
         // Keeps the screen awake for the whole game, not only during the intro.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         try
         {
             // Only devices without shadow support get lowered quality; level 0 for screens up to

@@ -61,7 +61,7 @@ public class LevelSelectManager : MonoBehaviour
             var currentLevelName = "Level-" + GameManager.State.CurrentStageID + "-" + (i + 1);
             var currentLevelPropsId = GameManager.State.LevelProps.FindIndex(item => item.Name.Equals(currentLevelName));
 
-            var stars = levels[i].GetComponentsInChildren<Transform>().Cast<Transform>().Where(g => g.name.Contains("Stars")).ToList();
+            var stars = levels[i].GetComponentsInChildren<Transform>().Where(g => g.name.Contains("Stars")).ToList();
             var btnLevelSelected = levels[i].GetComponentInChildren<Button>();
             btnLevelSelected.GetComponentInChildren<Text>().text = (i + 1) + "";
             btnLevelSelected.GetComponentInChildren<Text>().color = Color.white;
