@@ -83,7 +83,7 @@ public class LevelSelectManager : MonoBehaviour
             // Levels without an entry only play the disabled click, so they stay locked.
             if (currentLevelPropsId < 0)
             {
-                btnLevelSelected.onClick.AddListener(PlaySoundLevelUnlocked);
+                btnLevelSelected.onClick.AddListener(PlaySoundLevelLocked);
             }
             else
             {
@@ -122,7 +122,7 @@ public class LevelSelectManager : MonoBehaviour
         GUIAnimSystem.Instance.MoveInAll();
     }
 
-    private void PlaySoundLevelUnlocked()
+    private void PlaySoundLevelLocked()
     {
         AudioManager.Play2D("ClickDisable");
     }

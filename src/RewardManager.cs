@@ -38,7 +38,7 @@ public class RewardManager : MonoBehaviour
 
     private bool isInit;
     private float delay;
-    private ulong ticksToSeconds = 10000000;
+    private ulong ticksToSeconds = TimeSpan.TicksPerSecond;
     /// <summary>
     /// One day in seconds: the earliest a claim is allowed after the previous one.
     /// </summary>

@@ -70,9 +70,9 @@ public class WorldCameraManager : MonoBehaviour {
 
     void Start() {
         // Sum total Stars collected
-        Vector2 dt = GetTotalStarsLevels();
-        GameManager.State.TotalStars  = (int)dt.x;
-        GameManager.State.TotalLevels = (int)dt.y;
+        Vector2 totals = GetTotalStarsLevels();
+        GameManager.State.TotalStars  = (int)totals.x;
+        GameManager.State.TotalLevels = (int)totals.y;
 
         // Set Current Language
         I2.Loc.LocalizationManager.CurrentLanguage = GameManager.State.Language;
